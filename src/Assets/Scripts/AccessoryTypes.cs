@@ -1,0 +1,5 @@
+public enum AccessoryTypes {
+	Head,
+	Face,
+	PV,
+}

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate void DelegateCheckMiniGamePoint(int timeID, int timeIDNext, MiniGameTouchValue val, Vector3 pos, bool isPop);

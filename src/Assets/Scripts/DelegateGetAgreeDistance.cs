@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate int DelegateGetAgreeDistance(int no);

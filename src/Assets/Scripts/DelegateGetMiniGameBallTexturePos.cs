@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate int DelegateGetMiniGameBallTexturePos(int type, int num, int texpostype, int no);

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate float DelegateGetMiniGameButtonTime(int type, int num);

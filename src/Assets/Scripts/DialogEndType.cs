@@ -1,0 +1,7 @@
+public enum DialogEndType {
+    NotEnd,
+    Yes,
+    No,
+    None,      
+	Choice,
+}

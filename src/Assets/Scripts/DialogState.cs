@@ -1,0 +1,6 @@
+public enum DialogState {
+    Open,
+    Opened,
+    Close,
+    Closed
+}

@@ -1,0 +1,6 @@
+public enum DragDropSpriteEventType {
+    None = 0,
+    Press,
+    Release,
+    Action,
+}

@@ -1,0 +1,8 @@
+public enum MiniGameButtonType
+	{
+		Tap,
+		Flick,
+		Slide,
+
+		MAX,
+	}

@@ -1,0 +1,7 @@
+public enum MiniGameTouchValue
+	{
+		Bad,
+		Good,
+		Perfect,
+		MAX,
+	}

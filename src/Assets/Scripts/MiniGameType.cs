@@ -1,0 +1,6 @@
+public enum MiniGameType
+	{
+		None,
+		Training,
+		PV,
+	}

@@ -1,0 +1,6 @@
+public enum OneShotFadeType
+{
+    None,
+    In,
+    Out
+}

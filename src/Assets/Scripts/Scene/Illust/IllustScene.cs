@@ -1,0 +1,1212 @@
+using System;
+using UnityEngine;
+
+public class IllustScene : BaseScene
+{
+	public IllustScene()
+	{
+	}
+
+	public override void Initialize()
+	{
+		base.Initialize();
+		this.IsActiveTouch = false;
+		this.mGameData = GameData.Instance;
+		this.m_EventListener = base.gameObject.AddComponent<IllustEventListener>();
+		this.m_EventListener.SetScene(this);
+		EventManager instance = EventManager.Instance;
+		instance.AddListener(this.m_EventListener, EventFadeInEnd.eventType);
+		instance.AddListener(this.m_EventListener, EventFadeOutEnd.eventType);
+		instance.AddListener(this.m_EventListener, EventCommonButton.eventType);
+		instance.AddListener(this.m_EventListener, EventMultiTouchCtrl.eventType);
+		instance.AddListener(this.m_EventListener, EventThumbnailButton.eventType);
+		this.m_BGMNo = BGM_Type.Menu;
+		this.SetBGMResource(BGMRes_Type.BGM_Menu);
+		this.SetBGM(this.m_BGMNo, true);
+		int num = 0;
+		foreach (string str in Enum.GetNames(typeof(IllustScene.ResourceType)))
+		{
+			string str2 = string.Format("{0}{1}", str, ResourceMan.VersionName(this.m_BuildType));
+			this.m_ResourceGameObjs[num++] = ResourceMan.Instance.ReadAssetBundle(ref str2);
+		}
+		for (int i = 0; i < this.m_IsLoadIllustResources.Length; i++)
+		{
+			this.m_IsLoadIllustResources[i] = false;
+		}
+		Fade.Instance.FadeIn(0f);
+	}
+
+	protected override void _OnDestroy()
+	{
+		this.m_MsgText = null;
+		this.m_SpriteManMenu.material.mainTexture = null;
+		this.m_SpriteManFrame.material.mainTexture = null;
+		this.m_SpriteManThumb.material.mainTexture = null;
+		this.m_SpriteManWindow.material.mainTexture = null;
+		this.m_SpriteManBG.material.mainTexture = null;
+		this.m_SpriteManView1.material.mainTexture = null;
+		this.m_SpriteManView2.material.mainTexture = null;
+		this.m_SpriteManView3.material.mainTexture = null;
+		for (int i = 0; i < this.m_IllustResourceGameObjs.Length; i++)
+		{
+			GameObject gameObject = this.m_IllustResourceGameObjs[i];
+			if (!(gameObject == null))
+			{
+				this.m_IllustResourceGameObjs[i] = null;
+				ResourceMan.Instance.DestroyAssetBundle(ref gameObject);
+			}
+		}
+		this.m_IllustResourceGameObjs = null;
+		this.m_IsLoadIllustResources = null;
+		for (int j = 0; j < this.m_ResourceGameObjs.Length; j++)
+		{
+			GameObject gameObject2 = this.m_ResourceGameObjs[j];
+			if (!(gameObject2 == null))
+			{
+				this.m_ResourceGameObjs[j] = null;
+				ResourceMan.Instance.DestroyAssetBundle(ref gameObject2);
+			}
+		}
+		this.m_ResourceGameObjs = null;
+	}
+
+	public ResourceObj MenuResource(IllustScene.ResourceType _type)
+	{
+		GameObject gameObject = this.m_ResourceGameObjs[(int)_type];
+		return ResourceMan.Resource(ref gameObject);
+	}
+
+	public ResourceObj IllustResource(IllustScene.IllustResourceType _type)
+	{
+		GameObject gameObject = this.m_IllustResourceGameObjs[(int)_type];
+		return ResourceMan.Resource(ref gameObject);
+	}
+
+	protected bool ResourceLoad()
+	{
+		int num = 0;
+		foreach (GameObject obj in this.m_ResourceGameObjs)
+		{
+			if (ResourceMan.Resource(obj).Result == ReadResult.Result.Success)
+			{
+				num++;
+			}
+		}
+		if (num == Enum.GetNames(typeof(IllustScene.ResourceType)).Length)
+		{
+			ResourceObj resourceObj = this.MenuResource(IllustScene.ResourceType.ILLIL);
+			GameObject gameObject = GameObject.Find("Menu");
+			this.m_SpriteManMenu = gameObject.GetComponent<SpriteManager01>();
+			GameObject gameObject2 = GameObject.Find("ThumbFrame");
+			this.m_SpriteManFrame = gameObject2.GetComponent<SpriteManager01>();
+			GameObject gameObject3 = GameObject.Find("Thumbnail");
+			this.m_SpriteManThumb = gameObject3.GetComponent<SpriteManager01>();
+			GameObject gameObject4 = GameObject.Find("Window");
+			this.m_SpriteManWindow = gameObject4.GetComponent<SpriteManager01>();
+			GameObject gameObject5 = GameObject.Find("BGSpriteMan");
+			this.m_SpriteManBG = gameObject5.GetComponent<SpriteManager01>();
+			GameObject gameObject6 = GameObject.Find("IllustView1");
+			this.m_SpriteManView1 = gameObject6.GetComponent<SpriteManager01>();
+			GameObject gameObject7 = GameObject.Find("IllustView2");
+			this.m_SpriteManView2 = gameObject7.GetComponent<SpriteManager01>();
+			GameObject gameObject8 = GameObject.Find("IllustView3");
+			this.m_SpriteManView3 = gameObject8.GetComponent<SpriteManager01>();
+			this.m_SpriteManViews[0] = this.m_SpriteManView1;
+			this.m_SpriteManViews[1] = this.m_SpriteManView2;
+			this.m_SpriteManViews[2] = this.m_SpriteManView3;
+			string name = "2D_01A_illustration_menu";
+			Texture texture = resourceObj.GetTexture(ref name);
+			this.m_SpriteManMenu.material.SetTexture("_MainTex", texture);
+			this.m_SpriteManFrame.material.SetTexture("_MainTex", texture);
+			string name2 = "2D_01A_illustration_thumbnail";
+			Texture texture2 = resourceObj.GetTexture(ref name2);
+			this.m_SpriteManThumb.material.SetTexture("_MainTex", texture2);
+			string name3 = "2D_01A_window_0";
+			Texture texture3 = resourceObj.GetTexture(ref name3);
+			this.m_SpriteManWindow.material.SetTexture("_MainTex", texture3);
+			this.m_RootSpriteFrame.SetStart();
+			this.m_RootSpriteMenu.SetStart();
+			this.m_RootSpriteWindow.SetStart();
+			string name4 = "2D_01A_mode_bg_0";
+			Texture texture4 = resourceObj.GetTexture(ref name4);
+			this.m_SpriteManBG.material.SetTexture("_MainTex", texture4);
+			this.m_RootSpriteBG.SetStart();
+			this.m_iShowIllustNums = GameData.Instance.ViewableIllust;
+			this.m_iLoadAssetNums = this.m_iShowIllustNums / this.m_ListViewNum;
+			IllustScene illustScene = this;
+			int num2 = illustScene.m_iLoadAssetNums;
+			int num3;
+			if (this.m_iShowIllustNums % this.m_ListViewNum != 0)
+			{
+				num3 = 1;
+			}
+			else
+			{
+				num3 = 0;
+			}
+			illustScene.m_iLoadAssetNums = num2 + num3;
+			this.CreateThumbnailSpriteList();
+			GameObject gameObject9 = GameObject.Find("msg_text");
+			this.m_MsgText = gameObject9.GetComponent<SpriteText>();
+			this.m_PageNo = this.m_SelectThumbList.Page;
+			return true;
+		}
+		return false;
+	}
+
+	private void StartLoadIllustResource()
+	{
+		int num = 0;
+		foreach (string str in Enum.GetNames(typeof(IllustScene.IllustResourceType)))
+		{
+			string str2 = string.Format("{0}{1}", str, ResourceMan.VersionName(this.m_BuildType));
+			this.m_IllustResourceGameObjs[num++] = ResourceMan.Instance.ReadAssetBundle(ref str2);
+			if (num >= this.m_iLoadAssetNums)
+			{
+				break;
+			}
+		}
+	}
+
+	private bool IllustResourceLoad()
+	{
+		int num = 0;
+		foreach (GameObject gameObject in this.m_IllustResourceGameObjs)
+		{
+			if (!(gameObject == null))
+			{
+				if (ResourceMan.Resource(gameObject).Result == ReadResult.Result.Success)
+				{
+					this.m_IsLoadIllustResources[num] = true;
+					num++;
+				}
+			}
+		}
+		return num == this.m_iLoadAssetNums;
+	}
+
+	private void StartLoadIllustResource(int no)
+	{
+		if (no < 0 || no >= Enum.GetValues(typeof(IllustScene.IllustResourceType)).Length)
+		{
+			return;
+		}
+		if (!this.m_IsLoadIllustResources[no])
+		{
+			string str = ((IllustScene.IllustResourceType)no).ToString();
+			string str2 = string.Format("{0}{1}", str, ResourceMan.VersionName(this.m_BuildType));
+			this.m_IllustResourceGameObjs[no] = ResourceMan.Instance.ReadAssetBundle(ref str2);
+		}
+	}
+
+	private bool IllustResourceLoad(int no)
+	{
+		if (no < 0 || no >= Enum.GetValues(typeof(IllustScene.IllustResourceType)).Length)
+		{
+			return false;
+		}
+		if (this.m_IllustResourceGameObjs[no] == null)
+		{
+			return false;
+		}
+		if (ResourceMan.Resource(this.m_IllustResourceGameObjs[no]).Result == ReadResult.Result.Success)
+		{
+			if (Enum.GetValues(typeof(IllustScene.IllustResourceType)).Length >= no + 1)
+			{
+				this.StartLoadIllustResource(no + 1);
+			}
+			this.m_IsLoadIllustResources[no] = true;
+			return true;
+		}
+		return false;
+	}
+
+	private int GetLoadedIllustResourceNum()
+	{
+		int num = 0;
+		foreach (bool flag in this.m_IsLoadIllustResources)
+		{
+			if (flag)
+			{
+				num++;
+			}
+		}
+		return num;
+	}
+
+	public override void SelfUpdate()
+	{
+		base.SelfUpdate();
+		switch (this.m_Mode)
+		{
+		case IllustScene.IllustSceneMode.Initalize:
+			if (this.ResourceLoad())
+			{
+				this.m_Mode = IllustScene.IllustSceneMode.ShiftingIllustList;
+				this.UpdatePageButtonIllustList();
+				Fade.Instance.FadeIn(Fade.DefaultTime());
+			}
+			break;
+		case IllustScene.IllustSceneMode.ShiftingIllustList:
+			break;
+		case IllustScene.IllustSceneMode.IllustList:
+			if (BaseScene.IsApplicationExit())
+			{
+				this.m_PreMode = this.m_Mode;
+				DlgMan.Open(DialogType.YesNo, BaseScene.MSGApplicationExit);
+				this.IsActiveTouch = false;
+				this.m_Mode = IllustScene.IllustSceneMode.ApplicationExitDialog;
+				return;
+			}
+			this.UpdateThumbnailSpriteList();
+			break;
+		case IllustScene.IllustSceneMode.ShiftingIllustView:
+			this.m_Mode = IllustScene.IllustSceneMode.IllustView;
+			break;
+		case IllustScene.IllustSceneMode.IllustView:
+			if (BaseScene.IsApplicationExit())
+			{
+				this.m_PreMode = this.m_Mode;
+				DlgMan.Open(DialogType.YesNo, BaseScene.MSGApplicationExit);
+				this.IsActiveTouch = false;
+				this.m_Mode = IllustScene.IllustSceneMode.ApplicationExitDialog;
+				return;
+			}
+			this.UpdateIllustViewSpriteList();
+			break;
+		case IllustScene.IllustSceneMode.ShiftingBackIllustList:
+			this.m_Mode = IllustScene.IllustSceneMode.IllustList;
+			break;
+		case IllustScene.IllustSceneMode.LoadingIllustResource:
+			if (this.m_iLoadAssetNums >= 1)
+			{
+				if (!this.m_IsLoadingIllustResource)
+				{
+					if (0 >= this.GetLoadedIllustResourceNum())
+					{
+						this.StartLoadIllustResource();
+						this.IsActiveTouch = false;
+						this.m_IsLoadingIllustResource = true;
+					}
+				}
+				else
+				{
+					if (!this.m_isLoadingMsg)
+					{
+						if (this.m_LoadingWait >= this.m_LoadWaitTime)
+						{
+							this.m_isLoadingMsg = true;
+							this.m_LoadingWait = 0f;
+							this.m_MsgText.Text = IllustScene.MSGIllustLoading;
+							this.m_MsgLightWait = 0f;
+						}
+						this.m_LoadingWait += GameData.deltaTime;
+					}
+					else
+					{
+						if (this.m_MsgLightWait >= 1f)
+						{
+							this.m_MsgLightWait = 0f;
+							this.m_MsgText.Hide(!this.m_MsgText.IsHidden());
+						}
+						this.m_MsgLightWait += GameData.deltaTime * this.m_MsgLightSpeed;
+					}
+					if (this.IllustResourceLoad())
+					{
+						if (this.m_isLoadingMsg && this.m_LoadingWait <= this.m_LoadWaitViewTime)
+						{
+							this.m_LoadingWait += GameData.deltaTime;
+							return;
+						}
+						this.CreateIllustViewList();
+						this.HideIllustView();
+						this.ShowIllustView(false);
+						this.m_IsLoadingIllustResource = false;
+						TouchSprite sprite = this.m_RootSpriteWindow.GetSprite("btn_back");
+						ButtonSprite component = sprite.gameObject.GetComponent<ButtonSprite>();
+						component.ButtonCTRL(true);
+						this.m_Mode = IllustScene.IllustSceneMode.IllustList;
+						this.IsActiveTouch = true;
+					}
+				}
+			}
+			else
+			{
+				this.m_MsgText.Text = IllustScene.MSGIllustTitle;
+				this.m_MsgText.Hide(false);
+				TouchSprite sprite2 = this.m_RootSpriteWindow.GetSprite("btn_back");
+				ButtonSprite component2 = sprite2.gameObject.GetComponent<ButtonSprite>();
+				component2.ButtonCTRL(true);
+				this.m_Mode = IllustScene.IllustSceneMode.IllustList;
+				this.IsActiveTouch = true;
+			}
+			this.UpdateThumbnailSpriteList();
+			break;
+		}
+		switch (this.m_IllustMoveMsg)
+		{
+		case IllustScene.IllustMoveMsg.None:
+			break;
+		case IllustScene.IllustMoveMsg.PrevLoad:
+			this.m_IllustMoveMsg = IllustScene.IllustMoveMsg.PrevMove;
+			break;
+		case IllustScene.IllustMoveMsg.PrevMove:
+			this.m_SelectViewList.PrevPage();
+			this.UpdatePageButtonIllustView();
+			CoreData.Instance.GetSaveData.GetPayload.SetLookedIllust(this.m_ViewPageNo);
+			this.IsActiveTouch = false;
+			this.m_IllustMoveMsg = IllustScene.IllustMoveMsg.None;
+			break;
+		case IllustScene.IllustMoveMsg.NextLoad:
+			this.m_IllustMoveMsg = IllustScene.IllustMoveMsg.NextMove;
+			break;
+		case IllustScene.IllustMoveMsg.NextMove:
+			this.m_SelectViewList.NextPage();
+			this.UpdatePageButtonIllustView();
+			CoreData.Instance.GetSaveData.GetPayload.SetLookedIllust(this.m_ViewPageNo);
+			this.IsActiveTouch = false;
+			this.m_IllustMoveMsg = IllustScene.IllustMoveMsg.None;
+			break;
+		}
+	}
+
+	private void UpdatePageNoSprite()
+	{
+		int[,] array = new int[,]
+		{
+			{
+				160,
+				144,
+				16,
+				16
+			},
+			{
+				176,
+				144,
+				16,
+				16
+			},
+			{
+				192,
+				144,
+				16,
+				16
+			}
+		};
+		TouchSprite sprite = this.m_RootSpriteFrame.GetSprite("page_line").GetSprite("page_num");
+		sprite.ChangeUV(array[this.m_PageNo, 0], array[this.m_PageNo, 1], array[this.m_PageNo, 2], array[this.m_PageNo, 3]);
+	}
+
+	private void UpdatePageSprite()
+	{
+		if (!this.m_isArrowZoom)
+		{
+			return;
+		}
+		if (!this.m_ArrowLeft.IsActive && this.m_ArrowLeft.IsAnimEnd && !this.m_ArrowRight.IsActive && this.m_ArrowRight.IsAnimEnd)
+		{
+			this.m_ArrowZoomWait += this.m_ArrowZoomSpeed * GameData.deltaTime;
+			Vector3 localScale = this.m_ArrowLeft.transform.localScale;
+			if (this.m_ArrowZooming1)
+			{
+				Vector2 vector = this.m_ArrowZoomSize1 - this.m_ArrowZoomSize2;
+				vector = this.m_ArrowZoomSize2 + vector * this.m_ArrowZoomWait;
+				localScale.x = vector.x;
+				localScale.y = vector.y;
+				this.m_ArrowLeft.transform.localScale = localScale;
+				this.m_ArrowRight.transform.localScale = localScale;
+				this.m_ArrowLeft.TransformSprite();
+				this.m_ArrowRight.TransformSprite();
+			}
+			else
+			{
+				Vector2 vector2 = this.m_ArrowZoomSize2 - this.m_ArrowZoomSize1;
+				vector2 = this.m_ArrowZoomSize1 + vector2 * this.m_ArrowZoomWait;
+				localScale.x = vector2.x;
+				localScale.y = vector2.y;
+				this.m_ArrowLeft.transform.localScale = localScale;
+				this.m_ArrowRight.transform.localScale = localScale;
+				this.m_ArrowLeft.TransformSprite();
+				this.m_ArrowRight.TransformSprite();
+			}
+			if (this.m_ArrowZoomWait >= 1f)
+			{
+				this.m_ArrowZoomWait = 0f;
+				this.m_ArrowZooming1 = !this.m_ArrowZooming1;
+			}
+		}
+	}
+
+	public override void CallCompleteFadeOut()
+	{
+		if (this.m_Mode != IllustScene.IllustSceneMode.ShiftingNextScene)
+		{
+			return;
+		}
+		this.ReleaseBGMResource();
+		GameData.SceneChange(this.NextScene(), this);
+	}
+
+	public override void CallCompleteFadeIn()
+	{
+		if (this.m_Mode == IllustScene.IllustSceneMode.ShiftingIllustList)
+		{
+			this.m_Mode = IllustScene.IllustSceneMode.LoadingIllustResource;
+			this.IsActiveTouch = true;
+			this.PlayBGM();
+		}
+	}
+
+	public override void CallDialogDelegate(DialogEndType _type)
+	{
+		if (this.m_Mode == IllustScene.IllustSceneMode.ApplicationExitDialog)
+		{
+			if (_type == DialogEndType.Yes)
+			{
+				this.SceneChangePreparation(SceneType.ExitAndroid);
+				Fade.Instance.FadeOutNoLogo(Fade.DefaultTime());
+				this.m_Mode = IllustScene.IllustSceneMode.ShiftingNextScene;
+			}
+			else if (_type == DialogEndType.No)
+			{
+				this.m_Mode = this.m_PreMode;
+				this.IsActiveTouch = true;
+			}
+		}
+	}
+
+	public override bool CallButton(string buttonName)
+	{
+		if (this.m_Mode == IllustScene.IllustSceneMode.IllustList)
+		{
+			switch (buttonName)
+			{
+			case "btn_back":
+				this.SceneChangePreparation(Fade.DefaultTime(), SceneType.SceneTypeTop);
+				this.IsActiveTouch = false;
+				this.m_Mode = IllustScene.IllustSceneMode.ShiftingNextScene;
+				break;
+			case "btn_page_pre":
+				if (this.m_PageNo > 0)
+				{
+					this.m_SelectThumbList.PrevPage();
+					this.IsActiveTouch = false;
+				}
+				break;
+			case "btn_page_next":
+				if (this.m_PageNo < this.m_SelectThumbList.PageNum() - 1)
+				{
+					this.m_SelectThumbList.NextPage();
+					this.IsActiveTouch = false;
+				}
+				break;
+			}
+		}
+		else if (this.m_Mode == IllustScene.IllustSceneMode.IllustView)
+		{
+			switch (buttonName)
+			{
+			case "btn_back":
+				this.ShowIllustView(false);
+				this.ShowThumbList(true);
+				this.UpdatePageButtonIllustList();
+				this.m_Mode = IllustScene.IllustSceneMode.ShiftingBackIllustList;
+				break;
+			case "btn_page_pre":
+				if (this.m_ViewPageNo > 0)
+				{
+					this.m_IllustMoveMsg = IllustScene.IllustMoveMsg.PrevLoad;
+				}
+				break;
+			case "btn_page_next":
+				if (this.m_ViewPageNo < this.m_SelectViewList.PageNum() - 1)
+				{
+					this.m_IllustMoveMsg = IllustScene.IllustMoveMsg.NextLoad;
+				}
+				break;
+			}
+		}
+		return false;
+	}
+
+	public void TouchThumbnailButton(int illustNo)
+	{
+		int num = illustNo / this.m_ListViewNum;
+		if (!this.m_IsLoadIllustResources[num])
+		{
+			return;
+		}
+		if (this.m_Mode == IllustScene.IllustSceneMode.IllustList)
+		{
+			this.m_Mode = IllustScene.IllustSceneMode.ShiftingIllustView;
+			this.ShowThumbList(false);
+			this.ShowIllustView(true);
+			this.m_FirstTouch = illustNo;
+			this.m_SelectViewList.Page = illustNo;
+			this.m_ViewPageNo = illustNo;
+			this.ChangeIllustViewListNo(illustNo);
+			this.ChangeIllustViewListNext(illustNo);
+			this.ChangeIllustViewListPre(illustNo);
+			CoreData.Instance.GetSaveData.GetPayload.SetLookedIllust(illustNo);
+			this.UpdatePageButtonIllustView();
+			GameData.Instance.SE_Play(1);
+		}
+	}
+
+	protected override void OnTap(Vector3 pos)
+	{
+	}
+
+	private void CreateThumbnailSpriteList()
+	{
+		int[,] array = new int[,]
+		{
+			{
+				0,
+				0,
+				0x80,
+				200
+			},
+			{
+				0x80,
+				0,
+				0x80,
+				200
+			},
+			{
+				0x100,
+				0,
+				0x80,
+				200
+			},
+			{
+				0x180,
+				0,
+				0x80,
+				200
+			},
+			{
+				0x200,
+				0,
+				0x80,
+				200
+			},
+			{
+				0x280,
+				0,
+				0x80,
+				200
+			},
+			{
+				0x300,
+				0,
+				0x80,
+				200
+			},
+			{
+				0x380,
+				0,
+				0x80,
+				200
+			},
+			{
+				0,
+				200,
+				0x80,
+				200
+			},
+			{
+				0x80,
+				200,
+				0x80,
+				200
+			},
+			{
+				0x100,
+				200,
+				0x80,
+				200
+			},
+			{
+				0x180,
+				200,
+				0x80,
+				200
+			},
+			{
+				0x200,
+				200,
+				0x80,
+				200
+			},
+			{
+				0x280,
+				200,
+				0x80,
+				200
+			},
+			{
+				0x300,
+				200,
+				0x80,
+				200
+			},
+			{
+				0x380,
+				200,
+				0x80,
+				200
+			},
+			{
+				0,
+				400,
+				0x80,
+				200
+			},
+			{
+				0x80,
+				400,
+				0x80,
+				200
+			},
+			{
+				0x100,
+				400,
+				0x80,
+				200
+			},
+			{
+				0x180,
+				400,
+				0x80,
+				200
+			},
+			{
+				0x200,
+				400,
+				0x80,
+				200
+			},
+			{
+				0x280,
+				400,
+				0x80,
+				200
+			},
+			{
+				0x300,
+				400,
+				0x80,
+				200
+			},
+			{
+				0x380,
+				400,
+				0x80,
+				200
+			},
+			{
+				0,
+				600,
+				0x80,
+				200
+			},
+			{
+				0x80,
+				600,
+				0x80,
+				200
+			},
+			{
+				0x100,
+				600,
+				0x80,
+				200
+			}
+		};
+		int num = this.m_PictureMax / this.m_ListViewNum;
+		int num2 = num;
+		int num3;
+		if (this.m_PictureMax % this.m_ListViewNum != 0)
+		{
+			num3 = 1;
+		}
+		else
+		{
+			num3 = 0;
+		}
+		num = num2 + num3;
+		GameObject[][] array2 = new GameObject[1][];
+		array2[0] = new GameObject[num];
+		for (int i = 0; i < num; i++)
+		{
+			GameObject gameObject = UnityEngine.Object.Instantiate(this.m_ThumbnailViewItem) as GameObject;
+			IllustThumbnailViewItem component = gameObject.GetComponent<IllustThumbnailViewItem>();
+			gameObject.transform.parent = base.transform2D;
+			component.mParentSelectList = this.m_SelectThumbList;
+			array2[0][i] = gameObject;
+			int i2 = this.m_ListViewNum;
+			if (i == num - 1 && this.m_PictureMax % this.m_ListViewNum != 0)
+			{
+				i2 = this.m_PictureMax % this.m_ListViewNum;
+			}
+			component.m_IllustDataList = new IllustThumbnailData[i2];
+			for (int j = 0; j < i2; j++)
+			{
+				int num4 = i * this.m_ListViewNum + j;
+				bool flag = false;
+				if (this.m_iShowIllustNums >= num4 + 1)
+				{
+					flag = true;
+				}
+				GameObject gameObject2 = UnityEngine.Object.Instantiate(this.m_ThumbnailData) as GameObject;
+				component.m_IllustDataList[j] = gameObject2.GetComponent<IllustThumbnailData>();
+				component.m_IllustDataList[j].transform.parent = component.transform;
+				IllustThumbnailData illustThumbnailData = component.m_IllustDataList[j];
+				illustThumbnailData.m_QuestionSprite.parentScene = this;
+				illustThumbnailData.m_QuestionSprite.parentManager = this.m_SpriteManFrame;
+				illustThumbnailData.m_QuestionSprite.parentScene = this;
+				illustThumbnailData.m_QuestionSprite.width = 160f;
+				illustThumbnailData.m_QuestionSprite.height = 240f;
+				illustThumbnailData.m_QuestionSprite.pixelX = 0;
+				illustThumbnailData.m_QuestionSprite.pixelY = 0;
+				illustThumbnailData.m_QuestionSprite.pixelWidth = 0xa0;
+				illustThumbnailData.m_QuestionSprite.pixelHeight = 0xf0;
+				illustThumbnailData.m_QuestionSprite.SetStart();
+				EventThumbnailButton component2 = illustThumbnailData.m_IllustSprite.gameObject.GetComponent<EventThumbnailButton>();
+				component2.m_IllustNo = num4;
+				component2.m_bShow = flag;
+				illustThumbnailData.m_IllustSprite.parentScene = this;
+				illustThumbnailData.m_IllustSprite.parentManager = this.m_SpriteManThumb;
+				illustThumbnailData.m_IllustSprite.parentScene = this;
+				illustThumbnailData.m_IllustSprite.width = 128f;
+				illustThumbnailData.m_IllustSprite.height = 200f;
+				illustThumbnailData.m_IllustSprite.pixelX = array[num4, 0];
+				illustThumbnailData.m_IllustSprite.pixelY = array[num4, 1];
+				illustThumbnailData.m_IllustSprite.pixelWidth = array[num4, 2];
+				illustThumbnailData.m_IllustSprite.pixelHeight = array[num4, 3];
+				if (!flag)
+				{
+					illustThumbnailData.m_IllustSprite.isDraw = false;
+				}
+				illustThumbnailData.m_IllustSprite.SetStart();
+				illustThumbnailData.m_RequireWP.Text = string.Format("WP {0}", GameData.Instance.ViewableIllustWP(num4));
+				if (!flag)
+				{
+					illustThumbnailData.m_RequireWP.Hide(false);
+				}
+			}
+		}
+		this.m_SelectThumbList.Initialize(array2);
+		array = null;
+	}
+
+	private void UpdateThumbnailSpriteList()
+	{
+		if (this.m_PageNo != this.m_SelectThumbList.Page)
+		{
+			this.m_PageNo = this.m_SelectThumbList.Page;
+			this.UpdatePageNoSprite();
+			this.UpdatePageButtonIllustList();
+		}
+		if (!this.IsActiveTouch && !this.m_SelectThumbList.IsScrolling)
+		{
+			this.IsActiveTouch = true;
+		}
+		this.UpdatePageSprite();
+	}
+
+	private void ShowThumbList(bool bShow)
+	{
+		if (bShow)
+		{
+			this.m_SelectThumbList.IsTouch = true;
+			this.m_SelectThumbList.TouchFullScreen = true;
+			this.m_SelectThumbList.IsScroll = true;
+			this.m_SelectThumbList.Page = this.m_PageNo;
+		}
+		else
+		{
+			this.m_SelectThumbList.IsTouch = false;
+			this.m_SelectThumbList.TouchFullScreen = false;
+			this.m_SelectThumbList.Page = -1;
+		}
+	}
+
+	private void CreateIllustViewList()
+	{
+		int num = this.m_iShowIllustNums;
+		GameObject[][] array = new GameObject[1][];
+		array[0] = new GameObject[num];
+		ResourceObj resourceObj = this.IllustResource(IllustScene.IllustResourceType.ILLI1);
+		for (int i = 0; i < 3; i++)
+		{
+			string name = string.Format("2D_01A_illustration_{0:D2}", i + 1);
+			Texture texture = resourceObj.GetTexture(ref name);
+			this.m_SpriteManViews[i % 3].material.SetTexture("_MainTex", texture);
+		}
+		for (int j = 0; j < num; j++)
+		{
+			GameObject gameObject = UnityEngine.Object.Instantiate(this.m_ViewItem) as GameObject;
+			IllustViewItem component = gameObject.GetComponent<IllustViewItem>();
+			component.mParentSelectList = this.m_SelectViewList;
+			gameObject.transform.parent = base.transform2D;
+			component.m_ViewSprite.parentScene = this;
+			component.m_ViewSprite.transform.parent = gameObject.transform;
+			if (this.m_BuildType == BuildType.Universal)
+			{
+				component.m_ViewSprite.width = 640f;
+				component.m_ViewSprite.height = 960f;
+				component.m_ViewSprite.pixelX = 0;
+				component.m_ViewSprite.pixelY = 0;
+				component.m_ViewSprite.pixelWidth = 0x280;
+				component.m_ViewSprite.pixelHeight = 0x3c0;
+			}
+			else
+			{
+				component.m_ViewSprite.width = 640f;
+				component.m_ViewSprite.height = 1136f;
+				component.m_ViewSprite.pixelX = 0;
+				component.m_ViewSprite.pixelY = 0;
+				component.m_ViewSprite.pixelWidth = 0x280;
+				component.m_ViewSprite.pixelHeight = 0x470;
+			}
+			component.m_ViewSprite.parentManager = this.m_SpriteManViews[j % 3];
+			component.m_ViewSprite.SetStart();
+			array[0][j] = gameObject;
+		}
+		this.m_SelectViewList.Initialize(array);
+	}
+
+	private void ChangeIllustViewListNo(int nowPage)
+	{
+		int num = nowPage / this.m_ListViewNum;
+		if (num >= Enum.GetValues(typeof(IllustScene.IllustResourceType)).Length)
+		{
+			return;
+		}
+		ResourceObj resource = this.IllustResource((IllustScene.IllustResourceType)num);
+		this.ChangeIllustViewListLoad(nowPage, resource);
+	}
+
+	private void ChangeIllustViewListPre(int nowPage)
+	{
+		int pageNo = nowPage - 1;
+		this.ChangeIllustViewListNo(pageNo);
+	}
+
+	private void ChangeIllustViewListNext(int nowPage)
+	{
+		int pageNo = nowPage + 1;
+		this.ChangeIllustViewListNo(pageNo);
+	}
+
+	private void ChangeIllustViewListLoad(int pageNo, ResourceObj resObj)
+	{
+		if (pageNo >= 0 && pageNo < this.m_iShowIllustNums)
+		{
+			GameObject gameObject = this.m_SelectViewList.mListObject[0][pageNo];
+			IllustViewItem component = gameObject.GetComponent<IllustViewItem>();
+			string name = string.Format("2D_01A_illustration_{0:D2}", pageNo + 1);
+			if (name != this.m_SpriteManViews[pageNo % 3].material.mainTexture.name)
+			{
+				Texture mainTexture = this.m_SpriteManViews[pageNo % 3].material.mainTexture;
+				Texture texture = resObj.GetTexture(ref name);
+				this.m_SpriteManViews[pageNo % 3].material.SetTexture("_MainTex", texture);
+				component.m_ViewSprite.parentManager = this.m_SpriteManViews[pageNo % 3];
+				Resources.UnloadAsset(mainTexture);
+				mainTexture = null;
+			}
+			Vector3 position = component.m_ViewSprite.transform.position;
+			component.m_ViewSprite.transform.position = new Vector3(-640f, 960f, 0f);
+			component.m_ViewSprite.DrawCtrl(true);
+			component.m_ViewSprite.transform.position = position;
+		}
+	}
+
+	private void UpdateIllustViewSpriteList()
+	{
+		if (this.m_SelectViewList.IsScrolling && this.m_SelectViewList.IsNoTouch)
+		{
+			if (this.m_ViewPageNo != this.m_SelectViewList.Page)
+			{
+				this.IsActiveTouch = false;
+			}
+		}
+		else if (!this.m_SelectViewList.IsScrolling && this.m_SelectViewList.IsNoTouch)
+		{
+			if (this.m_ViewPageNo != this.m_SelectViewList.Page)
+			{
+				if (!this.m_IsFlickChanged)
+				{
+					this.m_IsFlickChanged = true;
+					return;
+				}
+				if (this.m_IsFirstView && this.m_FirstTouch != 0)
+				{
+					this.m_SelectViewList.Page = this.m_ViewPageNo;
+				}
+				this.m_ViewPageNo = this.m_SelectViewList.Page;
+				this.m_SelectViewList.Page = this.m_ViewPageNo;
+				this.ChangeIllustViewListPre(this.m_ViewPageNo);
+				this.ChangeIllustViewListNext(this.m_ViewPageNo);
+				this.ChangeIllustViewListNo(this.m_ViewPageNo);
+				this.UpdatePageButtonIllustView();
+				if (this.m_IsFirstView)
+				{
+					this.m_IsFirstView = false;
+				}
+				else
+				{
+					CoreData.Instance.GetSaveData.GetPayload.SetLookedIllust(this.m_ViewPageNo);
+				}
+				this.m_IsFlickChanged = false;
+			}
+			if (!this.IsActiveTouch)
+			{
+				this.IsActiveTouch = true;
+			}
+		}
+		this.UpdatePageSprite();
+	}
+
+	private void UpdatePageButtonIllustList()
+	{
+		TouchSprite arrowLeft = this.m_ArrowLeft;
+		if (this.m_PageNo <= 0)
+		{
+			arrowLeft.DrawCtrl(false);
+		}
+		else
+		{
+			arrowLeft.DrawCtrl(true);
+		}
+		TouchSprite arrowRight = this.m_ArrowRight;
+		if (this.m_PageNo >= this.m_SelectThumbList.PageNum() - 1)
+		{
+			arrowRight.DrawCtrl(false);
+		}
+		else
+		{
+			arrowRight.DrawCtrl(true);
+		}
+	}
+
+	private void UpdatePageButtonIllustView()
+	{
+		TouchSprite arrowLeft = this.m_ArrowLeft;
+		if (this.m_ViewPageNo <= 0)
+		{
+			arrowLeft.DrawCtrl(false);
+		}
+		else
+		{
+			arrowLeft.DrawCtrl(true);
+		}
+		TouchSprite arrowRight = this.m_ArrowRight;
+		if (this.m_ViewPageNo >= this.m_SelectViewList.PageNum() - 1)
+		{
+			arrowRight.DrawCtrl(false);
+		}
+		else
+		{
+			arrowRight.DrawCtrl(true);
+		}
+	}
+
+	private void ShowIllustView(bool bShow)
+	{
+		if (bShow)
+		{
+			this.m_SelectViewList.IsTouch = true;
+			this.m_SelectViewList.TouchFullScreen = true;
+			this.m_SelectViewList.IsScroll = true;
+			this.m_MsgText.Hide(true);
+			this.m_MsgText.Text = string.Empty;
+			this.m_RootSpriteWindow.SetIsDrawSprite("msg_win", false);
+			this.m_SelectViewList.Page = this.m_ViewPageNo;
+		}
+		else
+		{
+			this.m_SelectViewList.IsTouch = false;
+			this.m_SelectViewList.TouchFullScreen = false;
+			this.m_MsgText.Text = IllustScene.MSGIllustTitle;
+			this.m_MsgText.Hide(false);
+			this.m_RootSpriteWindow.SetIsDrawSprite("msg_win", true);
+			this.m_SelectViewList.Page = -1;
+			this.HideIllustView();
+		}
+	}
+
+	private void ShowThumbnailList()
+	{
+		for (int i = 0; i < this.m_SelectThumbList.mListObject[0].Length; i++)
+		{
+			GameObject gameObject = this.m_SelectThumbList.mListObject[0][i];
+			IllustThumbnailViewItem component = gameObject.GetComponent<IllustThumbnailViewItem>();
+			int num = 0;
+			while (num < component.m_IllustDataList.Length)
+			{
+				IllustThumbnailData illustThumbnailData = component.m_IllustDataList[num];
+				illustThumbnailData.m_QuestionSprite.DrawCtrl(true);
+				EventThumbnailButton component2 = illustThumbnailData.m_IllustSprite.gameObject.GetComponent<EventThumbnailButton>();
+				if (component2.m_bShow)
+				{
+					illustThumbnailData.m_IllustSprite.DrawCtrl(true);
+				}
+				num++;
+			}
+		}
+	}
+
+	private void HideIllustView()
+	{
+		for (int i = 0; i < this.m_SelectViewList.mListObject[0].Length; i++)
+		{
+			GameObject gameObject = this.m_SelectViewList.mListObject[0][i];
+			IllustViewItem component = gameObject.GetComponent<IllustViewItem>();
+			component.m_ViewSprite.DrawCtrl(false);
+		}
+	}
+
+	protected IllustScene.IllustSceneMode m_Mode;
+
+	protected IllustEventListener m_EventListener;
+
+	private const string MSGIllustTitle = "閲覧したいイラストを\n選択してください";
+
+	private const string MSGIllustLoading = "読み込み中です";
+
+	private IllustScene.IllustSceneMode m_PreMode;
+
+	public TouchSprite m_RootSpriteFrame;
+
+	public TouchSprite m_RootSpriteMenu;
+
+	public TouchSprite m_RootSpriteWindow;
+
+	public TouchSprite m_RootSpriteBG;
+
+	private SpriteManager01 m_SpriteManMenu;
+
+	private SpriteManager01 m_SpriteManFrame;
+
+	private SpriteManager01 m_SpriteManThumb;
+
+	private SpriteManager01 m_SpriteManWindow;
+
+	private SpriteManager01 m_SpriteManBG;
+
+	private SpriteManager01 m_SpriteManView1;
+
+	private SpriteManager01 m_SpriteManView2;
+
+	private SpriteManager01 m_SpriteManView3;
+
+	private SpriteManager01[] m_SpriteManViews = new SpriteManager01[3];
+
+	private GameObject[] m_ResourceGameObjs = new GameObject[Enum.GetValues(typeof(IllustScene.ResourceType)).Length];
+
+	private GameObject[] m_IllustResourceGameObjs = new GameObject[Enum.GetValues(typeof(IllustScene.IllustResourceType)).Length];
+
+	private bool[] m_IsLoadIllustResources = new bool[Enum.GetValues(typeof(IllustScene.IllustResourceType)).Length];
+
+	private bool m_IsLoadingIllustResource;
+
+	public float m_LoadWaitTime = 1.5f;
+
+	private float m_LoadingWait;
+
+	public float m_LoadWaitViewTime = 1f;
+
+	private bool m_isLoadingMsg;
+
+	private BGM_Type m_BGMNo;
+
+	private int m_iShowIllustNums;
+
+	private int m_iLoadAssetNums;
+
+	public SelectSpriteList m_SelectThumbList;
+
+	public GameObject m_ThumbnailViewItem;
+
+	public GameObject m_ThumbnailData;
+
+	private int m_PictureMax = 27;
+
+	private int m_ListViewNum = 9;
+
+	private int m_PageNo = 1;
+
+	public SelectSpriteList m_SelectViewList;
+
+	public GameObject m_ViewItem;
+
+	private int m_ViewPageNo;
+
+	private bool m_IsFirstView = true;
+
+	private int m_FirstTouch;
+
+	private bool m_IsFlickChanged;
+
+	public ButtonZoomAnimSprite m_ArrowLeft;
+
+	public ButtonZoomAnimSprite m_ArrowRight;
+
+	public Vector2 m_ArrowZoomSize1 = Vector2.one;
+
+	public Vector2 m_ArrowZoomSize2 = Vector2.one;
+
+	public float m_ArrowZoomSpeed = 1f;
+
+	private float m_ArrowZoomWait;
+
+	private bool m_ArrowZooming1 = true;
+
+	public bool m_isArrowZoom = true;
+
+	private IllustScene.IllustMoveMsg m_IllustMoveMsg;
+
+	private SpriteText m_MsgText;
+
+	private float m_MsgLightWait;
+
+	public float m_MsgLightSpeed = 2f;
+
+	public enum ResourceType
+	{
+		ILLIL
+	}
+
+	public enum IllustResourceType
+	{
+		ILLI1,
+		ILLI2,
+		ILLI3
+	}
+
+	public enum IllustSceneMode
+	{
+		Initalize,
+		ShiftingIllustList,
+		IllustList,
+		ShiftingIllustView,
+		IllustView,
+		ShiftingBackIllustList,
+		ShiftingNextScene,
+		ApplicationExitDialog,
+		LoadingIllustResource,
+		Max
+	}
+
+	private enum IllustMoveMsg
+	{
+		None,
+		PrevLoad,
+		PrevMove,
+		NextLoad,
+		NextMove
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// リソース取得用
+/// </summary>
+public delegate ResourceObj _delegateGetResourceObj();

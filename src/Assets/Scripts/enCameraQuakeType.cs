@@ -1,0 +1,6 @@
+public enum enCameraQuakeType
+{
+	HEIGHT,
+	WIDTH,
+	RANDOM,
+}

@@ -1,0 +1,5 @@
+public enum enListSctollType
+{
+	Flick,
+	Over,
+}

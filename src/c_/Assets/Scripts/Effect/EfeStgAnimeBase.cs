@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class EfeStgAnimeBase : MonoBehaviour
+{
+	public	string[]	m_MaterialNames;
+
+	public EfeStgAnimeBase()
+	{
+	}
+}

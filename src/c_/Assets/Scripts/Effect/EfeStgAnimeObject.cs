@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class EfeStgAnimeObject : MonoBehaviour
+{
+	public Color	m_Color;
+
+	public EfeStgAnimeObject()
+	{
+	}
+}
