@@ -150,7 +150,7 @@ public class PVSelectScene : BaseScene
 	{
 		bool result = false;
 		int bGListNo = this.GetBGListNo(_id);
-		if (bGListNo != -1 && this.m_ResourceGameObjsBG[bGListNo] != null && ResourceMan.Resource(this.m_ResourceGameObjsBG[bGListNo]).Result == ResourceObj.ResultCode.DONE)
+		if (bGListNo != -1 && this.m_ResourceGameObjsBG[bGListNo] != null && ResourceMan.Resource(this.m_ResourceGameObjsBG[bGListNo]).Result == ResourceObj.ResultType.OK)
 		{
 			result = true;
 		}
@@ -237,14 +237,14 @@ public class PVSelectScene : BaseScene
 		}
 		foreach (GameObject resObjGameObj in this.m_ResourceGameObjs)
 		{
-			if (ResourceMan.Resource(resObjGameObj).Result == ResourceObj.ResultCode.DONE)
+			if (ResourceMan.Resource(resObjGameObj).Result == ResourceObj.ResultType.OK)
 			{
 				num2++;
 			}
 		}
 		for (int i = 0; i < this.m_ResourceGameObjsBG.Length; i++)
 		{
-			if (this.m_ResourceGameObjsBG[i] != null && ResourceMan.Resource(this.m_ResourceGameObjsBG[i]).Result == ResourceObj.ResultCode.DONE)
+			if (this.m_ResourceGameObjsBG[i] != null && ResourceMan.Resource(this.m_ResourceGameObjsBG[i]).Result == ResourceObj.ResultType.OK)
 			{
 				num2++;
 			}
@@ -296,10 +296,10 @@ public class PVSelectScene : BaseScene
 			if (BaseScene.IsApplicationExit())
 			{
 				this.m_PreMode = this.m_Mode;
-				DlgMan.Open(DialogType.YesNo, new string[]
+				DlgMan.Open(DialogType.YesNo, string.Concat(new string[]
 				{
 					BaseScene.MSGApplicationExit
-				});
+				}));
 				this.IsActiveTouch = false;
 				this.m_Mode = PVSelectScene.SceneMode.ApplicationExitDialog;
 				return;
@@ -332,10 +332,10 @@ public class PVSelectScene : BaseScene
 			if (BaseScene.IsApplicationExit())
 			{
 				this.m_PreMode = this.m_Mode;
-				DlgMan.Open(DialogType.YesNo, new string[]
+				DlgMan.Open(DialogType.YesNo, string.Concat(new string[]
 				{
 					BaseScene.MSGApplicationExit
-				});
+				}));
 				this.IsActiveTouch = false;
 				this.m_Mode = PVSelectScene.SceneMode.ApplicationExitDialog;
 				return;
@@ -540,7 +540,7 @@ public class PVSelectScene : BaseScene
 	public ArrayList HaveClothes(WA2Data.CharacterType chara_type)
 	{
 		StoreManager.ProductType product_t = StoreManager.ProductType.ClothesKazusa;
-		if (chara_type == WA2Data.CharacterType.Setsuna)
+		if (chara_type == WA2Data.CharacterType.Setuna)
 		{
 			product_t = StoreManager.ProductType.ClothesSetuna;
 		}
@@ -551,7 +551,7 @@ public class PVSelectScene : BaseScene
 	public ArrayList HaveHeadAccessories(WA2Data.CharacterType chara_type)
 	{
 		StoreManager.ProductType product_t = StoreManager.ProductType.HeadAccessoryKazusa;
-		if (chara_type == WA2Data.CharacterType.Setsuna)
+		if (chara_type == WA2Data.CharacterType.Setuna)
 		{
 			product_t = StoreManager.ProductType.HeadAccessorySetuna;
 		}
@@ -562,7 +562,7 @@ public class PVSelectScene : BaseScene
 	public ArrayList HaveFaceAccessories(WA2Data.CharacterType chara_type)
 	{
 		StoreManager.ProductType product_t = StoreManager.ProductType.FaceAccessoryKazusa;
-		if (chara_type == WA2Data.CharacterType.Setsuna)
+		if (chara_type == WA2Data.CharacterType.Setuna)
 		{
 			product_t = StoreManager.ProductType.FaceAccessorySetuna;
 		}
@@ -608,7 +608,7 @@ public class PVSelectScene : BaseScene
 	{
 		ArrayList arrayList = new ArrayList();
 		StoreManager.ProductType product_t = StoreManager.ProductType.PVKazusa;
-		if (chara_type == WA2Data.CharacterType.Setsuna)
+		if (chara_type == WA2Data.CharacterType.Setuna)
 		{
 			product_t = StoreManager.ProductType.PVSetuna;
 		}

@@ -113,8 +113,8 @@ public class BaseScene : MonoBehaviour {
 	#region Sound プロパティ系
 
 	public bool IsPlayBGM() {
-		if(  ( BGMController.Manager.GetStatus( (int)m_PlayBGMType ) == IncSoundStatus.PLAY )
-		  || ( BGMController.Manager.GetStatus( (int)m_PlayBGMType ) == IncSoundStatus.END_WAIT )
+		if(  ( BGMController.Manager.GetStatus( (int)m_PlayBGMType ) == SoundManager.STATUS_PLAYING )
+		  || ( BGMController.Manager.GetStatus( (int)m_PlayBGMType ) == SoundManager.STATUS_FINISHED )
 		  ){
 			return true;
 		} else {

@@ -202,7 +202,7 @@ public class MiniGameSelectScene : BaseScene
         int count = 0;
         foreach (GameObject go in m_ResourceGameObjs)
         {
-            if (ResourceMan.Resource(go).Result == ResourceObj.ResultCode.SUCCESS)
+            if (ResourceMan.Resource(go).Result == ResourceObj.ResultType.OK)
             {
                 count++;
             }

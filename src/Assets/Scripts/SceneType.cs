@@ -4,6 +4,11 @@
 public enum SceneType
 {
     /// <summary>
+    /// シーンなし（まだどのシーンも通っていない）
+    /// </summary>
+    NULL = -1,
+
+    /// <summary>
     /// SceneTypeの先頭
     /// </summary>
     SceneTypeTop,					//0

@@ -57,7 +57,7 @@ public class PVCamera : PVCameraBase
 		case 1:
 		{
 			ResourceObj resourceObj = ResourceMan.Resource(ref this.m_ResourceObj);
-			if (resourceObj.Result == ResourceObj.ResultType.RESULT_OK)
+			if (resourceObj.Result == ResourceObj.ResultType.OK)
 			{
 				for (int i = 0; i < 3; i++)
 				{

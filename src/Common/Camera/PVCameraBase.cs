@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utility;
 public class PVCameraBase : MonoBehaviour
 {
 	protected const string AnimPlayerObjName = "AnimationPlayer";
@@ -66,8 +65,8 @@ public class PVCameraBase : MonoBehaviour
 			if (child.name == _name)
 			{
 				Camera component = child.gameObject.GetComponent<Camera>();
-				component.far = _far;
-				component.near = _near;
+				component.farClipPlane = _far;
+				component.nearClipPlane = _near;
 				return;
 			}
 		}

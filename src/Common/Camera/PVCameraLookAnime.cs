@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Utility;
 public class PVCameraLookAnime : PVFixCamera
 {
 	private int m_BaseClipCount;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utility;
 public class UICamera : MonoBehaviour
 {
 	private const float Aspect = 0.6666667f;

@@ -180,7 +180,7 @@ public class Training01Scene : BaseScene
 				int cnt = 0;
 				foreach( GameObject obj in m_ResourceGameObjs)
 				{
-					if (ResourceMan.Resource(obj).Result == ResourceObj.ResultType.Noe)
+					if (ResourceMan.Resource(obj).Result == ResourceObj.ResultType.OK)
 					{
 						cnt ++;
 					}

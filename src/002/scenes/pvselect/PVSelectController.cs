@@ -170,7 +170,7 @@ public class PVSelectController : MonoBehaviour
         int SelectStage = CoreData.Instance.GetSelectPVStg(GameData.Instance.PlayCharacter);
         int StgFindNo = -1;
         ArrayList bgs = BGArray;
-        ParentScene.FindPurchaseData(bgs, SelectStage, out StgFindNo);
+        ParentScene.FindPurchaseData(bgs, SelectStage, ref StgFindNo);
         if (SelectStage <= 0 || StgFindNo < 0)
         {
             if (bgs.Count >= 1)
@@ -183,7 +183,7 @@ public class PVSelectController : MonoBehaviour
         int SelectPV = 1;
         ArrayList musics = m_ItemArrays[(int)CoordinateType.Music];
         int MusicFindNo = -1;
-        ParentScene.FindPurchaseData(musics, CoreData.Instance.GetSelectPVNum(GameData.Instance.PlayCharacter), out MusicFindNo);
+        ParentScene.FindPurchaseData(musics, CoreData.Instance.GetSelectPVNum(GameData.Instance.PlayCharacter), ref MusicFindNo);
         if (MusicFindNo >= 0)
         {
             SelectPV = CoreData.Instance.GetSelectPVNum(GameData.Instance.PlayCharacter);
@@ -247,7 +247,7 @@ public class PVSelectController : MonoBehaviour
         m_RootBG1.SetStart();
 
         // なしの項目がない場合は0番目に追加
-        if (GameData.Instance.PlayCharacter == WA2Data.CharacterType.Misaki)
+        if (GameData.Instance.PlayCharacter == WA2Data.CharacterType.Setuna)
         {
             if (m_ItemArrays[(int)CoordinateType.HeadAccessories].Count <= 0)
             {
@@ -321,7 +321,7 @@ public class PVSelectController : MonoBehaviour
         {
             AddNoItem(ref m_ItemArrays[(int)CoordinateType.HeadAccessories]);
         }
-        else if (GameData.Instance.PlayCharacter == WA2Data.CharacterType.Misaki)
+        else if (GameData.Instance.PlayCharacter == WA2Data.CharacterType.Setuna)
         {
             if (m_ItemArrays[(int)CoordinateType.HeadAccessories].Count <= 0)
             {
@@ -1240,7 +1240,7 @@ public class PVSelectController : MonoBehaviour
         if (m_ItemArrays[(int)m_NowType] != null)
         {
             int tFindNo = -1;
-            AcPurchaseData.InPurchaseData tInitData = ParentScene.FindPurchaseData(m_ItemArrays[(int)m_NowType], m_CoordinateID[(int)m_NowType], out tFindNo);
+            AcPurchaseData.InPurchaseData tInitData = ParentScene.FindPurchaseData(m_ItemArrays[(int)m_NowType], m_CoordinateID[(int)m_NowType], ref tFindNo);
             m_NowNo = tFindNo;
             if (m_ItemArrays[(int)m_NowType].Count <= 1)
             {
@@ -1365,7 +1365,7 @@ public class PVSelectController : MonoBehaviour
         {
             if (tBufNum >= 2)
             {
-                if (m_NowType == CoordinateType.HeadAccessories && GameData.Instance.PlayCharacter == WA2Data.CharacterType.Misaki)
+                if (m_NowType == CoordinateType.HeadAccessories && GameData.Instance.PlayCharacter == WA2Data.CharacterType.Setuna)
                 {
                     // 美咲はなしの項目を追加していないのでカウントをそのまま使う
                 }
@@ -1405,7 +1405,7 @@ public class PVSelectController : MonoBehaviour
     private void ShowMusicName()
     {
         int tNum    = -1;
-        AcPurchaseData.InPurchaseData data = ParentScene.FindPurchaseData(m_ItemArrays[(int)CoordinateType.Music], m_CoordinateID[(int)CoordinateType.Music], out tNum);
+        AcPurchaseData.InPurchaseData data = ParentScene.FindPurchaseData(m_ItemArrays[(int)CoordinateType.Music], m_CoordinateID[(int)CoordinateType.Music], ref tNum);
         if (tNum >= 0)
         {
             m_MusicName.Text    = data.ProductName;

@@ -80,7 +80,7 @@ public class EvTalks : MonoBehaviour
             int loaded = 0;
             foreach (GameObject g in m_ResourceGameObjs)
             {
-                if (ResourceMan.Resource(g).Result == ResourceObj.ResultType.SUCCESS)
+                if (ResourceMan.Resource(g).Result == ResourceObj.ResultType.OK)
                 {
                     loaded++;
                 }

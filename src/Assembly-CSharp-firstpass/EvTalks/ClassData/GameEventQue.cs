@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using QualetroPacket;
 public class GameEventQue : System.IComparable
 {
 		private long evDateTime;

@@ -87,7 +87,7 @@ public class EvTouchCostumeTalk : MonoBehaviour
             int loaded = 0;
             foreach (GameObject g in m_ResourceGameObjs)
             {
-                if (ResourceMan.Resource(g).Result == ResourceObj.ResultType.SUCCESS)
+                if (ResourceMan.Resource(g).Result == ResourceObj.ResultType.OK)
                 {
                     ++loaded;
                 }

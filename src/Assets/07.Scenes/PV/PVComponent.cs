@@ -314,10 +314,10 @@ public class PVComponent : MonoBehaviour
             // BGM
             case ResReadSeq.BGM:
                 {
-                    BGMRes_Type bgmRes = (BGMRes_Type)(BGMRes_Type.PV01 + (m_PVNum - 1));
+                    BGMRes_Type bgmRes = (BGMRes_Type)(BGMRes_Type.BGM_PV01 + (m_PVNum - 1));
                     m_SceneObject.SetBGMResource(bgmRes);
 
-                    BGM_Type bgmType = (BGM_Type)(BGM_Type.PV01_MAIN + (m_PVNum - 1));
+                    BGM_Type bgmType = (BGM_Type)(BGM_Type.PV01 + (m_PVNum - 1));
                     m_SceneObject.SetBGM(bgmType, true);
                     
                     m_ResReadSeq++;
@@ -336,7 +336,7 @@ public class PVComponent : MonoBehaviour
                     //PV個別情報読み込み
                     GameObject go_ofsdata = Resources.Load("Actress/PVOfsData") as GameObject;
                     float[] ofs_yarray = go_ofsdata.GetComponent<PVOfsData>().m_StageYofsKazusa;
-                    if (GameData.Instance.PlayCharacter == GameData.CharType.SETUNA)
+                    if (GameData.Instance.PlayCharacter == WA2Data.CharacterType.Setuna)
                     {
                         ofs_yarray = go_ofsdata.GetComponent<PVOfsData>().m_StageYofsSetuna;
                     }
@@ -355,7 +355,7 @@ public class PVComponent : MonoBehaviour
 
                 {
 
-                    WA2Data.MotionPackType pack = (WA2Data.MotionPackType)((int)WA2Data.MotionPackType.PV_01 + (m_PVNum - 1));
+                    WA2Data.MotionPackType pack = (WA2Data.MotionPackType)((int)WA2Data.MotionPackType.PV01 + (m_PVNum - 1));
                     PlayData playData = CoreData.Instance.GetSaveData.GetPayload.GetPlayData();
 
                     // 通常アクセ情報
@@ -405,7 +405,7 @@ public class PVComponent : MonoBehaviour
 
                 {
                     ResourceObj resObj = ResourceMan.Resource(ref m_ResourceObjs[0]);
-                    if (resObj.Result == ResourceObj.eResult.SUCCESS)
+                    if (resObj.Result == ResourceObj.ResultType.OK)
                     {
                         string shadowObjName = "CrossShadow";
                         GameObject shadow = resObj.GetGameObject(ref shadowObjName);
@@ -435,7 +435,7 @@ public class PVComponent : MonoBehaviour
             case ResReadSeq.StageWait:
 
                 // ステージ
-                if (ResourceMan.Resource(ref m_BGResourceObj).Result == ResourceObj.eResult.SUCCESS)
+                if (ResourceMan.Resource(ref m_BGResourceObj).Result == ResourceObj.ResultType.OK)
                 {
                     ResourceObj bgRes = ResourceMan.Resource(ref m_BGResourceObj);
                     System.String bgName = string.Format("BG{0}", m_StageNum);
@@ -529,7 +529,7 @@ public class PVComponent : MonoBehaviour
                 // PVデータ
                 {
                     ResourceObj pvDataRes = ResourceMan.Resource(ref m_ResourceObjs[1]);
-                    if (pvDataRes.Result == ResourceObj.eResult.SUCCESS)
+                    if (pvDataRes.Result == ResourceObj.ResultType.OK)
                     {
                         string pvDataName = string.Format("{0}{1:D2}", ch_fix[(int)GameData.Instance.PlayCharacter], m_PVNum);
                         TextAsset textAsset = pvDataRes.GetTextAsset(ref pvDataName);

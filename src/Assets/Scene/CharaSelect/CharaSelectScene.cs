@@ -232,7 +232,7 @@ public class CharaSelectScene : BaseScene
 		int	n	= 0;
 		foreach (GameObject go in m_ResourceGameObjs) {
 			ResourceObj	obj	= ResourceMan.Resource(go);
-			if (obj.Result == ResourceObj.ResultType.SUCCESS) {
+			if (obj.Result == ResourceObj.ResultType.OK) {
 				n++;
 			}
 		}
@@ -370,7 +370,7 @@ public class CharaSelectScene : BaseScene
 	{
 		bool isLoad = false;
 		if ( m_ItemViewResourceGameObj != null ) {
-			if (ResourceMan.Resource(m_ItemViewResourceGameObj).Result == ResourceObj.ResultType.SUCCESS) {
+			if (ResourceMan.Resource(m_ItemViewResourceGameObj).Result == ResourceObj.ResultType.OK) {
 				isLoad = true;
 			}
 		}

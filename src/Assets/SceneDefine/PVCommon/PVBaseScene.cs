@@ -467,7 +467,7 @@ public class PVBaseScene : BaseScene
 				// リソースを得る
 				ResourceObj _resourceObj = ResourceMan.Resource(ref m_ResourceObjs[(int)SceneResourceType.PVSMN]);
 				// リソース確認
-				if((int)ResourceObj.ResultCode.OK == (int)_resourceObj.Result){
+				if((int)ResourceObj.ResultType.OK == (int)_resourceObj.Result){
 					string _name = string.Format("2D{0}pvedit_menu", ResourceMan.VersionNameUB());
 					SetMenuTexture(_resourceObj.GetTexture(ref _name));
 					m_ResReadSeq++;

@@ -18,6 +18,22 @@ public abstract class AcPurchaseData : MonoBehaviour {
 		InAppPurchase = 1,
 		Event = 2,
 	}
+
+	/// <summary>
+	/// ストアのシステム側の販売種別（GooglePlayで売るのはアプリ内課金の商品）
+	/// </summary>
+	public enum SaleTypeForSys
+	{
+		GooglePlay = SaleType.InAppPurchase,
+	}
+
+	/// <summary>
+	/// 取引の支払い状態
+	/// </summary>
+	public enum PayStatus
+	{
+		NONE = 0,
+	}
 	
 	protected InPurchaseData[] m_Data;
 	

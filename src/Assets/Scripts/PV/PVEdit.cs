@@ -279,7 +279,7 @@ public class PVEdit : MonoBehaviour
 		case ResReadSeq.MenuEffectWait:
 			// [リソース化]リソースの読み込み終了チェックと同期状態の遷移
 			ResourceObj _resource=ResourceMan.Resource(ref m_ResourceObjs[(int)SceneResourceType.PVSPE]);
-			if((int)ResourceObj.EnumResult.Success==(int)_resource.Result)
+			if((int)ResourceObj.ResultType.OK==(int)_resource.Result)
 			{
 				string _SpriteName=string.Format("2D{0}cameraangle_freme",ResourceMan.VersionNameUB());
 				PVBaseScene.SetMenuTexture(ref m_SpriteRoot,_resource.GetTexture(ref _SpriteName));

@@ -26,7 +26,7 @@ public class TitleScene : BaseScene {
     /// <summary>
     /// イベントリスナー
     /// </summary>
-    protected TitleEventListener m_EventListener;
+    protected CommonEventListener m_EventListener;
 
     /// <summary>
     /// 各スプライト
@@ -59,7 +59,7 @@ public class TitleScene : BaseScene {
         mGameData = GameData.Instance;
 
         //イベントリスナーの登録
-        m_EventListener = gameObject.AddComponent<TitleEventListener>();
+        m_EventListener = gameObject.AddComponent<CommonEventListener>();
         m_EventListener.SetScene(this);
         EventManager instanceOfEventManager = EventManager.Instance;
         instanceOfEventManager.AddListener(m_EventListener, EventFadeInEnd.eventType);
@@ -88,7 +88,7 @@ public class TitleScene : BaseScene {
     protected bool ResourceLoad() {
         int loadCounter = 0;
 
-        if (ResourceMan.Resource(ref m_ResourceObj).Result == ResourceMan.LoadState.Success) {
+        if (ResourceMan.Resource(ref m_ResourceObj).Result == ResourceObj.ResultType.OK) {
             loadCounter++;
         }
 

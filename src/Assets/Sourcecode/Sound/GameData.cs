@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using WA2Data;
+using static WA2Data;
 
 public class GameData : MonoBehaviour {
     public const int FavorableLevelMax = 4;
@@ -311,7 +311,7 @@ public class GameData : MonoBehaviour {
         string str = scene.ToString();
 
         //出だしだけタイトルからきてしまう
-        if (scene == SceneType.SCENE_TYPE_CODE)
+        if (scene == SceneType.SceneTypeTop)
         {
             str = "Title";
         }

@@ -238,7 +238,7 @@ public class CoordinateController : MonoBehaviour
         m_RootBG1.SetStart();
         m_RootBG2.SetStart();
 
-        if (GameData.Instance.PlayCharacter == WA2Data.CharacterType.Airi)
+        if (GameData.Instance.PlayCharacter == WA2Data.CharacterType.Setuna)
         {
             if (m_ItemArrays[(int)CoordinateType.HeadAccessories].Count <= 0)
             {
@@ -305,7 +305,7 @@ public class CoordinateController : MonoBehaviour
         {
             AddNoItem(ref m_ItemArrays[(int)CoordinateType.HeadAccessories]);
         }
-        else if (GameData.Instance.PlayCharacter == WA2Data.CharacterType.Airi)
+        else if (GameData.Instance.PlayCharacter == WA2Data.CharacterType.Setuna)
         {
             if (m_ItemArrays[(int)CoordinateType.HeadAccessories].Count <= 0)
             {
@@ -1245,7 +1245,7 @@ public class CoordinateController : MonoBehaviour
         {
             if (max >= 2)
             {
-                if (!(m_NowType == CoordinateType.HeadAccessories && GameData.Instance.PlayCharacter == WA2Data.CharacterType.Airi))
+                if (!(m_NowType == CoordinateType.HeadAccessories && GameData.Instance.PlayCharacter == WA2Data.CharacterType.Setuna))
                 {
                     --max;
                     --no;

@@ -277,7 +277,7 @@ public class PlayData
 		m_iFaceAccessory	= 0;
 		m_iHeadAccessory	= 0;
 		
-		if (_type == WA2Data.CharacterType.NAGISA)
+		if (_type == WA2Data.CharacterType.Setuna)
 		{
 			m_iHeadAccessory	= 1;
 		}

@@ -17,7 +17,7 @@ public class RankScene : BaseScene
 	}
 
 	protected RankSceneMode m_Mode;
-	protected TitleEventListener m_EventListener;
+	protected CommonEventListener m_EventListener;
 
 	public TouchSprite m_RootSprite = null;
 	public TouchSprite m_WindowSprite = null;
@@ -38,7 +38,7 @@ public class RankScene : BaseScene
 		// 参照変数の設定
 		mGameData = GameData.Instance;
 
-		m_EventListener = this.gameObject.AddComponent<TitleEventListener>();
+		m_EventListener = this.gameObject.AddComponent<CommonEventListener>();
 		m_EventListener.SetScene( this );
 		EventManager em = EventManager.Instance;
 		em.AddListener( m_EventListener, EventFadeInEnd.eventType );
@@ -66,7 +66,7 @@ public class RankScene : BaseScene
 	{		
 		// リソースがあるかどうか
 		int iResourceCount = 0;
-		if ( ResourceMan.Resource( ref m_ResourceObj ).Result == ResourceObj.ResourceResult.OK ) {
+		if ( ResourceMan.Resource( ref m_ResourceObj ).Result == ResourceObj.ResultType.OK ) {
 			iResourceCount++;
 		}
 		if ( iResourceCount == 1 ) {

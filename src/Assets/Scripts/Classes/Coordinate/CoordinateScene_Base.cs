@@ -185,7 +185,7 @@ public class CoordinateScene : BaseScene
 		bool result = false;
 		int _no = GetBGListNo(_id);
 		if (_no != -1 && m_ResourceGameObjsBG[_no] != null) {
-			if (ResourceMan.Resource(m_ResourceGameObjsBG[_no]).Result == ResourceObj.ResultCode.SUCCESS)	result = true;
+			if (ResourceMan.Resource(m_ResourceGameObjsBG[_no]).Result == ResourceObj.ResultType.OK)	result = true;
 		}
 		return result;
 	}
@@ -209,12 +209,12 @@ public class CoordinateScene : BaseScene
 
 		int _ok = 0;
 		foreach (GameObject _obj in m_ResourceGameObjs) {
-			if (ResourceMan.Resource(_obj).Result == ResourceObj.ResultCode.SUCCESS)	_ok++;
+			if (ResourceMan.Resource(_obj).Result == ResourceObj.ResultType.OK)	_ok++;
 		}
 
 		for (int _cnt = 0; _cnt < m_ResourceGameObjsBG.Length; _cnt++) {
 			if (m_ResourceGameObjsBG[_cnt] != null) {
-				if (ResourceMan.Resource(m_ResourceGameObjsBG[_cnt]).Result == ResourceObj.ResultCode.SUCCESS)	_ok++;
+				if (ResourceMan.Resource(m_ResourceGameObjsBG[_cnt]).Result == ResourceObj.ResultType.OK)	_ok++;
 			}
 		}
 
@@ -469,7 +469,7 @@ public class CoordinateScene : BaseScene
 	public ArrayList HaveClothes(WA2Data.CharacterType chara_type)
 	{
 		StoreManager.ProductType _type = StoreManager.ProductType.ClothesKazusa;
-		if (chara_type == WA2Data.CharacterType.SETUNA)	_type = StoreManager.ProductType.ClothesSetuna;
+		if (chara_type == WA2Data.CharacterType.Setuna)	_type = StoreManager.ProductType.ClothesSetuna;
 
 		AcClothes cBase = (AcClothes)GetComponent<AcClothes>();
 		return GameData.GetHaveItems(_type, chara_type, cBase);
@@ -479,7 +479,7 @@ public class CoordinateScene : BaseScene
 	public ArrayList HaveHeadAccessories(WA2Data.CharacterType chara_type)
 	{
 		StoreManager.ProductType _type = StoreManager.ProductType.HeadAccessoryKazusa;
-		if (chara_type == WA2Data.CharacterType.SETUNA)	_type = StoreManager.ProductType.HeadAccessorySetuna;
+		if (chara_type == WA2Data.CharacterType.Setuna)	_type = StoreManager.ProductType.HeadAccessorySetuna;
 
 		AcHeadAccessory cBase = (AcHeadAccessory)GetComponent<AcHeadAccessory>();
 		return GameData.GetHaveItems(_type, chara_type, cBase);
@@ -489,7 +489,7 @@ public class CoordinateScene : BaseScene
 	public ArrayList HaveFaceAccessories(WA2Data.CharacterType chara_type)
 	{
 		StoreManager.ProductType _type = StoreManager.ProductType.FaceAccessoryKazusa;
-		if (chara_type == WA2Data.CharacterType.SETUNA)	_type = StoreManager.ProductType.FaceAccessorySetuna;
+		if (chara_type == WA2Data.CharacterType.Setuna)	_type = StoreManager.ProductType.FaceAccessorySetuna;
 
 		AcFaceAccessory cBase = (AcFaceAccessory)GetComponent<AcFaceAccessory>();
 		return GameData.GetHaveItems(_type, chara_type, cBase);

@@ -138,7 +138,7 @@ public class BaseLensFlare : MonoBehaviour
     {
     }
 
-    public void SetBillboard (ref GameObject _obj, float rot)
+    public void SetBillboard (ref GameObject _obj, float rot = 0)
     {
         Vector3 normal = new Vector3(0, 1, 0);
 

@@ -87,7 +87,7 @@ public class IllustScene : BaseScene
 		int num = 0;
 		foreach (GameObject obj in this.m_ResourceGameObjs)
 		{
-			if (ResourceMan.Resource(obj).Result == ReadResult.Result.Success)
+			if (ResourceMan.Resource(obj).Result == ResourceObj.ResultType.OK)
 			{
 				num++;
 			}
@@ -175,7 +175,7 @@ public class IllustScene : BaseScene
 		{
 			if (!(gameObject == null))
 			{
-				if (ResourceMan.Resource(gameObject).Result == ReadResult.Result.Success)
+				if (ResourceMan.Resource(gameObject).Result == ResourceObj.ResultType.OK)
 				{
 					this.m_IsLoadIllustResources[num] = true;
 					num++;
@@ -209,7 +209,7 @@ public class IllustScene : BaseScene
 		{
 			return false;
 		}
-		if (ResourceMan.Resource(this.m_IllustResourceGameObjs[no]).Result == ReadResult.Result.Success)
+		if (ResourceMan.Resource(this.m_IllustResourceGameObjs[no]).Result == ResourceObj.ResultType.OK)
 		{
 			if (Enum.GetValues(typeof(IllustScene.IllustResourceType)).Length >= no + 1)
 			{
@@ -853,7 +853,7 @@ public class IllustScene : BaseScene
 			gameObject.transform.parent = base.transform2D;
 			component.m_ViewSprite.parentScene = this;
 			component.m_ViewSprite.transform.parent = gameObject.transform;
-			if (this.m_BuildType == BuildType.Universal)
+			if (this.m_BuildType == SceneBuildType.Default)
 			{
 				component.m_ViewSprite.width = 640f;
 				component.m_ViewSprite.height = 960f;

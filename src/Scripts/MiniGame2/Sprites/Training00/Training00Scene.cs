@@ -157,7 +157,7 @@ public class Training00Scene : BaseScene
     {
     	int readyNum = 0;
         foreach (var Resource in m_ResourceGameObjs){
-	            if (ResourceMan.Resource(Resource).Result == ResourceObj.ResultType.GOOD){
+	            if (ResourceMan.Resource(Resource).Result == ResourceObj.ResultType.OK){
 	            	readyNum++;
 	            }
         }

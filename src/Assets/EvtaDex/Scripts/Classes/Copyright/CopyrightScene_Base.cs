@@ -105,7 +105,7 @@ public class CopyrightScene : BaseScene
 	{
 		int _ok = 0;
 		foreach (GameObject _obj in m_ResourceGameObjs) {
-			if (ResourceMan.Resource(_obj).Result == ResourceObj.ResultCode.SUCCESS)	_ok++;
+			if (ResourceMan.Resource(_obj).Result == ResourceObj.ResultType.OK)	_ok++;
 		}
 
 		if (_ok == (Enum.GetNames(typeof(ResourceType)).Length)) {	// リソース全部落とせたか

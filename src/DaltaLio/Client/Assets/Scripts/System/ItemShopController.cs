@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
-using WA2Data;
+using static WA2Data;
 
 public class ProductItemInfo
 {

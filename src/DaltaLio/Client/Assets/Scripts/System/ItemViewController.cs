@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using WA2Data;
+using static WA2Data;
 
 public class ItemViewController : MonoBehaviour
 {

@@ -77,7 +77,7 @@ public class EvTouchTalk : MonoBehaviour {
             int count = 0;
             foreach( GameObject res_obj in m_ResourceGameObjs )
             {
-                if (ResourceMan.Resource(res_obj).Result == ResourceObj.ResultEnum.OK) count++;
+                if (ResourceMan.Resource(res_obj).Result == ResourceObj.ResultType.OK) count++;
             }
             if (count == Enum.GetValues(typeof(ResourceType)).Length) {
                 IsReady = true;

@@ -62,7 +62,7 @@ public class EvTouchTalkCombo : MonoBehaviour {
             int count = 0;
             foreach (GameObject res_obj in m_ResourceGameObjs)
             {
-                if (ResourceMan.Resource(res_obj).Result == ResourceObj.ResultEnum.OK) count++;
+                if (ResourceMan.Resource(res_obj).Result == ResourceObj.ResultType.OK) count++;
             }
             if (count == Enum.GetValues(typeof(ResourceType)).Length)
             {

@@ -1,6 +1,0 @@
-public enum OneShotFadeType
-{
-    None,
-    In,
-    Out
-}

@@ -1,0 +1,73 @@
+// Stand-in for UnityEngine.Resources: Load reads the asset folder (AssetsPath/Resources/<path>.*) or builds
+// a prefab that the host registered in UnityHost.Prefabs; what is missing comes as a blank of the asked type.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		internal static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
+
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			string key = path + "|" + systemTypeInstance.FullName;
+			Object o;
+			if (s_Cache.TryGetValue(key, out o) && o) return o;
+			Func<Object> make;
+			if (UnityHost.Prefabs.TryGetValue(path, out make)) {
+				o = Pick(UnityHost.BuildAsset(make), systemTypeInstance);
+			} else {
+				string dir = Path.Combine(UnityHost.AssetsPath, "Resources", Path.GetDirectoryName(path) ?? ""), file = null;
+				if (Directory.Exists(dir))
+					foreach (var f in Directory.GetFiles(dir, Path.GetFileName(path) + ".*")) {
+						string ext = Path.GetExtension(f).ToLowerInvariant();
+						if (ext != ".cs" && ext != ".meta" && Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path)) { file = f; break; }
+					}
+				o = MakeAsset(Path.GetFileName(path), file == null ? null : Path.GetExtension(file), file == null ? null : () => File.ReadAllBytes(file), systemTypeInstance, true);
+			}
+			return s_Cache[key] = o;
+		}
+
+		public static void UnloadAsset(Object assetToUnload)
+		{
+			foreach (var k in new List<string>(s_Cache.Keys)) if ((object)s_Cache[k] == (object)assetToUnload) s_Cache.Remove(k);
+		}
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_IsDone = true }; }
+
+		internal static Object Pick(Object o, Type type)
+		{
+			if ((object)o == null || type == null || type.IsInstanceOfType(o)) return o;
+			return typeof(Component).IsAssignableFrom(type) && o is GameObject go ? go.GetComponent(type) : null;
+		}
+
+		/// <summary>An asset of a file (its extension tells its kind) or, if blank, a placeholder of the asked type.</summary>
+		internal static Object MakeAsset(string name, string ext, Func<byte[]> read, Type type, bool blank)
+		{
+			Type kind = ext == null ? null : Kind(ext.ToLowerInvariant());
+			if (type == null || type == typeof(Object)) type = kind ?? (blank ? typeof(GameObject) : null);
+			else if (kind != null && type.IsAssignableFrom(kind)) type = kind;
+			if (type == null) return null;
+			if (type == typeof(TextAsset)) return new TextAsset(name, read != null ? read() : new byte[0]);
+			if (type == typeof(GameObject)) return UnityHost.BuildAsset(() => new GameObject(name));
+			if (typeof(Component).IsAssignableFrom(type)) return UnityHost.BuildAsset(() => new GameObject(name).AddComponent(type));
+			var o = (Object)Object.Create(type);
+			o.m_Name = name;
+			return o;
+		}
+
+		static Type Kind(string ext)
+		{
+			switch (ext) {
+			case ".png": case ".jpg": case ".jpeg": case ".tga": case ".psd": case ".bmp": case ".gif": case ".tif": case ".exr": return typeof(Texture2D);
+			case ".mat": return typeof(Material);
+			case ".wav": case ".mp3": case ".ogg": case ".aif": case ".aiff": return typeof(AudioClip);
+			case ".anim": return typeof(AnimationClip);
+			case ".prefab": return typeof(GameObject);
+			default: return typeof(TextAsset);
+			}
+		}
+	}
+}
