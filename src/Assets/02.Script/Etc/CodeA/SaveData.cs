@@ -21,8 +21,8 @@ public class SaveData
 
 	private static SaveData	m_Instance;
 
-	private Payload			m_Payload			= new Payload();
-	private GameSystemData	m_SystemSaveData	= new GameSystemData();
+	private Payload			m_Payload;
+	private GameSystemData	m_SystemSaveData;
 	private byte[]			m_ItemFlags			= new byte[iItemFlagsLen];
 
 	/// <summary>ファイル未作成（初回起動）</summary>
@@ -67,9 +67,11 @@ public class SaveData
 		get { return Path.Combine(Application.persistentDataPath, FileName); }
 	}
 
-	/// <summary>新規データ</summary>
+	/// <summary>新規データ（前回読み込んだ時の改竄フラグなどを残さないよう作り直す）</summary>
 	private void Initialize()
 	{
+		m_Payload = new Payload();
+		m_SystemSaveData = new GameSystemData();
 		m_Payload.Initialize();
 		m_SystemSaveData.Initialize();
 		System.Array.Clear(m_ItemFlags, 0, iItemFlagsLen);
