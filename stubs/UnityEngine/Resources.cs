@@ -1,7 +1,10 @@
 // Stand-in for UnityEngine.Resources: Load reads the asset folder (AssetsPath/Resources/<path>.*) or builds
 // a prefab that the host registered in UnityHost.Prefabs; what is missing comes as a blank of the asked type.
+// A .prefab file there is plain text: a component's type name on its own line, then field=value lines
+// for its public fields (int, float, bool, string, enum).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 namespace UnityEngine
@@ -26,7 +29,9 @@ namespace UnityEngine
 						string ext = Path.GetExtension(f).ToLowerInvariant();
 						if (ext != ".cs" && ext != ".meta" && Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path)) { file = f; break; }
 					}
-				o = MakeAsset(Path.GetFileName(path), file == null ? null : Path.GetExtension(file), file == null ? null : () => File.ReadAllBytes(file), systemTypeInstance, true);
+				if (file != null && Path.GetExtension(file).ToLowerInvariant() == ".prefab")
+					o = Pick(UnityHost.BuildAsset(() => ReadPrefab(Path.GetFileName(path), File.ReadAllLines(file))), systemTypeInstance);
+				else o = MakeAsset(Path.GetFileName(path), file == null ? null : Path.GetExtension(file), file == null ? null : () => File.ReadAllBytes(file), systemTypeInstance, true);
 			}
 			return s_Cache[key] = o;
 		}
@@ -36,6 +41,28 @@ namespace UnityEngine
 			foreach (var k in new List<string>(s_Cache.Keys)) if ((object)s_Cache[k] == (object)assetToUnload) s_Cache.Remove(k);
 		}
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_IsDone = true }; }
+
+		static GameObject ReadPrefab(string name, string[] lines)
+		{
+			var go = new GameObject(name);
+			Component c = null;
+			foreach (var raw in lines) {
+				string line = raw.Trim();
+				if (line.Length == 0) continue;
+				int eq = line.IndexOf('=');
+				if (eq < 0) { c = go.AddComponent(FindType(line)); continue; }
+				var f = c.GetType().GetField(line.Substring(0, eq).Trim());
+				string v = line.Substring(eq + 1).Trim();
+				f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, v) : Convert.ChangeType(v, f.FieldType, CultureInfo.InvariantCulture));
+			}
+			return go;
+		}
+
+		static Type FindType(string name)
+		{
+			foreach (var a in AppDomain.CurrentDomain.GetAssemblies()) { var t = a.GetType(name); if (t != null) return t; }
+			throw new ArgumentException("No component type " + name);
+		}
 
 		internal static Object Pick(Object o, Type type)
 		{

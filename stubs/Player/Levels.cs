@@ -1,0 +1,177 @@
+// Stands in for Unity's player: the build's level list (level name -> the scene class its scene file
+// holds, as Unity's build settings list the scenes) and, as Unity reads a scene file, the level's objects.
+// Scene and prefab files are not written: every scene level gets its scene class, a UI camera and the
+// managers each scene holds (Fade, BGMController, GameData); the title level alone is laid out in full,
+// with blank art. The prefabs the scenes load (Dialog/Dialog00, the BGM player) are built here.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Levels
+{
+	/// <summary>Level name (the iPhone 5 builds add "5") -> the scene class of its scene file.</summary>
+	public static readonly Dictionary<string, Func<GameObject, MonoBehaviour>> Table = new Dictionary<string, Func<GameObject, MonoBehaviour>> {
+		{ "Title", g => g.AddComponent<TitleScene>() },
+		{ "Communicate", g => g.AddComponent<CommunicateScene>() },
+		{ "Coordinate", g => g.AddComponent<CoordinateScene>() },
+		{ "TrainingTop", g => g.AddComponent<MiniGameSelectScene>() },
+		{ "CharaSelect", g => g.AddComponent<CharaSelectScene>() },
+		{ "Training00", g => g.AddComponent<Training00Scene>() },
+		{ "Training01", g => g.AddComponent<Training01Scene>() },
+		{ "Illust", g => g.AddComponent<IllustScene>() },
+		{ "Copyright", g => g.AddComponent<CopyrightScene>() },
+		{ "Rank", g => g.AddComponent<RankScene>() },
+		{ "AndroidTop", g => g.AddComponent<AndroidTop>() },
+		{ "ExitAndroid", g => g.AddComponent<ExitApplication>() },
+		{ "PV", g => g.AddComponent<PVBaseScene>() },
+		{ "PVSelect", g => g.AddComponent<PVSelectScene>() },
+		{ "ZZZ_StoreService", g => g.AddComponent<DbgStoreFunction>() },
+		{ "ZZZ_ModelCheck", g => g.AddComponent<DbgModelCheck>() },
+	};
+
+	/// <summary>The title's mode buttons, named as TitleScene.CallButton parses them (SceneType names).</summary>
+	public static readonly string[] TitleModes = { "CharaSelect", "Illust", "Rank", "Copyright" };
+
+	public const int LayerGUI0 = 8, LayerGUI1 = 9;
+	const string BGMShotPath = "Sound/BGMShot";
+
+	/// <summary>Registers the prefabs the scenes load.</summary>
+	public static void Install()
+	{
+		UnityHost.Prefabs["Dialog/Dialog00"] = Dialog00;
+		UnityHost.Prefabs[BGMShotPath] = BGMOneShot;
+	}
+
+	/// <summary>Lays out a level's objects and switches them on (Awake after the serialized values are in,
+	/// as in Unity); returns the scene component, or null for a level not in the build.</summary>
+	public static MonoBehaviour Load(string level)
+	{
+		string name = level.EndsWith("5") ? level.Substring(0, level.Length - 1) : level;
+		Func<GameObject, MonoBehaviour> make;
+		if (!Table.TryGetValue(name, out make)) {
+			Debug.LogError("Level '" + level + "' is not in the build");
+			return null;
+		}
+		var roots = new List<GameObject>();
+		MonoBehaviour scene = make(Root(roots, name));
+		var bs = scene as BaseScene;
+		if (bs != null) {
+			GameObject fade = Root(roots, "Fade");
+			fade.AddComponent<GUITexture>();
+			fade.AddComponent<Fade>().nowLoadingTextures = new Texture[0];
+			Root(roots, "BGMController").AddComponent<BGMController>().OneShot = (GameObject)Resources.Load(BGMShotPath);
+			Root(roots, "GameData").AddComponent<GameData>();
+			GameObject cam = Root(roots, "UICamera");
+			cam.transform.position = new Vector3(Screen.width / 2f, -Screen.height / 2f, -10f);
+			bs.targetCamera = cam.AddComponent<Camera>();
+			bs.targetCamera.orthographic = true;
+			bs.targetCamera.orthographicSize = Screen.height / 2f;
+			cam.AddComponent<UICamera>();
+			bs.m_BuildType = name == level ? BaseScene.SceneBuildType.Default : BaseScene.SceneBuildType.iPhone5;
+			bs.sceneType = (SceneType)Enum.Parse(typeof(SceneType), name);
+			if (bs is TitleScene t) {
+				TitleLayout(t, roots);
+			}
+		}
+		foreach (GameObject r in roots) {
+			r.active = true;
+		}
+		return scene;
+	}
+
+	/// <summary>The objects TitleScene looks up: its three root sprites with their managers and materials
+	/// (textures come from the TITMN bundle), the WP text, title_0 / f_new / f_newRank and the mode buttons.</summary>
+	static void TitleLayout(TitleScene t, List<GameObject> roots)
+	{
+		t.m_BGRootSprite = RootSprite(roots, "BGMan", "bg");
+		t.m_ChRootSprite = RootSprite(roots, "ChMan", "ch");
+		t.m_RootSprite = RootSprite(roots, "MenuMan", "menu");
+		GameObject menu = t.m_RootSprite.gameObject;
+		t.m_TextWPValue = Add<SpriteText>("wp_value", menu, 400f, -250f);
+		Add<TouchSprite>("title_0", menu, 320f, -330f).ChangeSize(512f, 48f);
+		Add<TouchSprite>("f_new", menu, 560f, -660f);
+		Add<TouchSprite>("f_newRank", menu, 560f, -330f);
+		for (int i = 0; i < TitleModes.Length; i++) {
+			ButtonSprite b = Add<ButtonSprite>(TitleModes[i], menu, 320f, -560f - 100f * i);
+			b.ChangeSize(400f, 80f);
+			b.targetScale = new Vector2(1.1f, 1.1f);
+			b.animTime = 0.1f;
+			b.gameObject.layer = LayerGUI0;
+			b.gameObject.AddComponent<BoxCollider>().size = new Vector3(400f, 80f, 1f);
+		}
+	}
+
+	static TouchSprite RootSprite(List<GameObject> roots, string manager, string sprite)
+	{
+		GameObject man = Root(roots, manager);
+		man.AddComponent<SpriteManager01>().material = new Material();
+		TouchSprite ts = Add<TouchSprite>(sprite, man, 0f, 0f);
+		ts.parentManager = man.GetComponent<SpriteManager01>();
+		return ts;
+	}
+
+	/// <summary>Dialog/Dialog00: the Dialog with its open/close clips, text, plate and yes/yes/no buttons (layer GUI1).</summary>
+	public static UnityEngine.Object Dialog00()
+	{
+		var go = new GameObject("Dialog00");
+		Animation anim = go.AddComponent<Animation>();
+		foreach (string clip in new[] { "open", "close" }) {
+			anim.AddClip(new AnimationClip { name = clip, length = 0.25f }, clip);
+		}
+		Dialog d = go.AddComponent<Dialog>();
+		d.m_eventListener = go.AddComponent<DialogEventListener>();
+		d.m_rootSprite = Add<TouchSprite>("root", go, 0f, 0f);
+		GameObject root = d.m_rootSprite.gameObject;
+		d.m_plateSprite = Add<TouchSprite>("plate", root, 0f, 0f);
+		d.m_textSprite = Add<SpriteText>("text", root, 0f, 50f);
+		d.m_yesButtonLeft = DialogButton("yes", root, -120f);
+		d.m_yesButtonCenter = DialogButton("yes", root, 0f);
+		d.m_noButton = DialogButton("no", root, 120f);
+		return go;
+	}
+
+	static TouchSprite DialogButton(string name, GameObject root, float x)
+	{
+		TouchSprite b = Add<TouchSprite>(name, root, x, -80f);
+		b.gameObject.layer = LayerGUI1;
+		b.gameObject.AddComponent<BoxCollider>().size = new Vector3(200f, 80f, 1f);
+		return b;
+	}
+
+	/// <summary>BGMController.OneShot: the object each BGM plays on.</summary>
+	static UnityEngine.Object BGMOneShot()
+	{
+		var go = new GameObject("BGMShot");
+		go.AddComponent<AudioSource>();
+		go.AddComponent<BGMShot>();
+		return go;
+	}
+
+	/// <summary>Presses and releases the mouse over a world point as the camera sees it (a user's tap).</summary>
+	public static void Tap(Camera camera, Vector3 world)
+	{
+		Vector3 v = camera.WorldToViewportPoint(world);
+		var p = new Vector3(v.x * Screen.width, v.y * Screen.height, 0f);
+		UnityHost.SetMouse(p, true);
+		UnityHost.Run(6);
+		UnityHost.SetMouse(p, false);
+		UnityHost.Step();
+	}
+
+	// A root object of the level, off until the whole level is laid out.
+	static GameObject Root(List<GameObject> roots, string name)
+	{
+		var go = new GameObject(name);
+		go.active = false;
+		roots.Add(go);
+		return go;
+	}
+
+	static T Add<T>(string name, GameObject parent, float x, float y) where T : Component
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = new Vector3(x, y, 0f);
+		return go.AddComponent<T>();
+	}
+}
