@@ -147,15 +147,20 @@ public static class Levels
 		return go;
 	}
 
-	/// <summary>Presses and releases the mouse over a world point as the camera sees it (a user's tap).</summary>
+	/// <summary>A user's tap on a world point as the camera sees it: a touch on a device, else the mouse.</summary>
 	public static void Tap(Camera camera, Vector3 world)
 	{
 		Vector3 v = camera.WorldToViewportPoint(world);
-		var p = new Vector3(v.x * Screen.width, v.y * Screen.height, 0f);
-		UnityHost.SetMouse(p, true);
-		UnityHost.Run(6);
-		UnityHost.SetMouse(p, false);
-		UnityHost.Step();
+		var p = new Vector2(v.x * Screen.width, v.y * Screen.height);
+		bool device = Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer;
+		for (int i = 0; i < 2; i++) {
+			if (device) {
+				UnityHost.SetTouches(new Touch { fingerId = 0, position = p, phase = i == 0 ? TouchPhase.Began : TouchPhase.Ended });
+			} else {
+				UnityHost.SetMouse(p, i == 0);
+			}
+			UnityHost.Run(i == 0 ? 6 : 1);
+		}
 	}
 
 	// A root object of the level, off until the whole level is laid out.
