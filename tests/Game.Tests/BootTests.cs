@@ -33,6 +33,7 @@ public class BootTests : IDisposable
 	public void Dispose()
 	{
 		UnityHost.PersistentDataPath = null;
+		UnityHost.LevelLoader = null;
 		Directory.Delete(m_SaveDir, true);
 	}
 
