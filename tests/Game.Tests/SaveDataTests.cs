@@ -15,12 +15,6 @@ public class SaveDataTests : IDisposable
 	public SaveDataTests()
 	{
 		UnityHost.PersistentDataPath = m_Dir;
-		// ResourceMan.Awake が読むリソース（代役が prefab ファイルを読めるようになれば不要）
-		UnityHost.Prefabs["ResInfo/AssetBundleVersion"] = () => {
-			GameObject go = new GameObject("AssetBundleVersion");
-			go.AddComponent<ResourceVersion>();
-			return go;
-		};
 		GoogleIAB.TestReset();
 		StartProcess();
 	}
