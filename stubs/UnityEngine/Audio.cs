@@ -16,8 +16,8 @@ namespace UnityEngine
 		[NonSerialized] bool m_Playing;
 		[NonSerialized] float m_Time;
 
-		/// <summary>Changing the clip stops the source.</summary>
-		public AudioClip clip { get => m_Clip; set { Stop(); m_Clip = value; } }
+		/// <summary>Changing the clip stops the source (setting the same clip again does nothing).</summary>
+		public AudioClip clip { get => m_Clip; set { if (ReferenceEquals(value, m_Clip)) return; Stop(); m_Clip = value; } }
 		public bool isPlaying => m_Playing;
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
