@@ -356,3 +356,91 @@ public class ScenePartsTests
 		Assert.Equal(0, PointerSprite.sCounter);
 	}
 }
+
+/// <summary>
+/// EventCommonMessage の中身（種別:ID）を届いた時点で記録するリスナー（テスト用）
+/// </summary>
+public class MessageLog : IEventListener
+{
+	public List<string> m_Log = new List<string>();
+
+	public override bool HandleEvent(BaseEventData _event)
+	{
+		EventCommonMessage msg = (EventCommonMessage)_event;
+		m_Log.Add(msg.Message + ":" + msg.Data);
+		return true;
+	}
+
+	public override string GetName()
+	{
+		return name;
+	}
+}
+
+public class DragSpriteTests
+{
+	PartsScene m_Scene;
+
+	public DragSpriteTests()
+	{
+		m_Scene = Parts.World();
+		UnityHost.Step();
+	}
+
+	[Fact]
+	public void DraggedSpriteFollowsTheFingerTellsThePassedLineOnceAndGoesHome()
+	{
+		MessageLog log = new GameObject("log").AddComponent<MessageLog>();
+		EventManager.Instance.AddListener(log, EventCommonMessage.eventType);
+		TouchSprite root = Parts.Root("drag");
+		GameObject go = new GameObject("item");
+		go.active = false;		// プレハブと同じく、Awake の前にイベントを持たせる
+		go.transform.parent = root.transform;
+		go.transform.position = Parts.World(320f, 160f, 0f);
+		go.layer = LayerMask.NameToLayer("GUI0");
+		go.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
+		DragDropScript item = go.AddComponent<DragDropScript>();
+		item.eventData = new GameObject("itemEvent").AddComponent<EventCommonMessage>();
+		item.ID = 7;
+		go.active = true;
+		root.SetStart();
+
+		Parts.Press(320f, 160f);
+		Assert.False(m_Scene.IsTouchAddSprite);
+		Assert.Equal(2f, go.transform.localScale.x);
+		Parts.Press(500f, 300f);	// コライダーの外でも付いてくる
+		Assert.Equal(Parts.World(500f, 300f, 0f), go.transform.position);
+		Parts.Press(500f, 500f);	// y = -600 の線を越える
+		Parts.Press(500f, 600f);
+		Parts.Release(500f, 600f);
+
+		Assert.Equal(new[] { "1:7", "3:7", "2:7" }, log.m_Log);
+		Assert.Equal(Parts.World(320f, 160f, 0f), go.transform.position);
+		Assert.Equal(1f, go.transform.localScale.x);
+		Assert.True(m_Scene.IsTouchAddSprite);
+	}
+
+	[Fact]
+	public void AlphaSpriteHidesWhenItsAnimatedAlphaReachesZero()
+	{
+		TouchSprite root = Parts.Root("cutin");
+		AlphaSprite cutin = Parts.Sprite<AlphaSprite>(root.transform, "cutin", new Vector3(0f, 0f, 0f), new Vector2(0f, 0f), "GUI0");
+		Animation anim = cutin.gameObject.AddComponent<Animation>();
+		anim.AddClip(new AnimationClip(), "Open");
+		anim.AddClip(new AnimationClip(), "Close");
+		root.SetStart();
+
+		cutin.CloseAnime();
+		Assert.True(anim.IsPlaying("Close"));
+		cutin.m_MyAlpha = 0.5f;		// クリップが動かす値
+		UnityHost.Run(2);
+		Assert.True(cutin.IsDraw);
+		cutin.m_MyAlpha = 0f;
+		UnityHost.Step();
+		Assert.False(cutin.IsDraw);
+
+		cutin.OpenAnime();
+		Assert.True(cutin.IsDraw);
+		Assert.True(anim.IsPlaying("Open"));
+	}
+}
