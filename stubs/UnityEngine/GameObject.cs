@@ -49,7 +49,7 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		internal Component AddComponent(Type type)
 		{
-			var c = (Component)Activator.CreateInstance(type, true);
+			var c = (Component)Create(type);	// as Unity, also a script with no parameterless constructor
 			c.m_GameObject = this;
 			m_Components.Add(c);
 			if (!m_IsAsset && ActiveInHierarchy) UnityHost.Wake(c);

@@ -97,7 +97,15 @@ namespace UnityEngine
 		internal static object Create(Type t)
 		{
 			try { return Activator.CreateInstance(t, true); }
-			catch (MissingMethodException) { return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t); }
+			catch (MissingMethodException) {
+				// no parameterless constructor: the fields as the nearest base class with one sets them up
+				var o = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+				for (var b = t.BaseType; b != null; b = b.BaseType) {
+					var c = b.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+					if (c != null) { c.Invoke(o, null); break; }
+				}
+				return o;
+			}
 		}
 
 		// Unity copies what it serializes: for the game's classes, public fields of serializable types, with

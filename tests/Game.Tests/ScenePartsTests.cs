@@ -186,10 +186,12 @@ public class ScenePartsTests
 	public void TappedButtonScalesThenReachesCallButtonByName()
 	{
 		Menu();
+		m_Button.iSeNo = 3;
 		Parts.Press(320f, 480f);
 		UnityHost.Run(8);
 		Assert.Equal(1.2f, m_Button.transform.localScale.x, 2);
 		Parts.Release(320f, 480f);
+		Assert.False(GameData.Instance.SE_IsStop(3));	// 離した時のSE
 		Assert.Empty(m_Scene.m_Buttons);	// 元の大きさに戻ってから通知
 
 		UnityHost.Run(20);
@@ -442,5 +444,86 @@ public class DragSpriteTests
 		cutin.OpenAnime();
 		Assert.True(cutin.IsDraw);
 		Assert.True(anim.IsPlaying("Open"));
+	}
+}
+
+public class ScrollListTests
+{
+	PartsScene m_Scene;
+
+	public ScrollListTests()
+	{
+		m_Scene = Parts.World();
+		UnityHost.Step();
+	}
+
+	/// <summary>画面中央の 600x200 の枠に 200 幅のセル9個（3ページ）を並べたリスト</summary>
+	SelectSpriteList List(enListSctollType type)
+	{
+		UnityHost.Prefabs["Test/Cell"] = () => {
+			GameObject cell = new GameObject("cell");
+			cell.AddComponent<SpriteItemListData>();
+			return cell;
+		};
+		GameObject go = new GameObject("list");
+		go.transform.position = Parts.World(320f, 480f, 0f);
+		go.AddComponent<BoxCollider>();
+		SelectSpriteList list = go.AddComponent<SelectSpriteList>();
+		list.parentScene = m_Scene;
+		list.targetCamera = m_Scene.targetCamera;
+		list.viewableArea = new Vector2(600f, 200f);
+		list.pageSize = new Vector2(600f, 200f);
+		list.mItemSize = new Vector3(200f, 200f, 0f);
+		list.objectPrefab = (GameObject)Resources.Load("Test/Cell");
+		list.mScrollType = type;
+		list.Initialize(1, 9);
+		return list;
+	}
+
+	/// <summary>セルの並びから読むスクロール位置（0～1、先頭セル x = 20 - 1200 × 位置）</summary>
+	static float Rate(SelectSpriteList list)
+	{
+		return (20f - list.mListObject[0][0].transform.position.x) / 1200f;
+	}
+
+	static void Swipe(float fromX, float toX)
+	{
+		Parts.Press(fromX, 480f);
+		Parts.Press((fromX + toX) * 0.5f, 480f);
+		Parts.Press(toX, 480f);
+		Parts.Release(toX, 480f);
+	}
+
+	[Fact]
+	public void FlickTurnsToTheNextPageAndAShortDragSpringsBack()
+	{
+		SelectSpriteList list = List(enListSctollType.Flick);
+		Swipe(500f, 100f);
+		Assert.True(list.IsScrolling);
+		UnityHost.Run(90);
+		Assert.False(list.IsScrolling);
+		Assert.Equal(1, list.Page);
+		Assert.Equal(0.5f, Rate(list), 3);
+		// 2ページ目の先頭のセルが枠の左端に来る
+		Assert.Equal(20f, list.mListObject[0][3].transform.position.x, 1);
+
+		Swipe(300f, 350f);
+		UnityHost.Run(90);
+		Assert.Equal(1, list.Page);
+		Assert.Equal(0.5f, Rate(list), 3);
+	}
+
+	[Fact]
+	public void OverScrollGoesOnByInertiaPastTheEndAndComesBack()
+	{
+		SelectSpriteList list = List(enListSctollType.Over);
+		Swipe(600f, 100f);
+		float max = 0f;
+		for (int i = 0; i < 180; i++) {
+			UnityHost.Step();
+			max = System.Math.Max(max, Rate(list));
+		}
+		Assert.True(max > 1f);
+		Assert.InRange(Rate(list), 0.99f, 1.001f);
 	}
 }
