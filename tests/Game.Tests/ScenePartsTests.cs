@@ -49,12 +49,17 @@ public class PartsScene : BaseScene
 /// </summary>
 public static class Parts
 {
+	static readonly string s_Data = Path.Combine(Path.GetTempPath(), "parts-" + Guid.NewGuid().ToString("N"));
+
 	/// <summary>Unity の代役と共有の状態を戻し、シーンが探す物を並べてシーンを作る（Start は次のフレーム）</summary>
 	public static PartsScene World()
 	{
 		UnityHost.Reset();
 		EventManager.Instance.Clear();
-		UnityHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "parts-" + Guid.NewGuid().ToString("N"));
+		if (Directory.Exists(s_Data)) {
+			Directory.Delete(s_Data, true);	// セーブデータ無し（初回起動）から
+		}
+		UnityHost.PersistentDataPath = s_Data;
 		// ResourceMan は破棄時に静的リストを null にする（本来アプリ終了時だけ）ので、テスト毎に作り直す
 		foreach (string f in new[] { "m_ObjList", "m_VoiceResInfoList" })
 			typeof(ResourceMan).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new ArrayList());
