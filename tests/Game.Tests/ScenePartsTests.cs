@@ -63,13 +63,7 @@ public static class Parts
 		// ResourceMan は破棄時に静的リストを null にする（本来アプリ終了時だけ）ので、テスト毎に作り直す
 		foreach (string f in new[] { "m_ObjList", "m_VoiceResInfoList" })
 			typeof(ResourceMan).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new ArrayList());
-		UnityHost.Prefabs["ResInfo/AssetBundleVersion"] = () => {
-			ResourceVersion v = new GameObject("AssetBundleVersion").AddComponent<ResourceVersion>();
-			v.iSEExtensionFirst = 100;
-			v.iSEExtensionEnd = 200;
-			return v.gameObject;
-		};
-		UnityHost.Prefabs["Dialog/Dialog00"] = Dialog00;
+		UnityHost.Prefabs["Dialog/Dialog00"] = Levels.Dialog00;
 		UnityHost.Prefabs["Test/OneShot"] = () => Shot<OneShot>("OneShot");
 		UnityHost.Prefabs["Test/BGMShot"] = () => Shot<BGMShot>("BGMShot");
 
@@ -98,30 +92,6 @@ public static class Parts
 		GameObject go = new GameObject(name);
 		go.AddComponent<AudioSource>();
 		go.AddComponent<T>();
-		return go;
-	}
-
-	/// <summary>ダイアログのプレハブ "Dialog/Dialog00"：板・本文・はい（左／中央）・いいえ（レイヤー GUI1）、開閉アニメ各0.25秒</summary>
-	public static GameObject Dialog00()
-	{
-		GameObject go = new GameObject("Dialog00");
-		Animation anim = go.AddComponent<Animation>();
-		foreach (string clip in new[] { "open", "close" }) {
-			anim.AddClip(new AnimationClip { length = 0.25f }, clip);
-		}
-		Dialog dialog = go.AddComponent<Dialog>();
-		dialog.m_eventListener = go.AddComponent<DialogEventListener>();
-		go.AddComponent<SpriteManager01>().material = new Material();
-		TouchSprite root = Sprite<TouchSprite>(go.transform, "root", Vector3.zero, new Vector2(0f, 0f), "GUI1");
-		dialog.m_rootSprite = root;
-		dialog.m_plateSprite = Sprite<TouchSprite>(root.transform, "plate", new Vector3(0f, 0f, 1f), new Vector2(0f, 0f), "GUI1");
-		GameObject text = new GameObject("text");
-		text.transform.parent = root.transform;
-		dialog.m_textSprite = text.AddComponent<SpriteText>();
-		dialog.m_yesButtonLeft = Sprite<TouchSprite>(root.transform, "yes", new Vector3(-100f, -60f, 0f), new Vector2(160f, 60f), "GUI1");
-		dialog.m_yesButtonCenter = Sprite<TouchSprite>(root.transform, "yes", new Vector3(0f, -60f, 0f), new Vector2(160f, 60f), "GUI1");
-		dialog.m_noButton = Sprite<TouchSprite>(root.transform, "no", new Vector3(100f, -60f, 0f), new Vector2(160f, 60f), "GUI1");
-		dialog.m_accessSprite = Sprite<UVAnimSprite>(root.transform, "access", new Vector3(0f, 60f, 0f), new Vector2(0f, 0f), "GUI1");
 		return go;
 	}
 
