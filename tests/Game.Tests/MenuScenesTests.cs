@@ -27,6 +27,8 @@ public class MenuScenesTests : IDisposable
 			MonoBehaviour scene = Levels.Load(level);
 			if (scene is RankScene rank) {
 				RankLayout(rank);
+			} else if (scene is CopyrightScene copyright) {
+				CopyrightLayout(copyright);
 			}
 		};
 	}
@@ -58,9 +60,11 @@ public class MenuScenesTests : IDisposable
 		return (T)BaseScene.SceneObject;
 	}
 
-	static void TapButton(BaseScene scene, TouchSprite button)
+	/// <summary>ボタンを押して、戻りのアニメーションが終わりボタンの仕事が済むまで進める</summary>
+	static void Press(BaseScene scene, TouchSprite button)
 	{
 		Levels.Tap(scene.targetCamera, button.transform.position);
+		UnityHost.Run(10);
 	}
 
 	// ---- シーンファイルの代わり（テクスチャを受けるマネージャー付きのルートスプライトと子スプライト）
@@ -125,7 +129,56 @@ public class MenuScenesTests : IDisposable
 		SaveData.Instance.Load();
 		Assert.Equal(12000, SaveData.Instance.GetPayload.BeforeWP);
 
-		TapButton(rank, rank.m_RootSprite.GetSprite("Title"));
+		Press(rank, rank.m_RootSprite.GetSprite("Title"));
+		RunUntil(() => UnityHost.LoadedLevel == "Title");
+	}
+
+	// ---- 著作権表示
+
+	static readonly string[] CopyrightTexts = { "copyright_01", "copyright_02" };
+
+	static void CopyrightLayout(CopyrightScene copyright)
+	{
+		copyright.m_BGRootSprite = RootSprite("BGMan");
+		copyright.m_RootSpriteMenu = RootSprite("MenuMan");
+		Button("btn_back", copyright.m_RootSpriteMenu, 100f, -900f);
+		copyright.m_RootSpriteFrame = RootSprite("FrameMan");
+		TouchSprite line = Add<TouchSprite>("page_line", copyright.m_RootSpriteFrame, 320f, -800f);
+		Add<TouchSprite>("page_num", line, -20f, 0f);
+		Add<TouchSprite>("page_max", line, 20f, 0f);
+		Button("btn_page_pre", copyright.m_RootSpriteFrame, 100f, -800f);
+		Button("btn_page_next", copyright.m_RootSpriteFrame, 540f, -800f);
+		copyright.m_CopyrightText = new GameObject("copyright_text").AddComponent<SpriteText>();
+		copyright.m_copyrightAssetName = CopyrightTexts;
+		copyright.m_ViewLength = 3;
+	}
+
+	[Fact]
+	public void CopyrightPagesThroughItsTextsAndGoesBackToTheTitle()
+	{
+		// 1ページ3行：5行の文書は2ページ、2行の文書は1ページ
+		string[] first = File.ReadAllText(Path.Combine(UnityHost.AssetsPath, "Resources/Copyright", CopyrightTexts[0] + ".txt")).Split('\n');
+		string[] pages = {
+			string.Join("\n", first, 0, 3), string.Join("\n", first, 3, 2),
+			File.ReadAllText(Path.Combine(UnityHost.AssetsPath, "Resources/Copyright", CopyrightTexts[1] + ".txt")),
+		};
+		CopyrightScene copyright = Enter<CopyrightScene>("Copyright", 0, 0);
+		TouchSprite frame = copyright.m_RootSpriteFrame, pre = frame.GetSprite("btn_page_pre"), next = frame.GetSprite("btn_page_next");
+		Assert.Equal(160 + 16 * 2, frame.GetSprite("page_max").pixelX);	// 数字の絵（0から）
+
+		for (int page = 0; page < pages.Length; page++) {
+			if (page > 0) {
+				Press(copyright, next);
+			}
+			Assert.Equal(pages[page], copyright.m_CopyrightText.Text);
+			Assert.Equal(160 + 16 * page, frame.GetSprite("page_num").pixelX);
+			Assert.Equal(page > 0, pre.IsDraw);
+			Assert.Equal(page < pages.Length - 1, next.IsDraw);
+		}
+		Press(copyright, pre);
+		Assert.Equal(pages[1], copyright.m_CopyrightText.Text);
+
+		Press(copyright, copyright.m_RootSpriteMenu.GetSprite("btn_back"));
 		RunUntil(() => UnityHost.LoadedLevel == "Title");
 	}
 }
