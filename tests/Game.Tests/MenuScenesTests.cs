@@ -29,6 +29,8 @@ public class MenuScenesTests : IDisposable
 				RankLayout(rank);
 			} else if (scene is CopyrightScene copyright) {
 				CopyrightLayout(copyright);
+			} else if (scene is IllustScene illust) {
+				IllustLayout(illust);
 			}
 		};
 	}
@@ -60,7 +62,7 @@ public class MenuScenesTests : IDisposable
 		return (T)BaseScene.SceneObject;
 	}
 
-	/// <summary>ボタンを押して、戻りのアニメーションが終わりボタンの仕事が済むまで進める</summary>
+	/// <summary>スプライトをタップして、ボタンの戻りのアニメーションやその後の仕事が済むまで進める</summary>
 	static void Press(BaseScene scene, TouchSprite button)
 	{
 		Levels.Tap(scene.targetCamera, button.transform.position);
@@ -69,12 +71,18 @@ public class MenuScenesTests : IDisposable
 
 	// ---- シーンファイルの代わり（テクスチャを受けるマネージャー付きのルートスプライトと子スプライト）
 
+	static SpriteManager01 Manager(string name)
+	{
+		SpriteManager01 man = new GameObject(name).AddComponent<SpriteManager01>();
+		man.material = new Material();
+		return man;
+	}
+
 	static TouchSprite RootSprite(string manager)
 	{
-		var man = new GameObject(manager);
-		TouchSprite root = Add<TouchSprite>("root", man.transform, 0f, 0f);
-		root.parentManager = man.AddComponent<SpriteManager01>();
-		root.parentManager.material = new Material();
+		SpriteManager01 man = Manager(manager);
+		TouchSprite root = Add<TouchSprite>("root", man, 0f, 0f);
+		root.parentManager = man;
 		return root;
 	}
 
@@ -86,9 +94,20 @@ public class MenuScenesTests : IDisposable
 		return go.AddComponent<T>();
 	}
 
-	static ButtonSprite Button(string name, Component parent, float x, float y)
+	/// <summary>プレハブ（シーンに無いアセット。スクリプトは起きず、Instantiate で複製される）</summary>
+	static GameObject Prefab(string name, Action<GameObject> build)
 	{
-		ButtonSprite b = Add<ButtonSprite>(name, parent, x, y);
+		UnityHost.Prefabs["MenuScenesTests/" + name] = () => {
+			var go = new GameObject(name);
+			build(go);
+			return go;
+		};
+		return (GameObject)Resources.Load("MenuScenesTests/" + name);
+	}
+
+	static T Button<T>(string name, Component parent, float x, float y) where T : ButtonSprite
+	{
+		T b = Add<T>(name, parent, x, y);
 		b.ChangeSize(100f, 60f);
 		b.animTime = 0.1f;
 		b.gameObject.layer = Levels.LayerGUI0;
@@ -109,7 +128,7 @@ public class MenuScenesTests : IDisposable
 			Add<AlphaAnimSprite>(proof.name + "_on", proof, 0f, 0f);
 		}
 		Add<TouchSprite>("crystal_icon", rank.m_RootSprite, 80f, 0f);
-		Button("Title", rank.m_RootSprite, 100f, -900f);
+		Button<ButtonSprite>("Title", rank.m_RootSprite, 100f, -900f);
 	}
 
 	[Fact]
@@ -141,13 +160,13 @@ public class MenuScenesTests : IDisposable
 	{
 		copyright.m_BGRootSprite = RootSprite("BGMan");
 		copyright.m_RootSpriteMenu = RootSprite("MenuMan");
-		Button("btn_back", copyright.m_RootSpriteMenu, 100f, -900f);
+		Button<ButtonSprite>("btn_back", copyright.m_RootSpriteMenu, 100f, -900f);
 		copyright.m_RootSpriteFrame = RootSprite("FrameMan");
 		TouchSprite line = Add<TouchSprite>("page_line", copyright.m_RootSpriteFrame, 320f, -800f);
 		Add<TouchSprite>("page_num", line, -20f, 0f);
 		Add<TouchSprite>("page_max", line, 20f, 0f);
-		Button("btn_page_pre", copyright.m_RootSpriteFrame, 100f, -800f);
-		Button("btn_page_next", copyright.m_RootSpriteFrame, 540f, -800f);
+		Button<ButtonSprite>("btn_page_pre", copyright.m_RootSpriteFrame, 100f, -800f);
+		Button<ButtonSprite>("btn_page_next", copyright.m_RootSpriteFrame, 540f, -800f);
 		copyright.m_CopyrightText = new GameObject("copyright_text").AddComponent<SpriteText>();
 		copyright.m_copyrightAssetName = CopyrightTexts;
 		copyright.m_ViewLength = 3;
@@ -180,5 +199,79 @@ public class MenuScenesTests : IDisposable
 
 		Press(copyright, copyright.m_RootSpriteMenu.GetSprite("btn_back"));
 		RunUntil(() => UnityHost.LoadedLevel == "Title");
+	}
+
+	// ---- イラスト
+
+	static void IllustLayout(IllustScene illust)
+	{
+		illust.m_RootSpriteMenu = RootSprite("Menu");
+		illust.m_RootSpriteBG = RootSprite("BGSpriteMan");
+		illust.m_RootSpriteWindow = RootSprite("Window");
+		Button<ButtonSprite>("btn_back", illust.m_RootSpriteWindow, 100f, -900f);
+		Add<TouchSprite>("msg_win", illust.m_RootSpriteWindow, 320f, -80f);
+		new GameObject("msg_text").AddComponent<SpriteText>();
+		illust.m_RootSpriteFrame = RootSprite("ThumbFrame");
+		Add<TouchSprite>("page_num", Add<TouchSprite>("page_line", illust.m_RootSpriteFrame, 320f, -860f), 0f, 0f);
+		illust.m_ArrowLeft = Button<ButtonZoomAnimSprite>("btn_page_pre", illust.m_RootSpriteFrame, 40f, -480f);
+		illust.m_ArrowRight = Button<ButtonZoomAnimSprite>("btn_page_next", illust.m_RootSpriteFrame, 600f, -480f);
+		foreach (string man in new[] { "Thumbnail", "IllustView1", "IllustView2", "IllustView3" }) {
+			Manager(man);
+		}
+		illust.m_SelectThumbList = ScrollList(illust, "ThumbList");
+		illust.m_SelectViewList = ScrollList(illust, "ViewList");
+		illust.m_ThumbnailViewItem = Prefab("ThumbnailViewItem", go => go.AddComponent<IllustThumbnailViewItem>());
+		illust.m_ThumbnailData = Prefab("ThumbnailData", go => {
+			IllustThumbnailData data = go.AddComponent<IllustThumbnailData>();
+			data.m_QuestionSprite = Add<TouchSprite>("question", go.transform, 0f, 0f);
+			data.m_IllustSprite = Add<TouchSprite>("illust", go.transform, 0f, 0f);
+			data.m_IllustSprite.eventData = data.m_IllustSprite.gameObject.AddComponent<EventThumbnailButton>();
+			data.m_IllustSprite.gameObject.layer = Levels.LayerGUI0;
+			data.m_IllustSprite.gameObject.AddComponent<BoxCollider>().size = new Vector3(128f, 200f, 1f);
+			data.m_RequireWP = new GameObject("require_wp").AddComponent<SpriteText>();
+			data.m_RequireWP.transform.parent = go.transform;
+		});
+		illust.m_ViewItem = Prefab("ViewItem", go => go.AddComponent<IllustViewItem>().m_ViewSprite = Add<TouchSprite>("view", go.transform, 0f, 0f));
+	}
+
+	// 1ページ＝画面1枚の横スクロールのリスト（触れる範囲はコライダー、レイヤーは既定）
+	static SelectSpriteList ScrollList(IllustScene illust, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.position = new Vector3(320f, -480f, 0f);
+		go.AddComponent<BoxCollider>();
+		SelectSpriteList list = go.AddComponent<SelectSpriteList>();
+		list.parentScene = illust;
+		list.targetCamera = illust.targetCamera;
+		list.mItemSize = new Vector3(640f, 960f, 0f);
+		list.viewableArea = list.pageSize = new Vector2(640f, 960f);
+		return list;
+	}
+
+	[Fact]
+	public void IllustShowsTheThumbnailsTheWPUnlocksAndATapViewsOneAndMarksItLooked()
+	{
+		// 5000 WP で見られるのは3枚（1000・3000・5000）、4枚目は 8000 から
+		IllustScene illust = Enter<IllustScene>("Illust", 5000, 0);
+		SpriteText msg = GameObject.Find("msg_text").GetComponent<SpriteText>();
+		RunUntil(() => msg.Text == "閲覧したいイラストを\n選択してください");	// 絵を読み終えて一覧に
+		IllustThumbnailData[] page = illust.m_SelectThumbList.mListObject[0][0].GetComponent<IllustThumbnailViewItem>().m_IllustDataList;
+		for (int n = 0; n < page.Length; n++) {
+			Assert.Equal(n < 3, page[n].m_IllustSprite.IsDraw);
+		}
+		Assert.Equal("WP 8000", page[3].m_RequireWP.Text);
+		Assert.False(page[3].m_RequireWP.IsHidden());
+		Payload payload = CoreData.Instance.GetSaveData.GetPayload;
+		Assert.Equal(0, payload.GetLookedIllustNum());
+
+		Press(illust, page[1].m_IllustSprite);
+
+		// 2枚目を全画面で表示し、見たことを記録
+		Assert.Equal(1, illust.m_SelectViewList.Page);
+		TouchSprite view = illust.m_SelectViewList.mListObject[0][1].GetComponent<IllustViewItem>().m_ViewSprite;
+		Assert.True(view.IsDraw);
+		Assert.Equal("2D_01A_illustration_02", view.parentManager.material.mainTexture.name);
+		Assert.True(payload.IsLookedIllust(1));
+		Assert.Equal(1, payload.GetLookedIllustNum());
 	}
 }
