@@ -50,10 +50,11 @@ public class MenuScenesTests : IDisposable
 		Assert.True(done());
 	}
 
-	/// <summary>セーブしてからレベルを読み込み、フェードインが終わって触れるようになるまで進める</summary>
+	/// <summary>新しいセーブにWPを入れて保存してからレベルを読み込み、フェードインが終わって触れるようになるまで進める</summary>
 	static T Enter<T>(string level, int wp, int beforeWP) where T : BaseScene
 	{
 		Payload p = SaveData.Instance.GetPayload;
+		p.Initialize();
 		p.WP = wp;
 		p.BeforeWP = beforeWP;
 		SaveData.Instance.Save();
@@ -124,7 +125,6 @@ public class MenuScenesTests : IDisposable
 		rank.m_RootSprite = RootSprite("MenuMan");
 		for (int i = 1; i <= RankScene.iWPRankMax; i++) {
 			ToggleSprite proof = Add<ToggleSprite>(string.Format("p_proof_{0:D2}", i), rank.m_RootSprite, 320f, -168f - 56f * (i - 1));
-			proof.m_OnUV = new Rect(0f, 48f * i, 300f, 48f);
 			Add<AlphaAnimSprite>(proof.name + "_on", proof, 0f, 0f);
 		}
 		Add<TouchSprite>("crystal_icon", rank.m_RootSprite, 80f, 0f);
@@ -209,12 +209,11 @@ public class MenuScenesTests : IDisposable
 		illust.m_RootSpriteBG = RootSprite("BGSpriteMan");
 		illust.m_RootSpriteWindow = RootSprite("Window");
 		Button<ButtonSprite>("btn_back", illust.m_RootSpriteWindow, 100f, -900f);
-		Add<TouchSprite>("msg_win", illust.m_RootSpriteWindow, 320f, -80f);
 		new GameObject("msg_text").AddComponent<SpriteText>();
 		illust.m_RootSpriteFrame = RootSprite("ThumbFrame");
 		Add<TouchSprite>("page_num", Add<TouchSprite>("page_line", illust.m_RootSpriteFrame, 320f, -860f), 0f, 0f);
-		illust.m_ArrowLeft = Button<ButtonZoomAnimSprite>("btn_page_pre", illust.m_RootSpriteFrame, 40f, -480f);
-		illust.m_ArrowRight = Button<ButtonZoomAnimSprite>("btn_page_next", illust.m_RootSpriteFrame, 600f, -480f);
+		illust.m_ArrowLeft = Add<ButtonZoomAnimSprite>("btn_page_pre", illust.m_RootSpriteFrame, 40f, -480f);
+		illust.m_ArrowRight = Add<ButtonZoomAnimSprite>("btn_page_next", illust.m_RootSpriteFrame, 600f, -480f);
 		foreach (string man in new[] { "Thumbnail", "IllustView1", "IllustView2", "IllustView3" }) {
 			Manager(man);
 		}
