@@ -1,0 +1,179 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// ミニゲーム選択（TrainingTop）、ダンスのミニゲーム（Training00）、着替え（Coordinate）、コミュニケーション（Communicate）
+/// レベルは Player（Unityのプレイヤーの代役）で作り、各シーンがシーンファイルで持つ値はここで足す
+/// </summary>
+public class TrainingCommunicateTests : IDisposable
+{
+	readonly string m_SaveDir = Path.Combine(Path.GetTempPath(), "training-tests-" + Guid.NewGuid().ToString("N"));
+
+	public TrainingCommunicateTests()
+	{
+		UnityHost.Reset();
+		EventManager.Instance.Clear();
+		UnityHost.PersistentDataPath = Directory.CreateDirectory(m_SaveDir).FullName;
+		// ResourceMan の静的な状態は本来アプリ終了まで残るので作り直す
+		const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
+		typeof(ResourceMan).GetField("m_ObjList", flags).SetValue(null, new ArrayList());
+		typeof(ResourceMan).GetField("m_VoiceResInfoList", flags).SetValue(null, new ArrayList());
+		SaveData.Instance.Load();
+		Levels.Install();
+		UnityHost.Prefabs[Ball] = MakeBall;
+		UnityHost.Prefabs[Popup] = () => Sprite<PopupGameValueSprite>("popup", null).gameObject;
+		for (int i = 0; i < 4; i++) {
+			string name = "Rank" + (GameRank)i;
+			UnityHost.Prefabs["Fixture/" + name] = () => Sprite<RankImgSprite>(name, null).gameObject;
+		}
+		UnityHost.LevelLoader = level => {
+			MonoBehaviour scene = Levels.Load(level);
+			if (scene is Training00Scene t) {
+				Training00Layout(t);
+			}
+		};
+	}
+
+	public void Dispose()
+	{
+		UnityHost.PersistentDataPath = null;
+		UnityHost.LevelLoader = null;
+		Directory.Delete(m_SaveDir, true);
+	}
+
+	const string Ball = "Fixture/MiniGameBall", Popup = "Fixture/Popup";
+
+	static void RunUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 1800 && !done(); i++) {
+			UnityHost.Step();
+		}
+		Assert.True(done());
+	}
+
+	static T Scene<T>(string level) where T : BaseScene
+	{
+		Application.LoadLevel(level);
+		UnityHost.Step();
+		return (T)BaseScene.SceneObject;
+	}
+
+	// ---- 部品 ----
+
+	static T Sprite<T>(string name, GameObject parent, float x = 0f, float y = 0f) where T : TouchSprite
+	{
+		var go = new GameObject(name);
+		if (parent != null) {
+			go.transform.parent = parent.transform;
+		}
+		go.transform.localPosition = new Vector3(x, y, 0f);
+		return go.AddComponent<T>();
+	}
+
+	/// <summary>マネージャー（マテリアル付き）の下の、名前の付いたルートスプライト</summary>
+	static TouchSprite Root(BaseScene scene, string name)
+	{
+		var man = new GameObject(name + "Man");
+		man.transform.parent = scene.transform;
+		man.AddComponent<SpriteManager01>().material = new Material();
+		TouchSprite root = Sprite<TouchSprite>(name, man);
+		root.parentManager = man.GetComponent<SpriteManager01>();
+		return root;
+	}
+
+	/// <summary>タップできるボタン（レイヤーGUI0、コライダー付き）</summary>
+	static T Button<T>(string name, TouchSprite root, float x, float y) where T : ButtonSprite
+	{
+		T b = Sprite<T>(name, root.gameObject, x, y);
+		b.ChangeSize(120f, 80f);
+		b.animTime = 0.1f;
+		b.gameObject.layer = Levels.LayerGUI0;
+		b.gameObject.AddComponent<BoxCollider>().size = new Vector3(120f, 80f, 1f);
+		return b;
+	}
+
+	static void Tap(BaseScene scene, Component target)
+	{
+		Levels.Tap(scene.targetCamera, target.transform.position);
+	}
+
+	// ---- Training00 ----
+
+	/// <summary>ミニゲームのボタン：当たり判定とPerfect・リングの子スプライト</summary>
+	static UnityEngine.Object MakeBall()
+	{
+		MiniGameBallSprite ball = Sprite<MiniGameBallSprite>("ball", null);
+		ball.isMultiTouch = true;
+		ball.gameObject.layer = Levels.LayerGUI0;
+		ball.gameObject.AddComponent<BoxCollider>();
+		ball.m_PerfectSprite = Sprite<TouchSprite>("perfect", ball.gameObject);
+		ball.m_RingSprite = Sprite<TouchSprite>("ring", ball.gameObject);
+		return ball.gameObject;
+	}
+
+	/// <summary>Training00のシーンファイル：メニュー・結果のスプライトとボタン、譜面（タップ1つ）、ランク別WP</summary>
+	static void Training00Layout(Training00Scene t)
+	{
+		t.gameObject.name = "Scene";	// MiniGameBallSprite が名前で探す
+		t.m_AudioSourceSE10 = t.gameObject.AddComponent<AudioSource>();
+		var c = new TrainingMiniGameController();
+		t.m_Controller = c;
+		c.parentScene = t;
+		c.m_MenuTextureName = "2D_01A_game_menu";
+		c.m_RootSpriteMenu = Root(t, "menu");
+		c.m_RootSpriteComboMenu = Root(t, "combo");
+		c.m_RootSpriteFilter = Root(t, "filter");
+		c.m_RootSpriteResult = Root(t, "result");
+		c.m_RootSpriteBG = Root(t, "bg");
+		c.m_SpriteManBG = c.m_RootSpriteBG.parentManager;
+		c.m_BackButton = Button<ButtonSprite>("btn_back", c.m_RootSpriteMenu, 60f, -60f);
+		foreach (string name in new[] { "btn_retry", "btn_situation", "btn_game" }) {
+			Button<ButtonSprite>(name, c.m_RootSpriteResult, 320f, -700f - 100f * Array.IndexOf(new[] { "btn_retry", "btn_situation", "btn_game" }, name));
+		}
+		c.m_ButtonPrefab = (GameObject)Resources.Load(Ball);
+		c.m_PopupPrefab = (GameObject)Resources.Load(Popup);
+		c.m_RankImgPrefabs = new GameObject[4];
+		for (int i = 0; i < 4; i++) {
+			c.m_RankImgPrefabs[i] = (GameObject)Resources.Load("Fixture/Rank" + (GameRank)i);
+		}
+		c.m_TrainingScores = new[] { new BaseMiniGameController.GameScore {
+			m_Buttons = new[] { new BaseMiniGameController.ButtonScore { time = 0.5f, type = MiniGameButtonType.Tap, num = 1, pos = new Vector3(320f, -480f, 0f) } },
+			m_EndMotionTime = 1.5f, m_EndVoiceTime = 2f, m_GameEndTime = 3f } };
+		c.m_ButtonStateTimes = new[] { 0.3f, 0.3f, 0.3f, 0.3f, 0.3f };	// タップ1: Bad1, Good1, Perfect, Good2, Bad2
+		c.m_ButtonUV = new Rect[4];
+		c.m_PerfectUV = new Rect[1];
+		c.m_RingUV = new Rect[1];
+		c.m_WPData = t.gameObject.AddComponent<MinigameWPData>();
+		c.m_WPData.m_TrainingWP = new[] { new MiniGameWPDataItem { m_ID = 1, m_RankWP = new[] { 10, 20, 30, 40 } } };
+		c.m_DanceSpeedWait = new[] { 1f };
+		c.m_DanceSpeedRhythm = new[] { 1f };
+	}
+
+	[Fact]
+	public void Training00RunsFromStartToResultATapOnTimeScoresRankSAndItsWP()
+	{
+		Training00Scene.MGType = MiniGameType.Training;
+		Training00Scene.TrainingNo = 1;
+		var scene = Scene<Training00Scene>("Training00");
+		TrainingMiniGameController c = scene.m_Controller;
+
+		RunUntil(() => c.m_RootSpriteComboMenu.GetComponentInChildren<MiniGameBallSprite>() != null);
+		Assert.True(c.m_BackButton.IsTouch);
+		MiniGameBallSprite ball = c.m_RootSpriteComboMenu.GetComponentInChildren<MiniGameBallSprite>();
+		UnityHost.Run(44);	// Bad1・Good1（0.6秒）の後のPerfectの中ほど（タップは押した時に判定）
+		Tap(scene, ball);
+		RunUntil(() => c.m_RootSpriteResult.GetComponentInChildren<RankImgSprite>() != null);
+
+		Assert.Equal("RankRANK_S(Clone)", c.m_RootSpriteResult.GetComponentInChildren<RankImgSprite>().name);
+		Assert.Equal(40, CoreData.Instance.WP);
+		Assert.False(c.m_BackButton.IsTouch);
+		Tap(scene, c.m_RootSpriteResult.GetSprite("btn_situation"));
+		RunUntil(() => UnityHost.LoadedLevel == "TrainingTop");
+		SaveData.Instance.Load();
+		Assert.Equal(40, SaveData.Instance.GetPayload.WP);	// 出る時にセーブする
+	}
+}
