@@ -30,10 +30,14 @@ public class TrainingCommunicateTests : IDisposable
 			string name = "Rank" + (GameRank)i;
 			UnityHost.Prefabs["Fixture/" + name] = () => Sprite<RankImgSprite>(name, null).gameObject;
 		}
+		UnityHost.Prefabs["Line/TrailLine"] = () => new GameObject("TrailLine").AddComponent<TrailRenderer>().gameObject;
+		UnityHost.Prefabs["Effect/EfeTouchEvent/EfeTouchEvent"] = () => new GameObject("EfeTouchEvent").AddComponent<ParticleSystem>().gameObject;
 		UnityHost.LevelLoader = level => {
 			MonoBehaviour scene = Levels.Load(level);
 			if (scene is Training00Scene t) {
 				Training00Layout(t);
+			} else if (scene is CommunicateScene cs) {
+				CommunicateLayout(cs);
 			}
 		};
 	}
@@ -175,5 +179,81 @@ public class TrainingCommunicateTests : IDisposable
 		RunUntil(() => UnityHost.LoadedLevel == "TrainingTop");
 		SaveData.Instance.Load();
 		Assert.Equal(40, SaveData.Instance.GetPayload.WP);	// 出る時にセーブする
+	}
+
+	// ---- Communicate ----
+
+	/// <summary>Communicateのシーンファイル：コックピット（メニュー・隠しメニュー・会話ウィンドウ・背景・日時と会話の文字）と全画面のタッチ</summary>
+	static void CommunicateLayout(CommunicateScene s)
+	{
+		s.m_MainCamera = new GameObject("MainCamera");
+		s.m_MainCamera.transform.parent = s.transform;
+		var k = new GameObject("Cockpit").AddComponent<CommunicateCockpit>();
+		k.transform.parent = s.transform;
+		s.m_Cockpit = k;
+		k.m_MenuRootSprite = Root(s, "menu");
+		k.m_MenuHideRootSprite = Root(s, "menuHide");
+		k.m_MenuHideRootSprite.isDraw = false;
+		foreach (TouchSprite root in new[] { k.m_MenuRootSprite, k.m_MenuHideRootSprite }) {
+			Sprite<TouchSprite>("week", root.gameObject);
+			string[] names = { "b_win", "b_clothes", "b_return" };
+			for (int i = 0; i < names.Length; i++) {
+				Button<ButtonSprite>(names[i], root, 100f + 150f * i, root.isDraw ? -900f : -60f).isDraw = root.isDraw;
+			}
+		}
+		k.m_TalkRootSprite = Root(s, "talk");
+		Sprite<TouchSprite>("Name", k.m_TalkRootSprite.gameObject);
+		Sprite<TouchSprite>("TalkWindow", k.m_TalkRootSprite.gameObject);
+		k.m_BGRootSprite = Root(s, "bg");
+		k.m_DispCTRLTexts = new SpriteText[3];
+		string[] texts = { "Date", "Time", "Text" };
+		for (int i = 0; i < texts.Length; i++) {
+			k.m_DispCTRLTexts[i] = new GameObject(texts[i]).AddComponent<SpriteText>();
+			k.m_DispCTRLTexts[i].transform.parent = k.transform;
+		}
+		var window = new GameObject("TalkWindowMan");
+		window.transform.parent = k.transform;
+		Animation anim = window.AddComponent<Animation>();
+		foreach (string clip in new[] { "TalkWindowOpen", "TalkWindowClose" }) {
+			anim.AddClip(new AnimationClip { name = clip, length = 0.25f }, clip);
+		}
+		k.m_TalkWindowMan = window.AddComponent<TalkWindowMan>();
+		k.m_EffectParent = k.transform;
+		k.m_EfeTouchEventColor = new Color[3];
+		MultiTouchCtrl pad = Sprite<MultiTouchCtrl>("MultiTouchCtrl", s.gameObject, 320f, -480f);
+		pad.transform.localPosition = new Vector3(320f, -480f, 5f);	// ボタンより奥
+		pad.gameObject.layer = Levels.LayerGUI0;
+		pad.gameObject.AddComponent<BoxCollider>().size = new Vector3(640f, 960f, 1f);
+		pad.eventData = pad.gameObject.AddComponent<EventMultiTouchCtrl>();
+	}
+
+	[Fact]
+	public void CommunicateShowsTheHeroineATouchPlaysATalkThatMovesFavorabilityAndWPAndReturnGoesToCharaSelect()
+	{
+		// キャラ選択で始めたせつなのデータ（好感度1500）
+		SaveData.Instance.GetPayload.GetPlayData(WA2Data.CharacterType.Setuna).Initialize(WA2Data.CharacterType.Setuna);
+		SaveData.Instance.Save();
+		var scene = Scene<CommunicateScene>("Communicate");
+		RunUntil(() => scene.IsActiveTouch);
+		Assert.True(scene.MainActor().IsReady);
+		Assert.Equal(WA2Actress.FacialExpressionType.Impassivity, scene.MainActor().Expression);	// 好感度1500（レベル2）の顔
+		float favorable = GameData.Instance.Favorable;
+
+		UnityEngine.Random.seed = 1;	// 応援・衣装別の抽選は外れる
+		Levels.Tap(scene.targetCamera, new Vector3(320f, -480f, 0f));
+		SpriteText text = scene.m_Cockpit.m_DispCTRLTexts[2];
+		RunUntil(() => text.Text == "タップ");
+
+		Assert.Equal(favorable + 10, GameData.Instance.Favorable);
+		Assert.Equal(5, CoreData.Instance.WP);
+		RunUntil(() => !scene.m_Cockpit.TalkWindowEnable && scene.m_Cockpit.m_MenuRootSprite.GetSprite("b_return").IsTouch);
+		Tap(scene, scene.m_Cockpit.m_MenuRootSprite.GetSprite("b_return"));
+		Dialog dialog = scene.DlgMan.GetDialogObject().GetComponent<Dialog>();
+		RunUntil(() => dialog.Status == DialogState.Opened);
+		Assert.Equal(BaseScene.MSGCommunicateExit, dialog.Text);
+		Tap(scene, dialog.m_yesButtonLeft);
+		RunUntil(() => UnityHost.LoadedLevel == "CharaSelect");
+		SaveData.Instance.Load();
+		Assert.Equal(5, SaveData.Instance.GetPayload.WP);
 	}
 }
