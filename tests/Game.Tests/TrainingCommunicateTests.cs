@@ -23,6 +23,7 @@ public class TrainingCommunicateTests : IDisposable
 		typeof(ResourceMan).GetField("m_ObjList", flags).SetValue(null, new ArrayList());
 		typeof(ResourceMan).GetField("m_VoiceResInfoList", flags).SetValue(null, new ArrayList());
 		SaveData.Instance.Load();
+		GoogleIAB.TestReset();
 		Levels.Install();
 		UnityHost.Prefabs[Ball] = MakeBall;
 		UnityHost.Prefabs[Popup] = () => Sprite<PopupGameValueSprite>("popup", null).gameObject;
@@ -38,12 +39,15 @@ public class TrainingCommunicateTests : IDisposable
 				Training00Layout(t);
 			} else if (scene is CommunicateScene cs) {
 				CommunicateLayout(cs);
+			} else if (scene is CoordinateScene co) {
+				CoordinateLayout(co);
 			}
 		};
 	}
 
 	public void Dispose()
 	{
+		GoogleIAB.TestReset();
 		UnityHost.PersistentDataPath = null;
 		UnityHost.LevelLoader = null;
 		Directory.Delete(m_SaveDir, true);
@@ -103,6 +107,14 @@ public class TrainingCommunicateTests : IDisposable
 	static void Tap(BaseScene scene, Component target)
 	{
 		Levels.Tap(scene.targetCamera, target.transform.position);
+		UnityHost.Run(15);	// ボタンは戻りのアニメーションが終わってから働く
+	}
+
+	/// <summary>キャラ選択でせつなを選んで始めたデータ（好感度1500）を保存しておく</summary>
+	static void SetunaStarted()
+	{
+		SaveData.Instance.GetPayload.GetPlayData(WA2Data.CharacterType.Setuna).Initialize(WA2Data.CharacterType.Setuna);
+		SaveData.Instance.Save();
 	}
 
 	// ---- Training00 ----
@@ -230,9 +242,7 @@ public class TrainingCommunicateTests : IDisposable
 	[Fact]
 	public void CommunicateShowsTheHeroineATouchPlaysATalkThatMovesFavorabilityAndWPAndReturnGoesToCharaSelect()
 	{
-		// キャラ選択で始めたせつなのデータ（好感度1500）
-		SaveData.Instance.GetPayload.GetPlayData(WA2Data.CharacterType.Setuna).Initialize(WA2Data.CharacterType.Setuna);
-		SaveData.Instance.Save();
+		SetunaStarted();
 		var scene = Scene<CommunicateScene>("Communicate");
 		RunUntil(() => scene.IsActiveTouch);
 		Assert.True(scene.MainActor().IsReady);
@@ -255,5 +265,62 @@ public class TrainingCommunicateTests : IDisposable
 		RunUntil(() => UnityHost.LoadedLevel == "CharaSelect");
 		SaveData.Instance.Load();
 		Assert.Equal(5, SaveData.Instance.GetPayload.WP);
+	}
+
+	// ---- Coordinate ----
+
+	/// <summary>Coordinateのシーンファイル：商品データ、コントローラー（メニューのボタンと矢印、背景2枚、名前と番号、キャリア）</summary>
+	static void CoordinateLayout(CoordinateScene s)
+	{
+		s.gameObject.AddComponent<AcClothes>();
+		s.gameObject.AddComponent<AcHeadAccessory>();
+		s.gameObject.AddComponent<AcFaceAccessory>();
+		s.gameObject.AddComponent<AcBG2D>();
+		s.m_MainCamera = new GameObject("MainCamera");
+		var c = new GameObject("Controller").AddComponent<CoordinateController>();
+		c.transform.parent = s.transform;
+		s.m_Controller = c;
+		c.m_RootMenu = Root(s, "menu");
+		string[] tabs = { "btn_clothes", "btn_headaccessories", "btn_faceaccessories", "btn_background", "Communicate" };
+		for (int i = 0; i < tabs.Length; i++) {
+			Button<ButtonSprite>(tabs[i], c.m_RootMenu, 64f + 128f * i, -60f);
+		}
+		Sprite<TouchSprite>("display_line", c.m_RootMenu.gameObject);
+		c.m_ArrowLeft = Button<ButtonZoomAnimSprite>("btn_arrow_l", c.m_RootMenu, 60f, -800f);
+		c.m_ArrowRight = Button<ButtonZoomAnimSprite>("btn_arrow_r", c.m_RootMenu, 580f, -800f);
+		c.m_RootBG1 = Root(s, "bg1");
+		c.m_RootBG2 = Root(s, "bg2");
+		Sprite<TouchSprite>("BG", c.m_RootBG1.gameObject);
+		Sprite<TouchSprite>("BG", c.m_RootBG2.gameObject);
+		c.m_CoordinateName = new GameObject("name").AddComponent<SpriteText>();
+		c.m_CoordinateNum = new GameObject("num").AddComponent<SpriteText>();
+		c.m_Carry = new GameObject("Carry");
+		c.m_Carry.transform.parent = s.transform;
+	}
+
+	[Fact]
+	public void CoordinateChangesToABoughtCostumeAndConfirmingWritesItToThePlayData()
+	{
+		SetunaStarted();
+		GoogleIAB.TestSell("clothessetuna_02");
+		StoreManager.purchaseProduct("clothessetuna_02");	// 制服の他に1着買ってある
+		var scene = Scene<CoordinateScene>("Coordinate");
+		CoordinateController c = scene.m_Controller;
+		RunUntil(() => scene.IsActiveTouch);
+
+		Tap(scene, c.m_RootMenu.GetSprite("btn_clothes"));
+		Assert.Equal("1 / 2", c.m_CoordinateNum.Text);
+		Tap(scene, c.m_ArrowRight);
+		RunUntil(() => scene.IsActiveTouch);
+		Assert.Equal("2 / 2", c.m_CoordinateNum.Text);
+		Assert.NotNull(scene.MainActor().transform.Find("Body02"));	// 新しい衣装で作り直した女優
+		Tap(scene, c.m_RootMenu.GetSprite("Communicate"));
+		Dialog dialog = scene.DlgMan.GetDialogObject().GetComponent<Dialog>();
+		RunUntil(() => dialog.Status == DialogState.Opened);
+		Assert.Equal(BaseScene.MSGCoordinateExit, dialog.Text);
+		Tap(scene, dialog.m_yesButtonLeft);
+
+		Assert.Equal(2, CoreData.Instance.GetSaveData.GetPayload.GetPlayData().Costume);
+		RunUntil(() => UnityHost.LoadedLevel == "Communicate");
 	}
 }
