@@ -31,6 +31,7 @@ public class TrainingCommunicateTests : IDisposable
 			string name = "Rank" + (GameRank)i;
 			UnityHost.Prefabs["Fixture/" + name] = () => Sprite<RankImgSprite>(name, null).gameObject;
 		}
+		UnityHost.Prefabs[ScrollItem] = MakeScrollItem;
 		UnityHost.Prefabs["Line/TrailLine"] = () => new GameObject("TrailLine").AddComponent<TrailRenderer>().gameObject;
 		UnityHost.Prefabs["Effect/EfeTouchEvent/EfeTouchEvent"] = () => new GameObject("EfeTouchEvent").AddComponent<ParticleSystem>().gameObject;
 		UnityHost.LevelLoader = level => {
@@ -41,6 +42,8 @@ public class TrainingCommunicateTests : IDisposable
 				CommunicateLayout(cs);
 			} else if (scene is CoordinateScene co) {
 				CoordinateLayout(co);
+			} else if (scene is MiniGameSelectScene ms) {
+				TrainingTopLayout(ms);
 			}
 		};
 	}
@@ -53,7 +56,7 @@ public class TrainingCommunicateTests : IDisposable
 		Directory.Delete(m_SaveDir, true);
 	}
 
-	const string Ball = "Fixture/MiniGameBall", Popup = "Fixture/Popup";
+	const string Ball = "Fixture/MiniGameBall", Popup = "Fixture/Popup", ScrollItem = "Fixture/ScrollItem";
 
 	static void RunUntil(Func<bool> done)
 	{
@@ -115,6 +118,74 @@ public class TrainingCommunicateTests : IDisposable
 	{
 		SaveData.Instance.GetPayload.GetPlayData(WA2Data.CharacterType.Setuna).Initialize(WA2Data.CharacterType.Setuna);
 		SaveData.Instance.Save();
+	}
+
+	// ---- TrainingTop ----
+
+	/// <summary>リストの項目：コンテナの最初の子がボタン（項目の情報・当たり判定）、その下に説明の文字</summary>
+	static UnityEngine.Object MakeScrollItem()
+	{
+		var item = new GameObject("item");
+		item.AddComponent<UIListItemContainer>();
+		var button = new GameObject("button");
+		button.transform.parent = item.transform;
+		button.AddComponent<TTItemInfo>();
+		button.AddComponent<UIListButton>();
+		button.AddComponent<BoxCollider>();
+		var info = new GameObject("info_text");
+		info.transform.parent = button.transform;
+		info.AddComponent<SpriteText>();
+		return item;
+	}
+
+	/// <summary>TrainingTopのシーンファイル：5つのルートスプライトとマネージャー、チュートリアル画像、リスト、項目のプレハブ、3D背景の商品、WPの文字</summary>
+	static void TrainingTopLayout(MiniGameSelectScene s)
+	{
+		s.gameObject.AddComponent<AcBG3D>();
+		s.m_RootSpriteCmn = Root(s, "cmn");
+		s.m_RootSpriteMenu = Root(s, "menu");
+		s.m_RootSpriteMenu2 = Root(s, "menu2");
+		s.m_RootSpriteTutorial = Root(s, "tutorial");
+		s.m_RootSpriteBG = Root(s, "bg");
+		s.m_SpriteManCmn = s.m_RootSpriteCmn.parentManager;
+		s.m_SpriteManMenu = s.m_RootSpriteMenu.parentManager;
+		s.m_SpriteManMenu2 = s.m_RootSpriteMenu2.parentManager;
+		s.m_SpriteManTutorial = s.m_RootSpriteTutorial.parentManager;
+		s.m_SpriteManBG = s.m_RootSpriteBG.parentManager;
+		s.m_TutorialImg = Sprite<TouchSprite>("tutorial_img", s.m_RootSpriteTutorial.gameObject);
+		Transform item = ((GameObject)Resources.Load(ScrollItem)).transform;
+		s.m_ScrollItemPrefabs = new[] { item, item };
+		s.m_UIScrollList = new GameObject("list").AddComponent<UIScrollList>();
+		s.m_UIScrollList.transform.parent = s.transform;
+		new GameObject("wp_now").AddComponent<SpriteText>().transform.parent = s.transform;
+	}
+
+	[Fact]
+	public void TrainingTopListsTheGamesOpenByWPAndATrainingItemLeadsToTraining00()
+	{
+		SaveData.Instance.GetPayload.WP = 5000;
+		SaveData.Instance.Save();
+		var scene = Scene<MiniGameSelectScene>("TrainingTop");
+		RunUntil(() => scene.IsActiveTouch);
+
+		Assert.Equal("WP 5000", GameObject.Find("wp_now").GetComponent<SpriteText>().Text);
+		Assert.Equal(8, scene.m_UIScrollList.Count);
+		UIListButton[] buttons = new UIListButton[8];
+		for (int i = 0; i < 8; i++) {
+			buttons[i] = scene.m_UIScrollList.GetItem(i).transform.GetChild(0).GetComponent<UIListButton>();
+		}
+		Assert.Equal("1", buttons[1].Text);
+		Assert.True(buttons[1].controlIsEnabled);
+		Assert.False(buttons[2].controlIsEnabled);	// トレーニング3はWP10000から
+		Assert.Equal("WP 10000", buttons[2].transform.Find("info_text").GetComponent<SpriteText>().Text);
+		Assert.False(buttons[3].controlIsEnabled);	// PVは買っていない
+		Assert.Equal(MiniGameSelectScene.MSGNoPurchesed, buttons[3].transform.Find("info_text").GetComponent<SpriteText>().Text);
+
+		var tap = new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.TAP };	// EZ GUIがボタンに渡すタップ
+		buttons[1].OnInput(ref tap);
+		RunUntil(() => UnityHost.LoadedLevel == "Training00");
+		Assert.Equal(MiniGameType.Training, Training00Scene.MGType);
+		Assert.Equal(2, Training00Scene.TrainingNo);
 	}
 
 	// ---- Training00 ----
