@@ -50,6 +50,12 @@ public class TrainingCommunicateTests : IDisposable
 
 	public void Dispose()
 	{
+		foreach (string key in new[] { Ball, Popup, ScrollItem, "Line/TrailLine", "Effect/EfeTouchEvent/EfeTouchEvent" }) {
+			UnityHost.Prefabs.Remove(key);
+		}
+		for (int i = 0; i < 4; i++) {
+			UnityHost.Prefabs.Remove("Fixture/Rank" + (GameRank)i);
+		}
 		GoogleIAB.TestReset();
 		UnityHost.PersistentDataPath = null;
 		UnityHost.LevelLoader = null;
