@@ -224,8 +224,9 @@ public class TrainingCommunicateTests : IDisposable
 		c.m_RootSpriteBG = Root(t, "bg");
 		c.m_SpriteManBG = c.m_RootSpriteBG.parentManager;
 		c.m_BackButton = Button<ButtonSprite>("btn_back", c.m_RootSpriteMenu, 60f, -60f);
-		foreach (string name in new[] { "btn_retry", "btn_situation", "btn_game" }) {
-			Button<ButtonSprite>(name, c.m_RootSpriteResult, 320f, -700f - 100f * Array.IndexOf(new[] { "btn_retry", "btn_situation", "btn_game" }, name));
+		string[] results = { "btn_retry", "btn_situation", "btn_game" };
+		for (int i = 0; i < results.Length; i++) {
+			Button<ButtonSprite>(results[i], c.m_RootSpriteResult, 320f, -700f - 100f * i);
 		}
 		c.m_ButtonPrefab = (GameObject)Resources.Load(Ball);
 		c.m_PopupPrefab = (GameObject)Resources.Load(Popup);
