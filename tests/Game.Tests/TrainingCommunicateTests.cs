@@ -1,0 +1,404 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// ミニゲーム選択（TrainingTop）、ダンスのミニゲーム（Training00）、着替え（Coordinate）、コミュニケーション（Communicate）
+/// レベルは Player（Unityのプレイヤーの代役）で作り、各シーンがシーンファイルで持つ値はここで足す
+/// </summary>
+public class TrainingCommunicateTests : IDisposable
+{
+	readonly string m_SaveDir = Path.Combine(Path.GetTempPath(), "training-tests-" + Guid.NewGuid().ToString("N"));
+
+	public TrainingCommunicateTests()
+	{
+		UnityHost.Reset();
+		EventManager.Instance.Clear();
+		UnityHost.PersistentDataPath = Directory.CreateDirectory(m_SaveDir).FullName;
+		// ResourceMan の静的な状態は本来アプリ終了まで残るので作り直す
+		const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
+		typeof(ResourceMan).GetField("m_ObjList", flags).SetValue(null, new ArrayList());
+		typeof(ResourceMan).GetField("m_VoiceResInfoList", flags).SetValue(null, new ArrayList());
+		SaveData.Instance.Load();
+		GoogleIAB.TestReset();
+		Levels.Install();
+		UnityHost.Prefabs[Ball] = MakeBall;
+		UnityHost.Prefabs[Popup] = () => Sprite<PopupGameValueSprite>("popup", null).gameObject;
+		for (int i = 0; i < 4; i++) {
+			string name = "Rank" + (GameRank)i;
+			UnityHost.Prefabs["Fixture/" + name] = () => Sprite<RankImgSprite>(name, null).gameObject;
+		}
+		UnityHost.Prefabs[ScrollItem] = MakeScrollItem;
+		UnityHost.Prefabs["Line/TrailLine"] = () => new GameObject("TrailLine").AddComponent<TrailRenderer>().gameObject;
+		UnityHost.Prefabs["Effect/EfeTouchEvent/EfeTouchEvent"] = () => new GameObject("EfeTouchEvent").AddComponent<ParticleSystem>().gameObject;
+		UnityHost.LevelLoader = level => {
+			MonoBehaviour scene = Levels.Load(level);
+			if (scene is Training00Scene t) {
+				Training00Layout(t);
+			} else if (scene is CommunicateScene cs) {
+				CommunicateLayout(cs);
+			} else if (scene is CoordinateScene co) {
+				CoordinateLayout(co);
+			} else if (scene is MiniGameSelectScene ms) {
+				TrainingTopLayout(ms);
+			}
+		};
+	}
+
+	public void Dispose()
+	{
+		foreach (string key in new[] { Ball, Popup, ScrollItem, "Line/TrailLine", "Effect/EfeTouchEvent/EfeTouchEvent" }) {
+			UnityHost.Prefabs.Remove(key);
+		}
+		for (int i = 0; i < 4; i++) {
+			UnityHost.Prefabs.Remove("Fixture/Rank" + (GameRank)i);
+		}
+		GoogleIAB.TestReset();
+		UnityHost.PersistentDataPath = null;
+		UnityHost.LevelLoader = null;
+		Directory.Delete(m_SaveDir, true);
+	}
+
+	const string Ball = "Fixture/MiniGameBall", Popup = "Fixture/Popup", ScrollItem = "Fixture/ScrollItem";
+
+	static void RunUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 1800 && !done(); i++) {
+			UnityHost.Step();
+		}
+		Assert.True(done());
+	}
+
+	static T Scene<T>(string level) where T : BaseScene
+	{
+		Application.LoadLevel(level);
+		UnityHost.Step();
+		return (T)BaseScene.SceneObject;
+	}
+
+	// ---- 部品 ----
+
+	static T Sprite<T>(string name, GameObject parent, float x = 0f, float y = 0f) where T : TouchSprite
+	{
+		var go = new GameObject(name);
+		if (parent != null) {
+			go.transform.parent = parent.transform;
+		}
+		go.transform.localPosition = new Vector3(x, y, 0f);
+		return go.AddComponent<T>();
+	}
+
+	/// <summary>マネージャー（マテリアル付き）の下の、名前の付いたルートスプライト</summary>
+	static TouchSprite Root(BaseScene scene, string name)
+	{
+		var man = new GameObject(name + "Man");
+		man.transform.parent = scene.transform;
+		man.AddComponent<SpriteManager01>().material = new Material();
+		TouchSprite root = Sprite<TouchSprite>(name, man);
+		root.parentManager = man.GetComponent<SpriteManager01>();
+		return root;
+	}
+
+	/// <summary>タップできるボタン（レイヤーGUI0、コライダー付き）</summary>
+	static T Button<T>(string name, TouchSprite root, float x, float y) where T : ButtonSprite
+	{
+		T b = Sprite<T>(name, root.gameObject, x, y);
+		b.ChangeSize(120f, 80f);
+		b.animTime = 0.1f;
+		b.gameObject.layer = Levels.LayerGUI0;
+		b.gameObject.AddComponent<BoxCollider>().size = new Vector3(120f, 80f, 1f);
+		return b;
+	}
+
+	static void Tap(BaseScene scene, Component target)
+	{
+		Levels.Tap(scene.targetCamera, target.transform.position);
+		UnityHost.Run(15);	// ボタンは戻りのアニメーションが終わってから働く
+	}
+
+	/// <summary>キャラ選択でせつなを選んで始めたデータ（好感度1500）を保存しておく</summary>
+	static void SetunaStarted()
+	{
+		SaveData.Instance.GetPayload.GetPlayData(WA2Data.CharacterType.Setuna).Initialize(WA2Data.CharacterType.Setuna);
+		SaveData.Instance.Save();
+	}
+
+	// ---- TrainingTop ----
+
+	/// <summary>リストの項目：コンテナの最初の子がボタン（項目の情報・当たり判定）、その下に説明の文字</summary>
+	static UnityEngine.Object MakeScrollItem()
+	{
+		var item = new GameObject("item");
+		item.AddComponent<UIListItemContainer>();
+		var button = new GameObject("button");
+		button.transform.parent = item.transform;
+		button.AddComponent<TTItemInfo>();
+		button.AddComponent<UIListButton>();
+		button.AddComponent<BoxCollider>();
+		var info = new GameObject("info_text");
+		info.transform.parent = button.transform;
+		info.AddComponent<SpriteText>();
+		return item;
+	}
+
+	/// <summary>TrainingTopのシーンファイル：5つのルートスプライトとマネージャー、チュートリアル画像、リスト、項目のプレハブ、3D背景の商品、WPの文字</summary>
+	static void TrainingTopLayout(MiniGameSelectScene s)
+	{
+		s.gameObject.AddComponent<AcBG3D>();
+		s.m_RootSpriteCmn = Root(s, "cmn");
+		s.m_RootSpriteMenu = Root(s, "menu");
+		s.m_RootSpriteMenu2 = Root(s, "menu2");
+		s.m_RootSpriteTutorial = Root(s, "tutorial");
+		s.m_RootSpriteBG = Root(s, "bg");
+		s.m_SpriteManCmn = s.m_RootSpriteCmn.parentManager;
+		s.m_SpriteManMenu = s.m_RootSpriteMenu.parentManager;
+		s.m_SpriteManMenu2 = s.m_RootSpriteMenu2.parentManager;
+		s.m_SpriteManTutorial = s.m_RootSpriteTutorial.parentManager;
+		s.m_SpriteManBG = s.m_RootSpriteBG.parentManager;
+		s.m_TutorialImg = Sprite<TouchSprite>("tutorial_img", s.m_RootSpriteTutorial.gameObject);
+		Transform item = ((GameObject)Resources.Load(ScrollItem)).transform;
+		s.m_ScrollItemPrefabs = new[] { item, item };
+		s.m_UIScrollList = new GameObject("list").AddComponent<UIScrollList>();
+		s.m_UIScrollList.transform.parent = s.transform;
+		new GameObject("wp_now").AddComponent<SpriteText>().transform.parent = s.transform;
+	}
+
+	[Fact]
+	public void TrainingTopListsTheGamesOpenByWPAndATrainingItemLeadsToTraining00()
+	{
+		SaveData.Instance.GetPayload.WP = 5000;
+		SaveData.Instance.Save();
+		var scene = Scene<MiniGameSelectScene>("TrainingTop");
+		RunUntil(() => scene.IsActiveTouch);
+
+		Assert.Equal("WP 5000", GameObject.Find("wp_now").GetComponent<SpriteText>().Text);
+		Assert.Equal(8, scene.m_UIScrollList.Count);
+		UIListButton[] buttons = new UIListButton[8];
+		for (int i = 0; i < 8; i++) {
+			buttons[i] = scene.m_UIScrollList.GetItem(i).transform.GetChild(0).GetComponent<UIListButton>();
+		}
+		Assert.Equal("1", buttons[1].Text);
+		Assert.True(buttons[1].controlIsEnabled);
+		Assert.False(buttons[2].controlIsEnabled);	// トレーニング3はWP10000から
+		Assert.Equal("WP 10000", buttons[2].transform.Find("info_text").GetComponent<SpriteText>().Text);
+		Assert.False(buttons[3].controlIsEnabled);	// PVは買っていない
+		Assert.Equal(MiniGameSelectScene.MSGNoPurchesed, buttons[3].transform.Find("info_text").GetComponent<SpriteText>().Text);
+
+		var tap = new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.TAP };	// EZ GUIがボタンに渡すタップ
+		buttons[1].OnInput(ref tap);
+		RunUntil(() => UnityHost.LoadedLevel == "Training00");
+		Assert.Equal(MiniGameType.Training, Training00Scene.MGType);
+		Assert.Equal(2, Training00Scene.TrainingNo);
+	}
+
+	// ---- Training00 ----
+
+	/// <summary>ミニゲームのボタン：当たり判定とPerfect・リングの子スプライト</summary>
+	static UnityEngine.Object MakeBall()
+	{
+		MiniGameBallSprite ball = Sprite<MiniGameBallSprite>("ball", null);
+		ball.isMultiTouch = true;
+		ball.gameObject.layer = Levels.LayerGUI0;
+		ball.gameObject.AddComponent<BoxCollider>();
+		ball.m_PerfectSprite = Sprite<TouchSprite>("perfect", ball.gameObject);
+		ball.m_RingSprite = Sprite<TouchSprite>("ring", ball.gameObject);
+		return ball.gameObject;
+	}
+
+	/// <summary>Training00のシーンファイル：メニュー・結果のスプライトとボタン、譜面（タップ1つ）、ランク別WP</summary>
+	static void Training00Layout(Training00Scene t)
+	{
+		t.gameObject.name = "Scene";	// MiniGameBallSprite が名前で探す
+		t.m_AudioSourceSE10 = t.gameObject.AddComponent<AudioSource>();
+		var c = new TrainingMiniGameController();
+		t.m_Controller = c;
+		c.parentScene = t;
+		c.m_MenuTextureName = "2D_01A_game_menu";
+		c.m_RootSpriteMenu = Root(t, "menu");
+		c.m_RootSpriteComboMenu = Root(t, "combo");
+		c.m_RootSpriteFilter = Root(t, "filter");
+		c.m_RootSpriteResult = Root(t, "result");
+		c.m_RootSpriteBG = Root(t, "bg");
+		c.m_SpriteManBG = c.m_RootSpriteBG.parentManager;
+		c.m_BackButton = Button<ButtonSprite>("btn_back", c.m_RootSpriteMenu, 60f, -60f);
+		string[] results = { "btn_retry", "btn_situation", "btn_game" };
+		for (int i = 0; i < results.Length; i++) {
+			Button<ButtonSprite>(results[i], c.m_RootSpriteResult, 320f, -700f - 100f * i);
+		}
+		c.m_ButtonPrefab = (GameObject)Resources.Load(Ball);
+		c.m_PopupPrefab = (GameObject)Resources.Load(Popup);
+		c.m_RankImgPrefabs = new GameObject[4];
+		for (int i = 0; i < 4; i++) {
+			c.m_RankImgPrefabs[i] = (GameObject)Resources.Load("Fixture/Rank" + (GameRank)i);
+		}
+		c.m_TrainingScores = new[] { new BaseMiniGameController.GameScore {
+			m_Buttons = new[] { new BaseMiniGameController.ButtonScore { time = 0.5f, type = MiniGameButtonType.Tap, num = 1, pos = new Vector3(320f, -480f, 0f) } },
+			m_EndMotionTime = 1.5f, m_EndVoiceTime = 2f, m_GameEndTime = 3f } };
+		c.m_ButtonStateTimes = new[] { 0.3f, 0.3f, 0.3f, 0.3f, 0.3f };	// タップ1: Bad1, Good1, Perfect, Good2, Bad2
+		c.m_ButtonUV = new Rect[4];
+		c.m_PerfectUV = new Rect[1];
+		c.m_RingUV = new Rect[1];
+		c.m_WPData = t.gameObject.AddComponent<MinigameWPData>();
+		c.m_WPData.m_TrainingWP = new[] { new MiniGameWPDataItem { m_ID = 1, m_RankWP = new[] { 10, 20, 30, 40 } } };
+		c.m_DanceSpeedWait = new[] { 1f };
+		c.m_DanceSpeedRhythm = new[] { 1f };
+	}
+
+	[Fact]
+	public void Training00RunsFromStartToResultATapOnTimeScoresRankSAndItsWP()
+	{
+		Training00Scene.MGType = MiniGameType.Training;
+		Training00Scene.TrainingNo = 1;
+		var scene = Scene<Training00Scene>("Training00");
+		TrainingMiniGameController c = scene.m_Controller;
+
+		RunUntil(() => c.m_RootSpriteComboMenu.GetComponentInChildren<MiniGameBallSprite>() != null);
+		Assert.True(c.m_BackButton.IsTouch);
+		MiniGameBallSprite ball = c.m_RootSpriteComboMenu.GetComponentInChildren<MiniGameBallSprite>();
+		UnityHost.Run(44);	// Bad1・Good1（0.6秒）の後のPerfectの中ほど（タップは押した時に判定）
+		Tap(scene, ball);
+		RunUntil(() => c.m_RootSpriteResult.GetComponentInChildren<RankImgSprite>() != null);
+
+		Assert.Equal("RankRANK_S(Clone)", c.m_RootSpriteResult.GetComponentInChildren<RankImgSprite>().name);
+		Assert.Equal(40, CoreData.Instance.WP);
+		Assert.False(c.m_BackButton.IsTouch);
+		Tap(scene, c.m_RootSpriteResult.GetSprite("btn_situation"));
+		RunUntil(() => UnityHost.LoadedLevel == "TrainingTop");
+		SaveData.Instance.Load();
+		Assert.Equal(40, SaveData.Instance.GetPayload.WP);	// 出る時にセーブする
+	}
+
+	// ---- Communicate ----
+
+	/// <summary>Communicateのシーンファイル：コックピット（メニュー・隠しメニュー・会話ウィンドウ・背景・日時と会話の文字）と全画面のタッチ</summary>
+	static void CommunicateLayout(CommunicateScene s)
+	{
+		s.m_MainCamera = new GameObject("MainCamera");
+		s.m_MainCamera.transform.parent = s.transform;
+		var k = new GameObject("Cockpit").AddComponent<CommunicateCockpit>();
+		k.transform.parent = s.transform;
+		s.m_Cockpit = k;
+		k.m_MenuRootSprite = Root(s, "menu");
+		k.m_MenuHideRootSprite = Root(s, "menuHide");
+		k.m_MenuHideRootSprite.isDraw = false;
+		foreach (TouchSprite root in new[] { k.m_MenuRootSprite, k.m_MenuHideRootSprite }) {
+			Sprite<TouchSprite>("week", root.gameObject);
+			string[] names = { "b_win", "b_clothes", "b_return" };
+			for (int i = 0; i < names.Length; i++) {
+				Button<ButtonSprite>(names[i], root, 100f + 150f * i, root.isDraw ? -900f : -60f).isDraw = root.isDraw;
+			}
+		}
+		k.m_TalkRootSprite = Root(s, "talk");
+		Sprite<TouchSprite>("Name", k.m_TalkRootSprite.gameObject);
+		Sprite<TouchSprite>("TalkWindow", k.m_TalkRootSprite.gameObject);
+		k.m_BGRootSprite = Root(s, "bg");
+		k.m_DispCTRLTexts = new SpriteText[3];
+		string[] texts = { "Date", "Time", "Text" };
+		for (int i = 0; i < texts.Length; i++) {
+			k.m_DispCTRLTexts[i] = new GameObject(texts[i]).AddComponent<SpriteText>();
+			k.m_DispCTRLTexts[i].transform.parent = k.transform;
+		}
+		var window = new GameObject("TalkWindowMan");
+		window.transform.parent = k.transform;
+		Animation anim = window.AddComponent<Animation>();
+		foreach (string clip in new[] { "TalkWindowOpen", "TalkWindowClose" }) {
+			anim.AddClip(new AnimationClip { name = clip, length = 0.25f }, clip);
+		}
+		k.m_TalkWindowMan = window.AddComponent<TalkWindowMan>();
+		k.m_EffectParent = k.transform;
+		k.m_EfeTouchEventColor = new Color[3];
+		MultiTouchCtrl pad = Sprite<MultiTouchCtrl>("MultiTouchCtrl", s.gameObject, 320f, -480f);
+		pad.transform.localPosition = new Vector3(320f, -480f, 5f);	// ボタンより奥
+		pad.gameObject.layer = Levels.LayerGUI0;
+		pad.gameObject.AddComponent<BoxCollider>().size = new Vector3(640f, 960f, 1f);
+		pad.eventData = pad.gameObject.AddComponent<EventMultiTouchCtrl>();
+	}
+
+	[Fact]
+	public void CommunicateShowsTheHeroineATouchPlaysATalkThatMovesFavorabilityAndWPAndReturnGoesToCharaSelect()
+	{
+		SetunaStarted();
+		var scene = Scene<CommunicateScene>("Communicate");
+		RunUntil(() => scene.IsActiveTouch);
+		Assert.True(scene.MainActor().IsReady);
+		Assert.Equal(WA2Actress.FacialExpressionType.Impassivity, scene.MainActor().Expression);	// 好感度1500（レベル2）の顔
+		float favorable = GameData.Instance.Favorable;
+
+		UnityEngine.Random.seed = 1;	// 応援・衣装別の抽選は外れる
+		Levels.Tap(scene.targetCamera, new Vector3(320f, -480f, 0f));
+		SpriteText text = scene.m_Cockpit.m_DispCTRLTexts[2];
+		RunUntil(() => text.Text == "タップ");
+
+		Assert.Equal(favorable + 10, GameData.Instance.Favorable);
+		Assert.Equal(5, CoreData.Instance.WP);
+		RunUntil(() => !scene.m_Cockpit.TalkWindowEnable && scene.m_Cockpit.m_MenuRootSprite.GetSprite("b_return").IsTouch);
+		Tap(scene, scene.m_Cockpit.m_MenuRootSprite.GetSprite("b_return"));
+		Dialog dialog = scene.DlgMan.GetDialogObject().GetComponent<Dialog>();
+		RunUntil(() => dialog.Status == DialogState.Opened);
+		Assert.Equal(BaseScene.MSGCommunicateExit, dialog.Text);
+		Tap(scene, dialog.m_yesButtonLeft);
+		RunUntil(() => UnityHost.LoadedLevel == "CharaSelect");
+		SaveData.Instance.Load();
+		Assert.Equal(5, SaveData.Instance.GetPayload.WP);
+	}
+
+	// ---- Coordinate ----
+
+	/// <summary>Coordinateのシーンファイル：商品データ、コントローラー（メニューのボタンと矢印、背景2枚、名前と番号、キャリア）</summary>
+	static void CoordinateLayout(CoordinateScene s)
+	{
+		s.gameObject.AddComponent<AcClothes>();
+		s.gameObject.AddComponent<AcHeadAccessory>();
+		s.gameObject.AddComponent<AcFaceAccessory>();
+		s.gameObject.AddComponent<AcBG2D>();
+		s.m_MainCamera = new GameObject("MainCamera");
+		var c = new GameObject("Controller").AddComponent<CoordinateController>();
+		c.transform.parent = s.transform;
+		s.m_Controller = c;
+		c.m_RootMenu = Root(s, "menu");
+		string[] tabs = { "btn_clothes", "btn_headaccessories", "btn_faceaccessories", "btn_background", "Communicate" };
+		for (int i = 0; i < tabs.Length; i++) {
+			Button<ButtonSprite>(tabs[i], c.m_RootMenu, 64f + 128f * i, -60f);
+		}
+		Sprite<TouchSprite>("display_line", c.m_RootMenu.gameObject);
+		c.m_ArrowLeft = Button<ButtonZoomAnimSprite>("btn_arrow_l", c.m_RootMenu, 60f, -800f);
+		c.m_ArrowRight = Button<ButtonZoomAnimSprite>("btn_arrow_r", c.m_RootMenu, 580f, -800f);
+		c.m_RootBG1 = Root(s, "bg1");
+		c.m_RootBG2 = Root(s, "bg2");
+		Sprite<TouchSprite>("BG", c.m_RootBG1.gameObject);
+		Sprite<TouchSprite>("BG", c.m_RootBG2.gameObject);
+		c.m_CoordinateName = new GameObject("name").AddComponent<SpriteText>();
+		c.m_CoordinateNum = new GameObject("num").AddComponent<SpriteText>();
+		c.m_Carry = new GameObject("Carry");
+		c.m_Carry.transform.parent = s.transform;
+	}
+
+	[Fact]
+	public void CoordinateChangesToABoughtCostumeAndConfirmingWritesItToThePlayData()
+	{
+		SetunaStarted();
+		GoogleIAB.TestSell("clothessetuna_02");
+		StoreManager.purchaseProduct("clothessetuna_02");	// 制服の他に1着買ってある
+		var scene = Scene<CoordinateScene>("Coordinate");
+		CoordinateController c = scene.m_Controller;
+		RunUntil(() => scene.IsActiveTouch);
+
+		Tap(scene, c.m_RootMenu.GetSprite("btn_clothes"));
+		Assert.Equal("1 / 2", c.m_CoordinateNum.Text);
+		Tap(scene, c.m_ArrowRight);
+		RunUntil(() => scene.IsActiveTouch);
+		Assert.Equal("2 / 2", c.m_CoordinateNum.Text);
+		Assert.NotNull(scene.MainActor().transform.Find("Body02"));	// 新しい衣装で作り直した女優
+		Tap(scene, c.m_RootMenu.GetSprite("Communicate"));
+		Dialog dialog = scene.DlgMan.GetDialogObject().GetComponent<Dialog>();
+		RunUntil(() => dialog.Status == DialogState.Opened);
+		Assert.Equal(BaseScene.MSGCoordinateExit, dialog.Text);
+		Tap(scene, dialog.m_yesButtonLeft);
+
+		Assert.Equal(2, CoreData.Instance.GetSaveData.GetPayload.GetPlayData().Costume);
+		RunUntil(() => UnityHost.LoadedLevel == "Communicate");
+	}
+}
