@@ -322,6 +322,8 @@ public class TrainingCommunicateTests : IDisposable
 	{
 		SetunaStarted();
 		var scene = Scene<CommunicateScene>("Communicate");
+		UnityHost.Step();	// Initialize：キャンペーンのサーバーはこのマシン上（ファイルが無いので通信エラー）
+		scene.GetComponent<EvCountdownNet>().serverURL = "file://" + System.IO.Path.Combine(UnityHost.PersistentDataPath, "campaign.html");
 		RunUntil(() => scene.IsActiveTouch);
 		Assert.True(scene.MainActor().IsReady);
 		Assert.Equal(WA2Actress.FacialExpressionType.Impassivity, scene.MainActor().Expression);	// 好感度1500（レベル2）の顔
