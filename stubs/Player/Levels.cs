@@ -2,7 +2,7 @@
 // holds, as Unity's build settings list the scenes) and, as Unity reads a scene file, the level's objects.
 // Scene and prefab files are not written: every scene level gets its scene class, a UI camera and the
 // managers each scene holds (Fade, BGMController, GameData); the title level alone is laid out in full,
-// with blank art. The prefabs the scenes load (Dialog/Dialog00, the BGM player) are built here.
+// with blank art. The prefabs the scenes load (Dialog/Dialog00, the BGM and SE players) are built here.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -33,13 +33,14 @@ public static class Levels
 	public static readonly string[] TitleModes = { "CharaSelect", "Illust", "Rank", "Copyright" };
 
 	public const int LayerGUI0 = 8, LayerGUI1 = 9;
-	const string BGMShotPath = "Sound/BGMShot";
+	const string BGMShotPath = "Sound/BGMShot", SEShotPath = "Sound/OneShot";
 
 	/// <summary>Registers the prefabs the scenes load.</summary>
 	public static void Install()
 	{
 		UnityHost.Prefabs["Dialog/Dialog00"] = Dialog00;
 		UnityHost.Prefabs[BGMShotPath] = BGMOneShot;
+		UnityHost.Prefabs[SEShotPath] = SEOneShot;
 	}
 
 	/// <summary>Lays out a level's objects and switches them on (Awake after the serialized values are in,
@@ -60,7 +61,7 @@ public static class Levels
 			fade.AddComponent<GUITexture>();
 			fade.AddComponent<Fade>().nowLoadingTextures = new Texture[0];
 			Root(roots, "BGMController").AddComponent<BGMController>().OneShot = (GameObject)Resources.Load(BGMShotPath);
-			Root(roots, "GameData").AddComponent<GameData>();
+			Root(roots, "GameData").AddComponent<GameData>().OneShot = (GameObject)Resources.Load(SEShotPath);
 			GameObject cam = Root(roots, "UICamera");
 			cam.transform.position = new Vector3(Screen.width / 2f, -Screen.height / 2f, -10f);
 			bs.targetCamera = cam.AddComponent<Camera>();
@@ -144,6 +145,15 @@ public static class Levels
 		var go = new GameObject("BGMShot");
 		go.AddComponent<AudioSource>();
 		go.AddComponent<BGMShot>();
+		return go;
+	}
+
+	/// <summary>GameData.OneShot: the object each SE plays on.</summary>
+	static UnityEngine.Object SEOneShot()
+	{
+		var go = new GameObject("OneShot");
+		go.AddComponent<AudioSource>();
+		go.AddComponent<OneShot>();
 		return go;
 	}
 

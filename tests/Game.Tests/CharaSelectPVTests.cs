@@ -1,0 +1,205 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using static WA2Data;
+
+/// <summary>
+/// キャラ選択（ヒロインとモード、アイテムショップ）、PV選択、PV再生
+/// レベルの共通部分は Player（Levels.Load）、シーンごとの配置はこのファイルのフィクスチャ
+/// </summary>
+public class CharaSelectPVTests : IDisposable
+{
+	readonly string m_SaveDir = Path.Combine(Path.GetTempPath(), "charaselect-pv-tests-" + Guid.NewGuid().ToString("N"));
+
+	public CharaSelectPVTests()
+	{
+		UnityHost.Reset();
+		EventManager.Instance.Clear();
+		UnityHost.PersistentDataPath = Directory.CreateDirectory(m_SaveDir).FullName;
+		SaveData.Instance.Load();	// 空のフォルダから：新規データ（前のテストのメモリ上のデータを残さない）
+		const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
+		typeof(ResourceMan).GetField("m_ObjList", flags).SetValue(null, new ArrayList());
+		typeof(ResourceMan).GetField("m_VoiceResInfoList", flags).SetValue(null, new ArrayList());
+		typeof(ResourceMan).GetField("m_MainOBBPath", flags).SetValue(null, null);
+		// 商品一覧のキャッシュ（3時間有効）はシーンをまたいで残る
+		typeof(BaseScene).GetField("m_OldProductList", flags).SetValue(null, null);
+		typeof(BaseScene).GetField("m_OldProductListTime", flags).SetValue(null, 0L);
+		GoogleIAB.TestReset();
+		PVBaseScene.PVNum = PVBaseScene.StageNum = 0;
+		PVBaseScene.UserMode = false;
+		Levels.Install();
+		UnityHost.LevelLoader = level => {
+			MonoBehaviour scene = Levels.Load(level);
+			if (scene is CharaSelectScene c) {
+				CharaSelectLayout(c);
+			}
+		};
+	}
+
+	public void Dispose()
+	{
+		UnityHost.PersistentDataPath = null;
+		UnityHost.LevelLoader = null;
+		Directory.Delete(m_SaveDir, true);
+	}
+
+	static void RunUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 1200 && !done(); i++) {
+			UnityHost.Step();
+		}
+		Assert.True(done());
+	}
+
+	static T StartLevel<T>(string level) where T : BaseScene
+	{
+		Application.LoadLevel(level);
+		UnityHost.Step();
+		var scene = (T)BaseScene.SceneObject;
+		RunUntil(() => scene.IsActiveTouch);
+		return scene;
+	}
+
+	static void Tap(BaseScene scene, Component sprite)
+	{
+		Levels.Tap(scene.targetCamera, sprite.transform.position);
+	}
+
+	static Payload Payload
+	{
+		get { return CoreData.Instance.GetSaveData.GetPayload; }
+	}
+
+	/// <summary>テスト自身の購入：ストアに売らせて応答を受け取る（購入情報がセーブされる）</summary>
+	static void Own(string productId)
+	{
+		GoogleIAB.TestSell(productId);
+		StoreManager.purchaseProduct(productId);
+		Assert.Equal(PurchaseQue.PurchaseEventType.PurchaseSuccessful, StoreManager.Instance.PurchaseQuePick().EvType);
+	}
+
+	// ---------------------------------------------------------------- フィクスチャ
+
+	/// <summary>SpriteManager01 とその下のルートスプライト</summary>
+	static TouchSprite Root(string name, out SpriteManager01 man)
+	{
+		var go = new GameObject(name);
+		man = go.AddComponent<SpriteManager01>();
+		man.material = new Material();
+		return Add<TouchSprite>("root", go, 0f, 0f);
+	}
+
+	static T Add<T>(string name, GameObject parent, float x, float y) where T : Component
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = new Vector3(x, y, 0f);
+		return go.AddComponent<T>();
+	}
+
+	/// <summary>タップできるスプライト（GUI0、当たり 120x80）</summary>
+	static T Button<T>(string name, TouchSprite parent, float x, float y) where T : TouchSprite
+	{
+		T b = Add<T>(name, parent.gameObject, x, y);
+		b.ChangeSize(120f, 80f);
+		b.gameObject.layer = Levels.LayerGUI0;
+		b.gameObject.AddComponent<BoxCollider>().size = new Vector3(120f, 80f, 1f);
+		if (b is ButtonSprite bs) {
+			bs.targetScale = new Vector2(1.1f, 1.1f);
+			bs.animTime = 0.1f;
+		}
+		return b;
+	}
+
+	/// <summary>CharaSelect のシーンファイル：6つのルート、モードボタン、キャラ、枠、メッセージ、
+	/// ショップ（スクロールリストと商品のプレハブ、コントローラ）、商品データ</summary>
+	static void CharaSelectLayout(CharaSelectScene s)
+	{
+		GameObject g = s.gameObject;
+		g.AddComponent<AcClothes>();
+		g.AddComponent<AcHeadAccessory>();
+		g.AddComponent<AcFaceAccessory>();
+		g.AddComponent<AcPVData>();
+		g.AddComponent<AcBG2D>();
+		g.AddComponent<AcBG3D>();
+		g.AddComponent<AcPVEdit>();
+		s.m_RootSpriteButton = Root("ButtonMan", out s.m_SpriteManButton);
+		string[] modes = { "btn_communicate", "btn_minigame", "btn_pv", "btn_item_shop", "btn_restore" };
+		for (int i = 0; i < modes.Length; i++) {
+			Button<ButtonSprite>(modes[i], s.m_RootSpriteButton, 160f + 320f * (i % 2), -600f - 100f * (i / 2));
+		}
+		s.m_RootSpriteChara = Root("CharaMan", out s.m_SpriteManChara);
+		Button<TouchSprite>("chara_setuna", s.m_RootSpriteChara, 464f, -300f);
+		Button<TouchSprite>("chara_kazusa", s.m_RootSpriteChara, 176f, -300f);
+		s.m_CharaFrame = Add<TouchSprite>("chara_frame", s.m_RootSpriteChara.gameObject, 464f, -300f);
+		s.m_RootSpriteFrame = Root("FrameMan", out s.m_SpriteManFrame);
+		Add<TouchSprite>("frame_back", s.m_RootSpriteFrame.gameObject, 320f, -480f);
+		s.m_RootSpriteFrame2 = Root("Frame2Man", out s.m_SpriteManFrame2);
+		Add<TouchSprite>("frame_top", s.m_RootSpriteFrame2.gameObject, 320f, -100f);
+		s.m_RootSpriteWindow = Root("WindowMan", out s.m_SpriteManWindow);
+		Button<ButtonSprite>("btn_back", s.m_RootSpriteWindow, 80f, -900f);
+		s.m_RootSpriteBG = Root("BGMan", out s.m_SpriteManBG);
+		new GameObject("msg_text").AddComponent<SpriteText>();
+
+		s.m_scrollListEZGUI = new GameObject("ScrollList").AddComponent<UIScrollList>();
+		s.m_scrollListEZGUI.gameObject.AddComponent<BoxCollider>();
+		s.m_ProductItem = ProductItem();
+		s.m_TexPurchaseBtnList = new Texture[6];
+		s.m_TexDisplayBtnList = new Texture[5];
+		s.m_ItemShopController = g.AddComponent<ItemShopController>();
+		s.m_ItemShopController.parentScene = s;
+		ItemViewController view = s.m_ItemViewController = g.AddComponent<ItemViewController>();
+		view.ParentScene = s;
+		Root("ItemWinMan", out view.m_SpriteManItemWin);
+		Root("ItemViewMan", out view.m_SpriteManItemView);
+	}
+
+	/// <summary>商品1件のプレハブ（名前・価格の文字、購入・見るボタン）</summary>
+	static GameObject ProductItem()
+	{
+		var go = new GameObject("ProductItem");
+		go.AddComponent<UIListItemContainer>();
+		go.AddComponent<SimpleSprite>();
+		ProductItemSprite p = go.AddComponent<ProductItemSprite>();
+		p.m_ItemBigName = Add<SpriteText>("big", go, 0f, 0f);
+		p.m_ItemSmallName = Add<SpriteText>("small", go, 0f, 0f);
+		p.m_ItemMoney = Add<SpriteText>("money", go, 0f, 0f);
+		p.m_Button = Add<UIButton>("buy", go, 0f, 0f);
+		p.m_Display = Add<UIButton>("display", go, 0f, 0f);
+		foreach (UIButton b in new[] { p.m_Button, p.m_Display }) {
+			b.gameObject.AddComponent<BoxCollider>();
+			b.gameObject.AddComponent<MeshRenderer>();
+		}
+		go.active = false;
+		return go;
+	}
+
+	// ---------------------------------------------------------------- CharaSelect
+
+	[Theory]
+	[InlineData("btn_communicate", "Communicate")]
+	[InlineData("btn_minigame", "TrainingTop")]
+	[InlineData("btn_pv", "PVSelect")]
+	public void ChoosingAHeroineSetsTheSlotAndAModeLeadsToItsLevel(string button, string level)
+	{
+		Own("pvkazusa_01");
+		var scene = StartLevel<CharaSelectScene>("CharaSelect");
+		var pv = (ButtonSprite)scene.m_RootSpriteButton.GetSprite("btn_pv");
+		// 雪菜（既定のスロット）のPVは持っていない
+		Assert.Equal(CharacterType.Setuna, Payload.SaveSlot);
+		Assert.Equal(ButtonSprite.ButtonState.Disable, pv.m_btnState);
+
+		Tap(scene, scene.m_RootSpriteChara.GetSprite("chara_kazusa"));
+
+		Assert.Equal(CharacterType.Kazusa, Payload.SaveSlot);
+		Assert.Equal(176f, scene.m_CharaFrame.transform.position.x);
+		Assert.NotEqual(ButtonSprite.ButtonState.Disable, pv.m_btnState);
+		Assert.True(Payload.GetPlayData(CharacterType.Kazusa).IsEmpty());
+		Tap(scene, scene.m_RootSpriteButton.GetSprite(button));
+		RunUntil(() => UnityHost.LoadedLevel == level);
+		Assert.False(Payload.GetPlayData(CharacterType.Kazusa).IsEmpty());
+	}
+}
