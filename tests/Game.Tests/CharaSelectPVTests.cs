@@ -202,4 +202,41 @@ public class CharaSelectPVTests : IDisposable
 		RunUntil(() => UnityHost.LoadedLevel == level);
 		Assert.False(Payload.GetPlayData(CharacterType.Kazusa).IsEmpty());
 	}
+
+	[Fact]
+	public void TheShopListsTheHeroinesProductsAndAPurchaseAnsweredUnpaidLeavesTheItemUnowned()
+	{
+		GoogleIAB.TestAddSku(new GoogleSkuInfo { productId = "pvkazusa_01", title = "届かない恋", price = "￥170" });
+		var scene = StartLevel<CharaSelectScene>("CharaSelect");
+		Tap(scene, scene.m_RootSpriteChara.GetSprite("chara_kazusa"));
+		Tap(scene, scene.m_RootSpriteButton.GetSprite("btn_item_shop"));
+		UIScrollList list = scene.m_scrollListEZGUI;
+		RunUntil(() => list.Count > 0 && scene.IsActiveTouch);
+
+		Assert.Equal(CharaSelectScene.MSGSceneItemShop, GameObject.Find("msg_text").GetComponent<SpriteText>().Text);
+		ProductItemSprite pv = null, edit = null;
+		for (int i = 0; i < list.Count; i++) {
+			ProductItemSprite item = list.GetItem(i).gameObject.GetComponent<ProductItemSprite>();
+			Assert.NotEqual(CharacterType.Setuna, item.m_Info.Charatype);
+			if (item.m_Info.productType == StoreManager.ProductType.PVKazusa && item.m_Info.ID == 1) pv = item;
+			if (item.m_Info.productType == StoreManager.ProductType.PVEdit) edit = item;
+		}
+		Assert.Equal("かずさ　ＰＶ", pv.m_ItemBigName.Text);
+		Assert.Equal("届かない恋", pv.m_ItemSmallName.Text);
+		Assert.Equal("￥170", pv.m_ItemMoney.Text);
+		Assert.True(pv.m_Button.controlIsEnabled);
+		// PVを持つまでPV機能は買えない
+		Assert.False(edit.m_Button.controlIsEnabled);
+
+		pv.OnClickButton();
+		RunUntil(() => scene.IsActiveTouch);
+
+		Assert.False(StoreManager.Instance.IsPVKazusa(1));
+		Assert.False(pv.IsHave);
+		Assert.Equal("￥170", pv.m_ItemMoney.Text);
+		Assert.True(list.controlIsEnabled);
+		UnityHost.Run(30);
+		Assert.False(scene.IsActiveTouchDialog);
+		Assert.True(scene.IsActiveTouch);
+	}
 }
