@@ -35,6 +35,8 @@ public class CharaSelectPVTests : IDisposable
 			MonoBehaviour scene = Levels.Load(level);
 			if (scene is CharaSelectScene c) {
 				CharaSelectLayout(c);
+			} else if (scene is PVSelectScene p) {
+				PVSelectLayout(p);
 			}
 		};
 	}
@@ -66,6 +68,7 @@ public class CharaSelectPVTests : IDisposable
 	static void Tap(BaseScene scene, Component sprite)
 	{
 		Levels.Tap(scene.targetCamera, sprite.transform.position);
+		UnityHost.Run(10);	// ボタンが元の大きさに戻って通知するまで
 	}
 
 	static Payload Payload
@@ -89,7 +92,9 @@ public class CharaSelectPVTests : IDisposable
 		var go = new GameObject(name);
 		man = go.AddComponent<SpriteManager01>();
 		man.material = new Material();
-		return Add<TouchSprite>("root", go, 0f, 0f);
+		TouchSprite root = Add<TouchSprite>("root", go, 0f, 0f);
+		root.parentManager = man;
+		return root;
 	}
 
 	static T Add<T>(string name, GameObject parent, float x, float y) where T : Component
@@ -177,6 +182,47 @@ public class CharaSelectPVTests : IDisposable
 		return go;
 	}
 
+	/// <summary>PVSelect のシーンファイル：商品データ、コントローラ（メニューのタブ、背景2枚、名前、矢印、曲名）、
+	/// メニューの下のカメラ・チュートリアルのボタンと戻るボタン（CharaSelect）</summary>
+	static void PVSelectLayout(PVSelectScene s)
+	{
+		GameObject g = s.gameObject;
+		g.AddComponent<AcClothes>();
+		g.AddComponent<AcHeadAccessory>();
+		g.AddComponent<AcFaceAccessory>();
+		g.AddComponent<AcBG2D>();
+		g.AddComponent<AcBG3D>();
+		g.AddComponent<AcPVData>();
+		PVSelectController c = s.m_Controller = Add<PVSelectController>("Controller", g, 0f, 0f);
+		c.m_RootMenu = Root("MenuMan", out _);
+		Transform tabs = Add<TouchSprite>("frame_btn", c.m_RootMenu.gameObject, 0f, 0f).transform;
+		string[] names = { "btn_clothes", "btn_headaccessories", "btn_faceaccessories", "btn_background", "btn_music" };
+		for (int i = 0; i < names.Length; i++) {
+			Button<ButtonSprite>(names[i], c.m_RootMenu, 64f + 128f * i, -850f).transform.parent = tabs;
+		}
+		Add<TouchSprite>("display_line", c.m_RootMenu.gameObject, 320f, -700f);
+		c.m_ArrowLeft = Button<ButtonZoomAnimSprite>("btn_arrow_l", c.m_RootMenu, 60f, -500f);
+		c.m_ArrowRight = Button<ButtonZoomAnimSprite>("btn_arrow_r", c.m_RootMenu, 580f, -500f);
+		c.m_MusicFrame = Add<TouchSprite>("music_frame", c.m_RootMenu.gameObject, 320f, -200f);
+		c.m_Inote = Add<TouchSprite>("inote", c.m_RootMenu.gameObject, 100f, -200f);
+		c.m_CoordinateName = Add<SpriteText>("name", c.gameObject, 0f, 0f);
+		c.m_CoordinateNum = Add<SpriteText>("num", c.gameObject, 0f, 0f);
+		c.m_MusicName = Add<SpriteText>("music_name", c.gameObject, 0f, 0f);
+		c.m_RootBG1 = Root("BG1Man", out _);
+		Add<TouchSprite>("BG", c.m_RootBG1.gameObject, 320f, -480f);
+		c.m_RootBG2 = Root("BG2Man", out _);
+		Add<TouchSprite>("BG", c.m_RootBG2.gameObject, 960f, -480f);
+		c.m_Carry = new GameObject("Carry");
+		s.m_MainCamera = new GameObject("MainCamera");
+		s.m_MainCamera.AddComponent<Camera>();
+		TouchSprite buttons = c.m_RootMenu;
+		s.m_BackBtn = Button<ButtonSprite>("CharaSelect", buttons, 80f, -40f);
+		s.m_CamManualBtn = Button<ButtonSprite>("CamManual", buttons, 200f, -120f);
+		s.m_CamAutoBtn = Button<ButtonSprite>("CamAuto", buttons, 440f, -120f);
+		s.m_TutorialBtn = Button<ButtonSprite>("Tutorial", buttons, 580f, -40f);
+		s.m_TutorialImgObj = Root("TutorialMan", out s.m_TutorialMan).gameObject;
+	}
+
 	// ---------------------------------------------------------------- CharaSelect
 
 	[Theory]
@@ -238,5 +284,39 @@ public class CharaSelectPVTests : IDisposable
 		UnityHost.Run(30);
 		Assert.False(scene.IsActiveTouchDialog);
 		Assert.True(scene.IsActiveTouch);
+	}
+
+	// ---------------------------------------------------------------- PVSelect
+
+	[Fact]
+	public void ChoosingCostumeStageAndMusicThenCamAutoStartsThePVWithThemSaved()
+	{
+		foreach (string id in new[] { "pvkazusa_01", "pvkazusa_02", "bg3d_02", "clotheskazusa_02" }) {
+			Own(id);
+		}
+		// キャラ選択でかずさを選んで来た
+		Payload p = SaveData.Instance.GetPayload;
+		p.SaveSlot = CharacterType.Kazusa;
+		p.GetPlayData(CharacterType.Kazusa).Initialize(CharacterType.Kazusa);
+		SaveData.Instance.Save();
+		var scene = StartLevel<PVSelectScene>("PVSelect");
+		PVSelectController c = scene.m_Controller;
+		Assert.Equal("届かない恋", c.m_MusicName.Text);
+
+		foreach (string tab in new[] { "btn_clothes", "btn_background", "btn_music" }) {
+			Tap(scene, c.m_RootMenu.GetSprite(tab));
+			Tap(scene, c.m_ArrowRight);
+			RunUntil(() => scene.IsActiveTouch);
+		}
+		Assert.Equal("Im fallin in love", c.m_MusicName.Text);
+		Tap(scene, scene.m_CamAutoBtn);
+		RunUntil(() => UnityHost.LoadedLevel == "PV");
+
+		Assert.Equal(2, PVBaseScene.PVNum);
+		Assert.Equal(2, PVBaseScene.StageNum);
+		Assert.False(PVBaseScene.UserMode);
+		Assert.Equal(2, CoreData.Instance.GetSelectPVNum(CharacterType.Kazusa));
+		SaveData.Instance.Load();
+		Assert.Equal(2, Payload.GetPlayData(CharacterType.Kazusa).Costume);
 	}
 }
