@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Resources: Load reads the asset folder (AssetsPath/Resources/<path>.*) or builds
 // a prefab that the host registered in UnityHost.Prefabs; what is missing comes as a blank of the asked type.
 // A .prefab file there is plain text: a component's type name on its own line, then field=value lines
-// for its public fields (int, float, bool, string, enum).
+// for its public fields (int, float, bool, string, enum; an array as comma-separated values).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -53,7 +53,13 @@ namespace UnityEngine
 				if (eq < 0) { c = go.AddComponent(FindType(line)); continue; }
 				var f = c.GetType().GetField(line.Substring(0, eq).Trim());
 				string v = line.Substring(eq + 1).Trim();
-				f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, v) : Convert.ChangeType(v, f.FieldType, CultureInfo.InvariantCulture));
+				if (f.FieldType.IsArray) {
+					string[] items = v.Split(',');
+					Array a = Array.CreateInstance(f.FieldType.GetElementType(), items.Length);
+					for (int i = 0; i < items.Length; i++) a.SetValue(Convert.ChangeType(items[i].Trim(), f.FieldType.GetElementType(), CultureInfo.InvariantCulture), i);
+					f.SetValue(c, a);
+				}
+				else f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, v) : Convert.ChangeType(v, f.FieldType, CultureInfo.InvariantCulture));
 			}
 			return go;
 		}

@@ -31,12 +31,22 @@ public class CharaSelectPVTests : IDisposable
 		PVBaseScene.PVNum = PVBaseScene.StageNum = 0;
 		PVBaseScene.UserMode = false;
 		Levels.Install();
+		UnityHost.Prefabs["PV/PVComp"] = PVComp;
+		UnityHost.Prefabs["PV/PVEditV6"] = PVEditV6;
+		for (int i = 1; i <= 2; i++) {
+			UnityHost.Prefabs["Effect/Stg01_Efe0" + i + "/Stg01_Efe0" + i] = ParticleEffect;
+		}
+		for (int i = 1; i <= 3; i++) {
+			UnityHost.Prefabs["PVCam01_01A/DirectionCam" + i] = DirectionCam;
+		}
 		UnityHost.LevelLoader = level => {
 			MonoBehaviour scene = Levels.Load(level);
 			if (scene is CharaSelectScene c) {
 				CharaSelectLayout(c);
 			} else if (scene is PVSelectScene p) {
 				PVSelectLayout(p);
+			} else if (scene is PVBaseScene v) {
+				PVLayout(v);
 			}
 		};
 	}
@@ -87,9 +97,12 @@ public class CharaSelectPVTests : IDisposable
 	// ---------------------------------------------------------------- フィクスチャ
 
 	/// <summary>SpriteManager01 とその下のルートスプライト</summary>
-	static TouchSprite Root(string name, out SpriteManager01 man)
+	static TouchSprite Root(string name, out SpriteManager01 man, GameObject parent = null)
 	{
 		var go = new GameObject(name);
+		if (parent != null) {
+			go.transform.parent = parent.transform;
+		}
 		man = go.AddComponent<SpriteManager01>();
 		man.material = new Material();
 		TouchSprite root = Add<TouchSprite>("root", go, 0f, 0f);
@@ -223,6 +236,91 @@ public class CharaSelectPVTests : IDisposable
 		s.m_TutorialImgObj = Root("TutorialMan", out s.m_TutorialMan).gameObject;
 	}
 
+	static readonly string[] PVModeButtons = { "BtnNear", "BtnMiddle", "BtnFar", "BtnMove", "BtnZoomIn", "BtnZoomOut" };
+
+	/// <summary>PV のシーンファイル：遷移でBGMをフェードアウト、視点ボタン（移動・ズームは無効で置かれる）と戻るボタン</summary>
+	static void PVLayout(PVBaseScene s)
+	{
+		s.BGMFadeOut = true;
+		s.BGMFadeOutTime = 1f;
+		s.m_PlayMenuSpriteRoot = Root("PlayMenuMan", out _);
+		for (int i = 0; i < PVModeButtons.Length; i++) {
+			FAButtonSprite b = Button<FAButtonSprite>(PVModeButtons[i], s.m_PlayMenuSpriteRoot, 60f + 104f * i, -880f);
+			if (i >= 3) {
+				b.m_btnState = ButtonSprite.ButtonState.Disable;
+			}
+		}
+		Button<TouchSprite>("b_return", s.m_PlayMenuSpriteRoot, 60f, -60f);
+	}
+
+	/// <summary>カメラの子を持つリグ（PVCameraBase はすべての子の Camera を切り替える）</summary>
+	static T CameraRig<T>(GameObject parent, string name, params string[] cameras) where T : PVCameraBase
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		GameObject holder = go;
+		if (typeof(T) == typeof(PVCameraLookAnime)) {
+			holder = new GameObject("AnimationPlayer");
+			holder.transform.parent = go.transform;
+			holder.AddComponent<Animation>();
+		}
+		foreach (string cam in cameras) {
+			Add<Camera>(cam, holder, 0f, 0f);
+		}
+		T rig = go.AddComponent<T>();
+		if (rig is PVFixCamera fix) {
+			fix.m_Positions = new Vector3[27];
+		}
+		return rig;
+	}
+
+	/// <summary>PV/PVComp：PVComponent とタイトル（title_bg）、PVカメラ、固定カメラ、注視カメラ、注視点</summary>
+	static UnityEngine.Object PVComp()
+	{
+		var go = new GameObject("PVComp");
+		PVComponent pc = go.AddComponent<PVComponent>();
+		pc.m_PVTitleSpriteRoot = Root("PVTitleMan", out _, go);
+		Animation anim = Add<Animation>("title_bg", pc.m_PVTitleSpriteRoot.gameObject, 320f, -480f);
+		foreach (string clip in new[] { "Open", "Close" }) {
+			anim.AddClip(new AnimationClip { name = clip, length = 0.5f }, clip);
+		}
+		anim.gameObject.AddComponent<AlphaSprite>();
+		pc.m_PVCamera = CameraRig<PVCamera>(go, "PVCamera", "StageCamera", "VistaCamera");
+		pc.m_MainCamera = CameraRig<PVFixCamera>(go, "FixCamera", "VistaCamera");
+		pc.m_LookAtObject = Add<LookAtObject>("LookAt", go, 0f, 0f);
+		pc.m_LookAtZoomObject = Add<LookAtObject>("LookAtZoom", go, 0f, 0f);
+		pc.m_LookCamera = CameraRig<PVCameraLookAnime>(go, "LookCamera", "VistaCamera");
+		pc.m_LookCamera.m_LookatPoint = pc.m_LookAtObject.transform;
+		return go;
+	}
+
+	/// <summary>PVCamNN_01A の DirectionCam1～3：カメラのアニメーションを持つ</summary>
+	static UnityEngine.Object DirectionCam()
+	{
+		var go = new GameObject("DirectionCam");
+		go.AddComponent<Animation>().clip = new AnimationClip { name = "DirectionCam", length = 1f };
+		return go;
+	}
+
+	/// <summary>Effect/StgNN_EfeNN：パーティクルの演出</summary>
+	static UnityEngine.Object ParticleEffect()
+	{
+		var go = new GameObject("Effect");
+		go.AddComponent<ParticleSystem>();
+		return go;
+	}
+
+	/// <summary>PV/PVEditV6：PVEdit と商品データ、カメラ選択のスプライト（キャンセルボタン）</summary>
+	static UnityEngine.Object PVEditV6()
+	{
+		var go = new GameObject("PVEditV6");
+		go.AddComponent<AcPVEdit>();
+		PVEdit edit = go.AddComponent<PVEdit>();
+		edit.m_SpriteRoot = Root("PVEditMan", out _, go);
+		Add<TouchSprite>(PVEdit.strBTNCancel, edit.m_SpriteRoot.gameObject, 560f, -800f);
+		return go;
+	}
+
 	// ---------------------------------------------------------------- CharaSelect
 
 	[Theory]
@@ -318,5 +416,61 @@ public class CharaSelectPVTests : IDisposable
 		Assert.Equal(2, CoreData.Instance.GetSelectPVNum(CharacterType.Kazusa));
 		SaveData.Instance.Load();
 		Assert.Equal(2, Payload.GetPlayData(CharacterType.Kazusa).Costume);
+	}
+
+	// ---------------------------------------------------------------- PV
+
+	/// <summary>PVSelect から（かずさ、PV 1、ステージ 2、カメラの編集あり／なし）</summary>
+	static PVBaseScene StartPV(bool userMode)
+	{
+		Payload p = SaveData.Instance.GetPayload;
+		p.SaveSlot = CharacterType.Kazusa;
+		p.GetPlayData(CharacterType.Kazusa).Initialize(CharacterType.Kazusa);
+		SaveData.Instance.Save();
+		PVBaseScene.PVNum = 1;
+		PVBaseScene.StageNum = 2;
+		PVBaseScene.UserMode = userMode;
+		Application.LoadLevel("PV");
+		UnityHost.Step();
+		var scene = (PVBaseScene)BaseScene.SceneObject;
+		RunUntil(() => scene.m_Mode == PVBaseScene.PVSceneMode.Main && scene.IsActiveTouch);
+		return scene;
+	}
+
+	[Fact]
+	public void ThePVSequenceRunsToItsEndAndReturnsToPVSelect()
+	{
+		PVBaseScene scene = StartPV(false);
+		float start = Time.time;
+		TouchSprite title = GameObject.Find("title_bg").GetComponent<TouchSprite>();
+
+		// k01: 0.5秒でタイトル表示、1.5秒で消す、3秒でBGM停止と END（1秒後に終わり、BGMを1秒でフェードアウトして遷移）
+		RunUntil(() => title.IsDraw);
+		RunUntil(() => UnityHost.LoadedLevel == "PVSelect");
+
+		Assert.InRange(Time.time - start, 4.9f, 5.2f);
+	}
+
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void TheMoveAndZoomCameraButtonsWorkOnlyWithThePaidPVEditItems(bool bought)
+	{
+		if (bought) {
+			Own("pvedit_01");
+			Own("pvedit_04");
+		}
+		PVBaseScene scene = StartPV(true);
+		TouchSprite menu = scene.m_PlayMenuSpriteRoot;
+		var state = ButtonSprite.ButtonState.Disable;
+		Assert.Equal(bought ? ButtonSprite.ButtonState.Normal : state, ((ButtonSprite)menu.GetSprite("BtnMove")).m_btnState);
+		Assert.Equal(bought ? ButtonSprite.ButtonState.Normal : state, ((ButtonSprite)menu.GetSprite("BtnZoomIn")).m_btnState);
+		Assert.NotEqual(state, ((ButtonSprite)menu.GetSprite("BtnNear")).m_btnState);
+
+		Tap(scene, menu.GetSprite("BtnMove"));
+
+		Assert.Equal(bought ? PVEdit.EditCameraMode.Move : PVEdit.EditCameraMode.None, PVEdit.NowEditCamera);
+		Tap(scene, menu.GetSprite("BtnNear"));
+		Assert.Equal(PVEdit.EditCameraMode.Near, PVEdit.NowEditCamera);
 	}
 }
