@@ -1,0 +1,476 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using static WA2Data;
+
+/// <summary>
+/// キャラ選択（ヒロインとモード、アイテムショップ）、PV選択、PV再生
+/// レベルの共通部分は Player（Levels.Load）、シーンごとの配置はこのファイルのフィクスチャ
+/// </summary>
+public class CharaSelectPVTests : IDisposable
+{
+	readonly string m_SaveDir = Path.Combine(Path.GetTempPath(), "charaselect-pv-tests-" + Guid.NewGuid().ToString("N"));
+
+	public CharaSelectPVTests()
+	{
+		UnityHost.Reset();
+		EventManager.Instance.Clear();
+		UnityHost.PersistentDataPath = Directory.CreateDirectory(m_SaveDir).FullName;
+		SaveData.Instance.Load();	// 空のフォルダから：新規データ（前のテストのメモリ上のデータを残さない）
+		const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
+		typeof(ResourceMan).GetField("m_ObjList", flags).SetValue(null, new ArrayList());
+		typeof(ResourceMan).GetField("m_VoiceResInfoList", flags).SetValue(null, new ArrayList());
+		typeof(ResourceMan).GetField("m_MainOBBPath", flags).SetValue(null, null);
+		// 商品一覧のキャッシュ（3時間有効）はシーンをまたいで残る
+		typeof(BaseScene).GetField("m_OldProductList", flags).SetValue(null, null);
+		typeof(BaseScene).GetField("m_OldProductListTime", flags).SetValue(null, 0L);
+		GoogleIAB.TestReset();
+		PVBaseScene.PVNum = PVBaseScene.StageNum = 0;
+		PVBaseScene.UserMode = false;
+		Levels.Install();
+		UnityHost.Prefabs["PV/PVComp"] = PVComp;
+		UnityHost.Prefabs["PV/PVEditV6"] = PVEditV6;
+		for (int i = 1; i <= 2; i++) {
+			UnityHost.Prefabs["Effect/Stg01_Efe0" + i + "/Stg01_Efe0" + i] = ParticleEffect;
+		}
+		for (int i = 1; i <= 3; i++) {
+			UnityHost.Prefabs["PVCam01_01A/DirectionCam" + i] = DirectionCam;
+		}
+		UnityHost.LevelLoader = level => {
+			MonoBehaviour scene = Levels.Load(level);
+			if (scene is CharaSelectScene c) {
+				CharaSelectLayout(c);
+			} else if (scene is PVSelectScene p) {
+				PVSelectLayout(p);
+			} else if (scene is PVBaseScene v) {
+				PVLayout(v);
+			}
+		};
+	}
+
+	public void Dispose()
+	{
+		UnityHost.PersistentDataPath = null;
+		UnityHost.LevelLoader = null;
+		Directory.Delete(m_SaveDir, true);
+	}
+
+	static void RunUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 1200 && !done(); i++) {
+			UnityHost.Step();
+		}
+		Assert.True(done());
+	}
+
+	static T StartLevel<T>(string level) where T : BaseScene
+	{
+		Application.LoadLevel(level);
+		UnityHost.Step();
+		var scene = (T)BaseScene.SceneObject;
+		RunUntil(() => scene.IsActiveTouch);
+		return scene;
+	}
+
+	static void Tap(BaseScene scene, Component sprite)
+	{
+		Levels.Tap(scene.targetCamera, sprite.transform.position);
+		UnityHost.Run(10);	// ボタンが元の大きさに戻って通知するまで
+	}
+
+	static Payload Payload
+	{
+		get { return CoreData.Instance.GetSaveData.GetPayload; }
+	}
+
+	/// <summary>テスト自身の購入：ストアに売らせて応答を受け取る（購入情報がセーブされる）</summary>
+	static void Own(string productId)
+	{
+		GoogleIAB.TestSell(productId);
+		StoreManager.purchaseProduct(productId);
+		Assert.Equal(PurchaseQue.PurchaseEventType.PurchaseSuccessful, StoreManager.Instance.PurchaseQuePick().EvType);
+	}
+
+	// ---------------------------------------------------------------- フィクスチャ
+
+	/// <summary>SpriteManager01 とその下のルートスプライト</summary>
+	static TouchSprite Root(string name, out SpriteManager01 man, GameObject parent = null)
+	{
+		var go = new GameObject(name);
+		if (parent != null) {
+			go.transform.parent = parent.transform;
+		}
+		man = go.AddComponent<SpriteManager01>();
+		man.material = new Material();
+		TouchSprite root = Add<TouchSprite>("root", go, 0f, 0f);
+		root.parentManager = man;
+		return root;
+	}
+
+	static T Add<T>(string name, GameObject parent, float x, float y) where T : Component
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = new Vector3(x, y, 0f);
+		return go.AddComponent<T>();
+	}
+
+	/// <summary>タップできるスプライト（GUI0、当たり 120x80）</summary>
+	static T Button<T>(string name, TouchSprite parent, float x, float y) where T : TouchSprite
+	{
+		T b = Add<T>(name, parent.gameObject, x, y);
+		b.ChangeSize(120f, 80f);
+		b.gameObject.layer = Levels.LayerGUI0;
+		b.gameObject.AddComponent<BoxCollider>().size = new Vector3(120f, 80f, 1f);
+		if (b is ButtonSprite bs) {
+			bs.targetScale = new Vector2(1.1f, 1.1f);
+			bs.animTime = 0.1f;
+		}
+		return b;
+	}
+
+	/// <summary>CharaSelect のシーンファイル：6つのルート、モードボタン、キャラ、枠、メッセージ、
+	/// ショップ（スクロールリストと商品のプレハブ、コントローラ）、商品データ</summary>
+	static void CharaSelectLayout(CharaSelectScene s)
+	{
+		GameObject g = s.gameObject;
+		g.AddComponent<AcClothes>();
+		g.AddComponent<AcHeadAccessory>();
+		g.AddComponent<AcFaceAccessory>();
+		g.AddComponent<AcPVData>();
+		g.AddComponent<AcBG2D>();
+		g.AddComponent<AcBG3D>();
+		g.AddComponent<AcPVEdit>();
+		s.m_RootSpriteButton = Root("ButtonMan", out s.m_SpriteManButton);
+		string[] modes = { "btn_communicate", "btn_minigame", "btn_pv", "btn_item_shop", "btn_restore" };
+		for (int i = 0; i < modes.Length; i++) {
+			Button<ButtonSprite>(modes[i], s.m_RootSpriteButton, 160f + 320f * (i % 2), -600f - 100f * (i / 2));
+		}
+		s.m_RootSpriteChara = Root("CharaMan", out s.m_SpriteManChara);
+		Button<TouchSprite>("chara_setuna", s.m_RootSpriteChara, 464f, -300f);
+		Button<TouchSprite>("chara_kazusa", s.m_RootSpriteChara, 176f, -300f);
+		s.m_CharaFrame = Add<TouchSprite>("chara_frame", s.m_RootSpriteChara.gameObject, 464f, -300f);
+		s.m_RootSpriteFrame = Root("FrameMan", out s.m_SpriteManFrame);
+		Add<TouchSprite>("frame_back", s.m_RootSpriteFrame.gameObject, 320f, -480f);
+		s.m_RootSpriteFrame2 = Root("Frame2Man", out s.m_SpriteManFrame2);
+		Add<TouchSprite>("frame_top", s.m_RootSpriteFrame2.gameObject, 320f, -100f);
+		s.m_RootSpriteWindow = Root("WindowMan", out s.m_SpriteManWindow);
+		Button<ButtonSprite>("btn_back", s.m_RootSpriteWindow, 80f, -900f);
+		s.m_RootSpriteBG = Root("BGMan", out s.m_SpriteManBG);
+		new GameObject("msg_text").AddComponent<SpriteText>();
+
+		s.m_scrollListEZGUI = new GameObject("ScrollList").AddComponent<UIScrollList>();
+		s.m_scrollListEZGUI.gameObject.AddComponent<BoxCollider>();
+		s.m_ProductItem = ProductItem();
+		s.m_TexPurchaseBtnList = new Texture[6];
+		s.m_TexDisplayBtnList = new Texture[5];
+		s.m_ItemShopController = g.AddComponent<ItemShopController>();
+		s.m_ItemShopController.parentScene = s;
+		ItemViewController view = s.m_ItemViewController = g.AddComponent<ItemViewController>();
+		view.ParentScene = s;
+		Root("ItemWinMan", out view.m_SpriteManItemWin);
+		Root("ItemViewMan", out view.m_SpriteManItemView);
+	}
+
+	/// <summary>商品1件のプレハブ（名前・価格の文字、購入・見るボタン）</summary>
+	static GameObject ProductItem()
+	{
+		var go = new GameObject("ProductItem");
+		go.AddComponent<UIListItemContainer>();
+		go.AddComponent<SimpleSprite>();
+		ProductItemSprite p = go.AddComponent<ProductItemSprite>();
+		p.m_ItemBigName = Add<SpriteText>("big", go, 0f, 0f);
+		p.m_ItemSmallName = Add<SpriteText>("small", go, 0f, 0f);
+		p.m_ItemMoney = Add<SpriteText>("money", go, 0f, 0f);
+		p.m_Button = Add<UIButton>("buy", go, 0f, 0f);
+		p.m_Display = Add<UIButton>("display", go, 0f, 0f);
+		foreach (UIButton b in new[] { p.m_Button, p.m_Display }) {
+			b.gameObject.AddComponent<BoxCollider>();
+			b.gameObject.AddComponent<MeshRenderer>();
+		}
+		go.active = false;
+		return go;
+	}
+
+	/// <summary>PVSelect のシーンファイル：商品データ、コントローラ（メニューのタブ、背景2枚、名前、矢印、曲名）、
+	/// メニューの下のカメラ・チュートリアルのボタンと戻るボタン（CharaSelect）</summary>
+	static void PVSelectLayout(PVSelectScene s)
+	{
+		GameObject g = s.gameObject;
+		g.AddComponent<AcClothes>();
+		g.AddComponent<AcHeadAccessory>();
+		g.AddComponent<AcFaceAccessory>();
+		g.AddComponent<AcBG2D>();
+		g.AddComponent<AcBG3D>();
+		g.AddComponent<AcPVData>();
+		PVSelectController c = s.m_Controller = Add<PVSelectController>("Controller", g, 0f, 0f);
+		c.m_RootMenu = Root("MenuMan", out _);
+		Transform tabs = Add<TouchSprite>("frame_btn", c.m_RootMenu.gameObject, 0f, 0f).transform;
+		string[] names = { "btn_clothes", "btn_headaccessories", "btn_faceaccessories", "btn_background", "btn_music" };
+		for (int i = 0; i < names.Length; i++) {
+			Button<ButtonSprite>(names[i], c.m_RootMenu, 64f + 128f * i, -850f).transform.parent = tabs;
+		}
+		Add<TouchSprite>("display_line", c.m_RootMenu.gameObject, 320f, -700f);
+		c.m_ArrowLeft = Button<ButtonZoomAnimSprite>("btn_arrow_l", c.m_RootMenu, 60f, -500f);
+		c.m_ArrowRight = Button<ButtonZoomAnimSprite>("btn_arrow_r", c.m_RootMenu, 580f, -500f);
+		c.m_MusicFrame = Add<TouchSprite>("music_frame", c.m_RootMenu.gameObject, 320f, -200f);
+		c.m_Inote = Add<TouchSprite>("inote", c.m_RootMenu.gameObject, 100f, -200f);
+		c.m_CoordinateName = Add<SpriteText>("name", c.gameObject, 0f, 0f);
+		c.m_CoordinateNum = Add<SpriteText>("num", c.gameObject, 0f, 0f);
+		c.m_MusicName = Add<SpriteText>("music_name", c.gameObject, 0f, 0f);
+		c.m_RootBG1 = Root("BG1Man", out _);
+		Add<TouchSprite>("BG", c.m_RootBG1.gameObject, 320f, -480f);
+		c.m_RootBG2 = Root("BG2Man", out _);
+		Add<TouchSprite>("BG", c.m_RootBG2.gameObject, 960f, -480f);
+		c.m_Carry = new GameObject("Carry");
+		s.m_MainCamera = new GameObject("MainCamera");
+		s.m_MainCamera.AddComponent<Camera>();
+		TouchSprite buttons = c.m_RootMenu;
+		s.m_BackBtn = Button<ButtonSprite>("CharaSelect", buttons, 80f, -40f);
+		s.m_CamManualBtn = Button<ButtonSprite>("CamManual", buttons, 200f, -120f);
+		s.m_CamAutoBtn = Button<ButtonSprite>("CamAuto", buttons, 440f, -120f);
+		s.m_TutorialBtn = Button<ButtonSprite>("Tutorial", buttons, 580f, -40f);
+		s.m_TutorialImgObj = Root("TutorialMan", out s.m_TutorialMan).gameObject;
+	}
+
+	static readonly string[] PVModeButtons = { "BtnNear", "BtnMiddle", "BtnFar", "BtnMove", "BtnZoomIn", "BtnZoomOut" };
+
+	/// <summary>PV のシーンファイル：遷移でBGMをフェードアウト、視点ボタン（移動・ズームは無効で置かれる）と戻るボタン</summary>
+	static void PVLayout(PVBaseScene s)
+	{
+		s.BGMFadeOut = true;
+		s.BGMFadeOutTime = 1f;
+		s.m_PlayMenuSpriteRoot = Root("PlayMenuMan", out _);
+		for (int i = 0; i < PVModeButtons.Length; i++) {
+			FAButtonSprite b = Button<FAButtonSprite>(PVModeButtons[i], s.m_PlayMenuSpriteRoot, 60f + 104f * i, -880f);
+			if (i >= 3) {
+				b.m_btnState = ButtonSprite.ButtonState.Disable;
+			}
+		}
+		Button<TouchSprite>("b_return", s.m_PlayMenuSpriteRoot, 60f, -60f);
+	}
+
+	/// <summary>カメラの子を持つリグ（PVCameraBase はすべての子の Camera を切り替える）</summary>
+	static T CameraRig<T>(GameObject parent, string name, params string[] cameras) where T : PVCameraBase
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		GameObject holder = go;
+		if (typeof(T) == typeof(PVCameraLookAnime)) {
+			holder = new GameObject("AnimationPlayer");
+			holder.transform.parent = go.transform;
+			holder.AddComponent<Animation>();
+		}
+		foreach (string cam in cameras) {
+			Add<Camera>(cam, holder, 0f, 0f);
+		}
+		T rig = go.AddComponent<T>();
+		if (rig is PVFixCamera fix) {
+			fix.m_Positions = new Vector3[27];
+		}
+		return rig;
+	}
+
+	/// <summary>PV/PVComp：PVComponent とタイトル（title_bg）、PVカメラ、固定カメラ、注視カメラ、注視点</summary>
+	static UnityEngine.Object PVComp()
+	{
+		var go = new GameObject("PVComp");
+		PVComponent pc = go.AddComponent<PVComponent>();
+		pc.m_PVTitleSpriteRoot = Root("PVTitleMan", out _, go);
+		Animation anim = Add<Animation>("title_bg", pc.m_PVTitleSpriteRoot.gameObject, 320f, -480f);
+		foreach (string clip in new[] { "Open", "Close" }) {
+			anim.AddClip(new AnimationClip { name = clip, length = 0.5f }, clip);
+		}
+		anim.gameObject.AddComponent<AlphaSprite>();
+		pc.m_PVCamera = CameraRig<PVCamera>(go, "PVCamera", "StageCamera", "VistaCamera");
+		pc.m_MainCamera = CameraRig<PVFixCamera>(go, "FixCamera", "VistaCamera");
+		pc.m_LookAtObject = Add<LookAtObject>("LookAt", go, 0f, 0f);
+		pc.m_LookAtZoomObject = Add<LookAtObject>("LookAtZoom", go, 0f, 0f);
+		pc.m_LookCamera = CameraRig<PVCameraLookAnime>(go, "LookCamera", "VistaCamera");
+		pc.m_LookCamera.m_LookatPoint = pc.m_LookAtObject.transform;
+		return go;
+	}
+
+	/// <summary>PVCamNN_01A の DirectionCam1～3：カメラのアニメーションを持つ</summary>
+	static UnityEngine.Object DirectionCam()
+	{
+		var go = new GameObject("DirectionCam");
+		go.AddComponent<Animation>().clip = new AnimationClip { name = "DirectionCam", length = 1f };
+		return go;
+	}
+
+	/// <summary>Effect/StgNN_EfeNN：パーティクルの演出</summary>
+	static UnityEngine.Object ParticleEffect()
+	{
+		var go = new GameObject("Effect");
+		go.AddComponent<ParticleSystem>();
+		return go;
+	}
+
+	/// <summary>PV/PVEditV6：PVEdit と商品データ、カメラ選択のスプライト（キャンセルボタン）</summary>
+	static UnityEngine.Object PVEditV6()
+	{
+		var go = new GameObject("PVEditV6");
+		go.AddComponent<AcPVEdit>();
+		PVEdit edit = go.AddComponent<PVEdit>();
+		edit.m_SpriteRoot = Root("PVEditMan", out _, go);
+		Add<TouchSprite>(PVEdit.strBTNCancel, edit.m_SpriteRoot.gameObject, 560f, -800f);
+		return go;
+	}
+
+	// ---------------------------------------------------------------- CharaSelect
+
+	[Theory]
+	[InlineData("btn_communicate", "Communicate")]
+	[InlineData("btn_minigame", "TrainingTop")]
+	[InlineData("btn_pv", "PVSelect")]
+	public void ChoosingAHeroineSetsTheSlotAndAModeLeadsToItsLevel(string button, string level)
+	{
+		Own("pvkazusa_01");
+		var scene = StartLevel<CharaSelectScene>("CharaSelect");
+		var pv = (ButtonSprite)scene.m_RootSpriteButton.GetSprite("btn_pv");
+		// 雪菜（既定のスロット）のPVは持っていない
+		Assert.Equal(CharacterType.Setuna, Payload.SaveSlot);
+		Assert.Equal(ButtonSprite.ButtonState.Disable, pv.m_btnState);
+
+		Tap(scene, scene.m_RootSpriteChara.GetSprite("chara_kazusa"));
+
+		Assert.Equal(CharacterType.Kazusa, Payload.SaveSlot);
+		Assert.Equal(176f, scene.m_CharaFrame.transform.position.x);
+		Assert.NotEqual(ButtonSprite.ButtonState.Disable, pv.m_btnState);
+		Assert.True(Payload.GetPlayData(CharacterType.Kazusa).IsEmpty());
+		Tap(scene, scene.m_RootSpriteButton.GetSprite(button));
+		RunUntil(() => UnityHost.LoadedLevel == level);
+		Assert.False(Payload.GetPlayData(CharacterType.Kazusa).IsEmpty());
+	}
+
+	[Fact]
+	public void TheShopListsTheHeroinesProductsAndAPurchaseAnsweredUnpaidLeavesTheItemUnowned()
+	{
+		GoogleIAB.TestAddSku(new GoogleSkuInfo { productId = "pvkazusa_01", title = "届かない恋", price = "￥170" });
+		var scene = StartLevel<CharaSelectScene>("CharaSelect");
+		Tap(scene, scene.m_RootSpriteChara.GetSprite("chara_kazusa"));
+		Tap(scene, scene.m_RootSpriteButton.GetSprite("btn_item_shop"));
+		UIScrollList list = scene.m_scrollListEZGUI;
+		RunUntil(() => list.Count > 0 && scene.IsActiveTouch);
+
+		Assert.Equal(CharaSelectScene.MSGSceneItemShop, GameObject.Find("msg_text").GetComponent<SpriteText>().Text);
+		ProductItemSprite pv = null, edit = null;
+		for (int i = 0; i < list.Count; i++) {
+			ProductItemSprite item = list.GetItem(i).gameObject.GetComponent<ProductItemSprite>();
+			Assert.NotEqual(CharacterType.Setuna, item.m_Info.Charatype);
+			if (item.m_Info.productType == StoreManager.ProductType.PVKazusa && item.m_Info.ID == 1) pv = item;
+			if (item.m_Info.productType == StoreManager.ProductType.PVEdit) edit = item;
+		}
+		Assert.Equal("かずさ　ＰＶ", pv.m_ItemBigName.Text);
+		Assert.Equal("届かない恋", pv.m_ItemSmallName.Text);
+		Assert.Equal("￥170", pv.m_ItemMoney.Text);
+		Assert.True(pv.m_Button.controlIsEnabled);
+		// PVを持つまでPV機能は買えない
+		Assert.False(edit.m_Button.controlIsEnabled);
+
+		pv.OnClickButton();
+		RunUntil(() => scene.IsActiveTouch);
+
+		Assert.False(StoreManager.Instance.IsPVKazusa(1));
+		Assert.False(pv.IsHave);
+		Assert.Equal("￥170", pv.m_ItemMoney.Text);
+		Assert.True(list.controlIsEnabled);
+		UnityHost.Run(30);
+		Assert.False(scene.IsActiveTouchDialog);
+		Assert.True(scene.IsActiveTouch);
+	}
+
+	// ---------------------------------------------------------------- PVSelect
+
+	[Fact]
+	public void ChoosingCostumeStageAndMusicThenCamAutoStartsThePVWithThemSaved()
+	{
+		foreach (string id in new[] { "pvkazusa_01", "pvkazusa_02", "bg3d_02", "clotheskazusa_02" }) {
+			Own(id);
+		}
+		// キャラ選択でかずさを選んで来た
+		Payload p = SaveData.Instance.GetPayload;
+		p.SaveSlot = CharacterType.Kazusa;
+		p.GetPlayData(CharacterType.Kazusa).Initialize(CharacterType.Kazusa);
+		SaveData.Instance.Save();
+		var scene = StartLevel<PVSelectScene>("PVSelect");
+		PVSelectController c = scene.m_Controller;
+		Assert.Equal("届かない恋", c.m_MusicName.Text);
+
+		foreach (string tab in new[] { "btn_clothes", "btn_background", "btn_music" }) {
+			Tap(scene, c.m_RootMenu.GetSprite(tab));
+			Tap(scene, c.m_ArrowRight);
+			RunUntil(() => scene.IsActiveTouch);
+		}
+		Assert.Equal("Im fallin in love", c.m_MusicName.Text);
+		Tap(scene, scene.m_CamAutoBtn);
+		RunUntil(() => UnityHost.LoadedLevel == "PV");
+
+		Assert.Equal(2, PVBaseScene.PVNum);
+		Assert.Equal(2, PVBaseScene.StageNum);
+		Assert.False(PVBaseScene.UserMode);
+		Assert.Equal(2, CoreData.Instance.GetSelectPVNum(CharacterType.Kazusa));
+		SaveData.Instance.Load();
+		Assert.Equal(2, Payload.GetPlayData(CharacterType.Kazusa).Costume);
+	}
+
+	// ---------------------------------------------------------------- PV
+
+	/// <summary>PVSelect から（かずさ、PV 1、ステージ 2、カメラの編集あり／なし）</summary>
+	static PVBaseScene StartPV(bool userMode)
+	{
+		Payload p = SaveData.Instance.GetPayload;
+		p.SaveSlot = CharacterType.Kazusa;
+		p.GetPlayData(CharacterType.Kazusa).Initialize(CharacterType.Kazusa);
+		SaveData.Instance.Save();
+		PVBaseScene.PVNum = 1;
+		PVBaseScene.StageNum = 2;
+		PVBaseScene.UserMode = userMode;
+		Application.LoadLevel("PV");
+		UnityHost.Step();
+		var scene = (PVBaseScene)BaseScene.SceneObject;
+		RunUntil(() => scene.m_Mode == PVBaseScene.PVSceneMode.Main && scene.IsActiveTouch);
+		return scene;
+	}
+
+	[Fact]
+	public void ThePVSequenceRunsToItsEndAndReturnsToPVSelect()
+	{
+		PVBaseScene scene = StartPV(false);
+		float start = Time.time;
+		TouchSprite title = GameObject.Find("title_bg").GetComponent<TouchSprite>();
+
+		// k01: 0.5秒でタイトル表示、1.5秒で消す、3秒でBGM停止と END（1秒後に終わり、BGMを1秒でフェードアウトして遷移）
+		RunUntil(() => title.IsDraw);
+		RunUntil(() => UnityHost.LoadedLevel == "PVSelect");
+
+		Assert.InRange(Time.time - start, 4.9f, 5.2f);
+	}
+
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void TheMoveAndZoomCameraButtonsWorkOnlyWithThePaidPVEditItems(bool bought)
+	{
+		if (bought) {
+			Own("pvedit_01");
+			Own("pvedit_04");
+		}
+		PVBaseScene scene = StartPV(true);
+		TouchSprite menu = scene.m_PlayMenuSpriteRoot;
+		var state = ButtonSprite.ButtonState.Disable;
+		Assert.Equal(bought ? ButtonSprite.ButtonState.Normal : state, ((ButtonSprite)menu.GetSprite("BtnMove")).m_btnState);
+		Assert.Equal(bought ? ButtonSprite.ButtonState.Normal : state, ((ButtonSprite)menu.GetSprite("BtnZoomIn")).m_btnState);
+		Assert.NotEqual(state, ((ButtonSprite)menu.GetSprite("BtnNear")).m_btnState);
+
+		Tap(scene, menu.GetSprite("BtnMove"));
+
+		Assert.Equal(bought ? PVEdit.EditCameraMode.Move : PVEdit.EditCameraMode.None, PVEdit.NowEditCamera);
+		Tap(scene, menu.GetSprite("BtnNear"));
+		Assert.Equal(PVEdit.EditCameraMode.Near, PVEdit.NowEditCamera);
+	}
+}
