@@ -9,40 +9,13 @@ using Xunit;
 /// 起動（IOSTop → Core Data → タイトル）、Androidの起動（AndroidTop）、どのシーンにもあるアプリ終了の流れ
 /// レベルの中身は Player（Unityのプレイヤーの代役）のレイアウトを使う
 /// </summary>
-public class BootTests : IDisposable
+public class BootTests : LevelTests
 {
-	readonly string m_SaveDir = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
-
 	public BootTests()
 	{
-		UnityHost.Reset();
-		EventManager.Instance.Clear();
-		UnityHost.PersistentDataPath = Directory.CreateDirectory(m_SaveDir).FullName;
-		// ResourceMan の静的な状態は本来アプリ終了まで残る（OnDestroyで一覧がnullになる）ので作り直す
-		const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
-		typeof(ResourceMan).GetField("m_ObjList", flags).SetValue(null, new ArrayList());
-		typeof(ResourceMan).GetField("m_VoiceResInfoList", flags).SetValue(null, new ArrayList());
-		typeof(ResourceMan).GetField("m_MainOBBPath", flags).SetValue(null, null);
 		ResourceMan.MainOBBFetch = false;
 		GooglePlayDownloader.ExpansionFilePath = null;
 		GooglePlayDownloader.FetchRequested = false;
-		Levels.Install();
-		UnityHost.LevelLoader = level => Levels.Load(level);
-	}
-
-	public void Dispose()
-	{
-		UnityHost.PersistentDataPath = null;
-		UnityHost.LevelLoader = null;
-		Directory.Delete(m_SaveDir, true);
-	}
-
-	static void RunUntil(Func<bool> done)
-	{
-		for (int i = 0; i < 1200 && !done(); i++) {
-			UnityHost.Step();
-		}
-		Assert.True(done());
 	}
 
 	// Unityが最初のシーンとして読み込むように

@@ -10,27 +10,17 @@ using static WA2Data;
 /// キャラ選択（ヒロインとモード、アイテムショップ）、PV選択、PV再生
 /// レベルの共通部分は Player（Levels.Load）、シーンごとの配置はこのファイルのフィクスチャ
 /// </summary>
-public class CharaSelectPVTests : IDisposable
+public class CharaSelectPVTests : LevelTests
 {
-	readonly string m_SaveDir = Path.Combine(Path.GetTempPath(), "charaselect-pv-tests-" + Guid.NewGuid().ToString("N"));
-
 	public CharaSelectPVTests()
 	{
-		UnityHost.Reset();
-		EventManager.Instance.Clear();
-		UnityHost.PersistentDataPath = Directory.CreateDirectory(m_SaveDir).FullName;
 		SaveData.Instance.Load();	// 空のフォルダから：新規データ（前のテストのメモリ上のデータを残さない）
-		const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
-		typeof(ResourceMan).GetField("m_ObjList", flags).SetValue(null, new ArrayList());
-		typeof(ResourceMan).GetField("m_VoiceResInfoList", flags).SetValue(null, new ArrayList());
-		typeof(ResourceMan).GetField("m_MainOBBPath", flags).SetValue(null, null);
 		// 商品一覧のキャッシュ（3時間有効）はシーンをまたいで残る
+		const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
 		typeof(BaseScene).GetField("m_OldProductList", flags).SetValue(null, null);
 		typeof(BaseScene).GetField("m_OldProductListTime", flags).SetValue(null, 0L);
-		GoogleIAB.TestReset();
 		PVBaseScene.PVNum = PVBaseScene.StageNum = 0;
 		PVBaseScene.UserMode = false;
-		Levels.Install();
 		UnityHost.Prefabs["PV/PVComp"] = PVComp;
 		UnityHost.Prefabs["PV/PVEditV6"] = PVEditV6;
 		for (int i = 1; i <= 2; i++) {
@@ -39,31 +29,17 @@ public class CharaSelectPVTests : IDisposable
 		for (int i = 1; i <= 3; i++) {
 			UnityHost.Prefabs["PVCam01_01A/DirectionCam" + i] = DirectionCam;
 		}
-		UnityHost.LevelLoader = level => {
-			MonoBehaviour scene = Levels.Load(level);
-			if (scene is CharaSelectScene c) {
-				CharaSelectLayout(c);
-			} else if (scene is PVSelectScene p) {
-				PVSelectLayout(p);
-			} else if (scene is PVBaseScene v) {
-				PVLayout(v);
-			}
-		};
 	}
 
-	public void Dispose()
+	protected override void Layout(MonoBehaviour scene)
 	{
-		UnityHost.PersistentDataPath = null;
-		UnityHost.LevelLoader = null;
-		Directory.Delete(m_SaveDir, true);
-	}
-
-	static void RunUntil(Func<bool> done)
-	{
-		for (int i = 0; i < 1200 && !done(); i++) {
-			UnityHost.Step();
+		if (scene is CharaSelectScene c) {
+			CharaSelectLayout(c);
+		} else if (scene is PVSelectScene p) {
+			PVSelectLayout(p);
+		} else if (scene is PVBaseScene v) {
+			PVLayout(v);
 		}
-		Assert.True(done());
 	}
 
 	static T StartLevel<T>(string level) where T : BaseScene

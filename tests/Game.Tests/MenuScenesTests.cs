@@ -9,45 +9,17 @@ using Xunit;
 /// タイトルから入るメニューのシーン（ランク・著作権表示・イラスト）の仕事
 /// レベルの共通部分は Player（Levels）、シーンファイルにあるべきオブジェクトはここで最小限に作る
 /// </summary>
-public class MenuScenesTests : IDisposable
+public class MenuScenesTests : LevelTests
 {
-	readonly string m_SaveDir = Path.Combine(Path.GetTempPath(), "menu-tests-" + Guid.NewGuid().ToString("N"));
-
-	public MenuScenesTests()
+	protected override void Layout(MonoBehaviour scene)
 	{
-		UnityHost.Reset();
-		EventManager.Instance.Clear();
-		GoogleIAB.TestReset();
-		UnityHost.PersistentDataPath = Directory.CreateDirectory(m_SaveDir).FullName;
-		const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
-		typeof(ResourceMan).GetField("m_ObjList", flags).SetValue(null, new ArrayList());
-		typeof(ResourceMan).GetField("m_VoiceResInfoList", flags).SetValue(null, new ArrayList());
-		Levels.Install();
-		UnityHost.LevelLoader = level => {
-			MonoBehaviour scene = Levels.Load(level);
-			if (scene is RankScene rank) {
-				RankLayout(rank);
-			} else if (scene is CopyrightScene copyright) {
-				CopyrightLayout(copyright);
-			} else if (scene is IllustScene illust) {
-				IllustLayout(illust);
-			}
-		};
-	}
-
-	public void Dispose()
-	{
-		UnityHost.PersistentDataPath = null;
-		UnityHost.LevelLoader = null;
-		Directory.Delete(m_SaveDir, true);
-	}
-
-	static void RunUntil(Func<bool> done)
-	{
-		for (int i = 0; i < 1200 && !done(); i++) {
-			UnityHost.Step();
+		if (scene is RankScene rank) {
+			RankLayout(rank);
+		} else if (scene is CopyrightScene copyright) {
+			CopyrightLayout(copyright);
+		} else if (scene is IllustScene illust) {
+			IllustLayout(illust);
 		}
-		Assert.True(done());
 	}
 
 	/// <summary>新しいセーブにWPを入れて保存してからレベルを読み込み、フェードインが終わって触れるようになるまで進める</summary>

@@ -9,22 +9,11 @@ using Xunit;
 /// ミニゲーム選択（TrainingTop）、ダンスのミニゲーム（Training00）、着替え（Coordinate）、コミュニケーション（Communicate）
 /// レベルは Player（Unityのプレイヤーの代役）で作り、各シーンがシーンファイルで持つ値はここで足す
 /// </summary>
-public class TrainingCommunicateTests : IDisposable
+public class TrainingCommunicateTests : LevelTests
 {
-	readonly string m_SaveDir = Path.Combine(Path.GetTempPath(), "training-tests-" + Guid.NewGuid().ToString("N"));
-
 	public TrainingCommunicateTests()
 	{
-		UnityHost.Reset();
-		EventManager.Instance.Clear();
-		UnityHost.PersistentDataPath = Directory.CreateDirectory(m_SaveDir).FullName;
-		// ResourceMan の静的な状態は本来アプリ終了まで残るので作り直す
-		const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
-		typeof(ResourceMan).GetField("m_ObjList", flags).SetValue(null, new ArrayList());
-		typeof(ResourceMan).GetField("m_VoiceResInfoList", flags).SetValue(null, new ArrayList());
 		SaveData.Instance.Load();
-		GoogleIAB.TestReset();
-		Levels.Install();
 		UnityHost.Prefabs[Ball] = MakeBall;
 		UnityHost.Prefabs[Popup] = () => Sprite<PopupGameValueSprite>("popup", null).gameObject;
 		for (int i = 0; i < 4; i++) {
@@ -34,21 +23,22 @@ public class TrainingCommunicateTests : IDisposable
 		UnityHost.Prefabs[ScrollItem] = MakeScrollItem;
 		UnityHost.Prefabs["Line/TrailLine"] = () => new GameObject("TrailLine").AddComponent<TrailRenderer>().gameObject;
 		UnityHost.Prefabs["Effect/EfeTouchEvent/EfeTouchEvent"] = () => new GameObject("EfeTouchEvent").AddComponent<ParticleSystem>().gameObject;
-		UnityHost.LevelLoader = level => {
-			MonoBehaviour scene = Levels.Load(level);
-			if (scene is Training00Scene t) {
-				Training00Layout(t);
-			} else if (scene is CommunicateScene cs) {
-				CommunicateLayout(cs);
-			} else if (scene is CoordinateScene co) {
-				CoordinateLayout(co);
-			} else if (scene is MiniGameSelectScene ms) {
-				TrainingTopLayout(ms);
-			}
-		};
 	}
 
-	public void Dispose()
+	protected override void Layout(MonoBehaviour scene)
+	{
+		if (scene is Training00Scene t) {
+			Training00Layout(t);
+		} else if (scene is CommunicateScene cs) {
+			CommunicateLayout(cs);
+		} else if (scene is CoordinateScene co) {
+			CoordinateLayout(co);
+		} else if (scene is MiniGameSelectScene ms) {
+			TrainingTopLayout(ms);
+		}
+	}
+
+	public override void Dispose()
 	{
 		foreach (string key in new[] { Ball, Popup, ScrollItem, "Line/TrailLine", "Effect/EfeTouchEvent/EfeTouchEvent" }) {
 			UnityHost.Prefabs.Remove(key);
@@ -56,21 +46,10 @@ public class TrainingCommunicateTests : IDisposable
 		for (int i = 0; i < 4; i++) {
 			UnityHost.Prefabs.Remove("Fixture/Rank" + (GameRank)i);
 		}
-		GoogleIAB.TestReset();
-		UnityHost.PersistentDataPath = null;
-		UnityHost.LevelLoader = null;
-		Directory.Delete(m_SaveDir, true);
+		base.Dispose();
 	}
 
 	const string Ball = "Fixture/MiniGameBall", Popup = "Fixture/Popup", ScrollItem = "Fixture/ScrollItem";
-
-	static void RunUntil(Func<bool> done)
-	{
-		for (int i = 0; i < 1800 && !done(); i++) {
-			UnityHost.Step();
-		}
-		Assert.True(done());
-	}
 
 	static T Scene<T>(string level) where T : BaseScene
 	{

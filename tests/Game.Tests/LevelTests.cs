@@ -1,0 +1,51 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// レベルを読み込むテストの共通部分：Unityの代役と静的な状態を戻し、一時フォルダのセーブで始める
+/// レベルは Player（Levels）が作り、シーンファイルにあるべきオブジェクトは派生クラスの Layout で足す
+/// </summary>
+public abstract class LevelTests : IDisposable
+{
+	protected readonly string m_SaveDir = Path.Combine(Path.GetTempPath(), "level-tests-" + Guid.NewGuid().ToString("N"));
+
+	protected LevelTests()
+	{
+		UnityHost.Reset();
+		EventManager.Instance.Clear();
+		GoogleIAB.TestReset();
+		UnityHost.PersistentDataPath = Directory.CreateDirectory(m_SaveDir).FullName;
+		// ResourceMan の静的な状態は本来アプリ終了まで残る（OnDestroyで一覧がnullになる）ので作り直す
+		const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
+		typeof(ResourceMan).GetField("m_ObjList", flags).SetValue(null, new ArrayList());
+		typeof(ResourceMan).GetField("m_VoiceResInfoList", flags).SetValue(null, new ArrayList());
+		typeof(ResourceMan).GetField("m_MainOBBPath", flags).SetValue(null, null);
+		Levels.Install();
+		UnityHost.LevelLoader = level => Layout(Levels.Load(level));
+	}
+
+	/// <summary>読み込んだレベルのシーンに、シーンファイルにあるべきオブジェクトを足す</summary>
+	protected virtual void Layout(MonoBehaviour scene)
+	{
+	}
+
+	public virtual void Dispose()
+	{
+		GoogleIAB.TestReset();
+		UnityHost.PersistentDataPath = null;
+		UnityHost.LevelLoader = null;
+		Directory.Delete(m_SaveDir, true);
+	}
+
+	protected static void RunUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 1800 && !done(); i++) {
+			UnityHost.Step();
+		}
+		Assert.True(done());
+	}
+}
