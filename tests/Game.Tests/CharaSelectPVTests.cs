@@ -14,7 +14,6 @@ public class CharaSelectPVTests : LevelTests
 {
 	public CharaSelectPVTests()
 	{
-		SaveData.Instance.Load();	// 空のフォルダから：新規データ（前のテストのメモリ上のデータを残さない）
 		// 商品一覧のキャッシュ（3時間有効）はシーンをまたいで残る
 		const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
 		typeof(BaseScene).GetField("m_OldProductList", flags).SetValue(null, null);

@@ -19,6 +19,7 @@ public abstract class LevelTests : IDisposable
 		EventManager.Instance.Clear();
 		GoogleIAB.TestReset();
 		UnityHost.PersistentDataPath = Directory.CreateDirectory(m_SaveDir).FullName;
+		SaveData.Instance.Load();	// 空のフォルダから：新規データ（前のテストのメモリ上のデータや購入を残さない）
 		// ResourceMan の静的な状態は本来アプリ終了まで残る（OnDestroyで一覧がnullになる）ので作り直す
 		const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
 		typeof(ResourceMan).GetField("m_ObjList", flags).SetValue(null, new ArrayList());

@@ -13,7 +13,6 @@ public class TrainingCommunicateTests : LevelTests
 {
 	public TrainingCommunicateTests()
 	{
-		SaveData.Instance.Load();
 		UnityHost.Prefabs[Ball] = MakeBall;
 		UnityHost.Prefabs[Popup] = () => Sprite<PopupGameValueSprite>("popup", null).gameObject;
 		for (int i = 0; i < 4; i++) {
