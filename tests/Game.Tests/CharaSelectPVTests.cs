@@ -74,23 +74,9 @@ public class CharaSelectPVTests : LevelTests
 	/// <summary>SpriteManager01 とその下のルートスプライト</summary>
 	static TouchSprite Root(string name, out SpriteManager01 man, GameObject parent = null)
 	{
-		var go = new GameObject(name);
-		if (parent != null) {
-			go.transform.parent = parent.transform;
-		}
-		man = go.AddComponent<SpriteManager01>();
-		man.material = new Material();
-		TouchSprite root = Add<TouchSprite>("root", go, 0f, 0f);
-		root.parentManager = man;
+		TouchSprite root = Root(name, parent);
+		man = root.parentManager;
 		return root;
-	}
-
-	static T Add<T>(string name, GameObject parent, float x, float y) where T : Component
-	{
-		var go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = new Vector3(x, y, 0f);
-		return go.AddComponent<T>();
 	}
 
 	/// <summary>タップできるスプライト（GUI0、当たり 120x80）</summary>

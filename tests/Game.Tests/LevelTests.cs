@@ -42,6 +42,27 @@ public abstract class LevelTests : IDisposable
 		Directory.Delete(m_SaveDir, true);
 	}
 
+	/// <summary>シーンファイルの代わり：parent の下（null なら最上位）に名前のオブジェクトを作って部品を付ける</summary>
+	protected static T Add<T>(string name, GameObject parent, float x = 0f, float y = 0f) where T : Component
+	{
+		var go = new GameObject(name);
+		if (parent != null) {
+			go.transform.parent = parent.transform;
+		}
+		go.transform.localPosition = new Vector3(x, y, 0f);
+		return go.AddComponent<T>();
+	}
+
+	/// <summary>スプライトマネージャー（マテリアル付き）とその下のルートスプライト</summary>
+	protected static TouchSprite Root(string manager, GameObject parent = null, string sprite = "root")
+	{
+		SpriteManager01 man = Add<SpriteManager01>(manager, parent);
+		man.material = new Material();
+		TouchSprite root = Add<TouchSprite>(sprite, man.gameObject);
+		root.parentManager = man;
+		return root;
+	}
+
 	protected static void RunUntil(Func<bool> done)
 	{
 		for (int i = 0; i < 1800 && !done(); i++) {

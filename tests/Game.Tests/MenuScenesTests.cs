@@ -44,27 +44,9 @@ public class MenuScenesTests : LevelTests
 
 	// ---- シーンファイルの代わり（テクスチャを受けるマネージャー付きのルートスプライトと子スプライト）
 
-	static SpriteManager01 Manager(string name)
-	{
-		SpriteManager01 man = new GameObject(name).AddComponent<SpriteManager01>();
-		man.material = new Material();
-		return man;
-	}
-
-	static TouchSprite RootSprite(string manager)
-	{
-		SpriteManager01 man = Manager(manager);
-		TouchSprite root = Add<TouchSprite>("root", man, 0f, 0f);
-		root.parentManager = man;
-		return root;
-	}
-
 	static T Add<T>(string name, Component parent, float x, float y) where T : TouchSprite
 	{
-		var go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = new Vector3(x, y, 0f);
-		return go.AddComponent<T>();
+		return Add<T>(name, parent.gameObject, x, y);
 	}
 
 	/// <summary>プレハブ（シーンに無いアセット。スクリプトは起きず、Instantiate で複製される）</summary>
@@ -92,9 +74,9 @@ public class MenuScenesTests : LevelTests
 
 	static void RankLayout(RankScene rank)
 	{
-		rank.m_BGRootSprite = RootSprite("BGMan");
-		rank.m_WindowSprite = RootSprite("WindowMan");
-		rank.m_RootSprite = RootSprite("MenuMan");
+		rank.m_BGRootSprite = Root("BGMan");
+		rank.m_WindowSprite = Root("WindowMan");
+		rank.m_RootSprite = Root("MenuMan");
 		for (int i = 1; i <= RankScene.iWPRankMax; i++) {
 			ToggleSprite proof = Add<ToggleSprite>(string.Format("p_proof_{0:D2}", i), rank.m_RootSprite, 320f, -168f - 56f * (i - 1));
 			Add<AlphaAnimSprite>(proof.name + "_on", proof, 0f, 0f);
@@ -130,10 +112,10 @@ public class MenuScenesTests : LevelTests
 
 	static void CopyrightLayout(CopyrightScene copyright)
 	{
-		copyright.m_BGRootSprite = RootSprite("BGMan");
-		copyright.m_RootSpriteMenu = RootSprite("MenuMan");
+		copyright.m_BGRootSprite = Root("BGMan");
+		copyright.m_RootSpriteMenu = Root("MenuMan");
 		Button<ButtonSprite>("btn_back", copyright.m_RootSpriteMenu, 100f, -900f);
-		copyright.m_RootSpriteFrame = RootSprite("FrameMan");
+		copyright.m_RootSpriteFrame = Root("FrameMan");
 		TouchSprite line = Add<TouchSprite>("page_line", copyright.m_RootSpriteFrame, 320f, -800f);
 		Add<TouchSprite>("page_num", line, -20f, 0f);
 		Add<TouchSprite>("page_max", line, 20f, 0f);
@@ -177,17 +159,17 @@ public class MenuScenesTests : LevelTests
 
 	static void IllustLayout(IllustScene illust)
 	{
-		illust.m_RootSpriteMenu = RootSprite("Menu");
-		illust.m_RootSpriteBG = RootSprite("BGSpriteMan");
-		illust.m_RootSpriteWindow = RootSprite("Window");
+		illust.m_RootSpriteMenu = Root("Menu");
+		illust.m_RootSpriteBG = Root("BGSpriteMan");
+		illust.m_RootSpriteWindow = Root("Window");
 		Button<ButtonSprite>("btn_back", illust.m_RootSpriteWindow, 100f, -900f);
 		new GameObject("msg_text").AddComponent<SpriteText>();
-		illust.m_RootSpriteFrame = RootSprite("ThumbFrame");
+		illust.m_RootSpriteFrame = Root("ThumbFrame");
 		Add<TouchSprite>("page_num", Add<TouchSprite>("page_line", illust.m_RootSpriteFrame, 320f, -860f), 0f, 0f);
 		illust.m_ArrowLeft = Add<ButtonZoomAnimSprite>("btn_page_pre", illust.m_RootSpriteFrame, 40f, -480f);
 		illust.m_ArrowRight = Add<ButtonZoomAnimSprite>("btn_page_next", illust.m_RootSpriteFrame, 600f, -480f);
 		foreach (string man in new[] { "Thumbnail", "IllustView1", "IllustView2", "IllustView3" }) {
-			Manager(man);
+			Add<SpriteManager01>(man, null).material = new Material();
 		}
 		illust.m_SelectThumbList = ScrollList(illust, "ThumbList");
 		illust.m_SelectViewList = ScrollList(illust, "ViewList");

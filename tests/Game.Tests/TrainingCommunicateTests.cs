@@ -14,10 +14,10 @@ public class TrainingCommunicateTests : LevelTests
 	public TrainingCommunicateTests()
 	{
 		UnityHost.Prefabs[Ball] = MakeBall;
-		UnityHost.Prefabs[Popup] = () => Sprite<PopupGameValueSprite>("popup", null).gameObject;
+		UnityHost.Prefabs[Popup] = () => Add<PopupGameValueSprite>("popup", null).gameObject;
 		for (int i = 0; i < 4; i++) {
 			string name = "Rank" + (GameRank)i;
-			UnityHost.Prefabs["Fixture/" + name] = () => Sprite<RankImgSprite>(name, null).gameObject;
+			UnityHost.Prefabs["Fixture/" + name] = () => Add<RankImgSprite>(name, null).gameObject;
 		}
 		UnityHost.Prefabs[ScrollItem] = MakeScrollItem;
 		UnityHost.Prefabs["Line/TrailLine"] = () => new GameObject("TrailLine").AddComponent<TrailRenderer>().gameObject;
@@ -59,31 +59,16 @@ public class TrainingCommunicateTests : LevelTests
 
 	// ---- 部品 ----
 
-	static T Sprite<T>(string name, GameObject parent, float x = 0f, float y = 0f) where T : TouchSprite
-	{
-		var go = new GameObject(name);
-		if (parent != null) {
-			go.transform.parent = parent.transform;
-		}
-		go.transform.localPosition = new Vector3(x, y, 0f);
-		return go.AddComponent<T>();
-	}
-
 	/// <summary>マネージャー（マテリアル付き）の下の、名前の付いたルートスプライト</summary>
 	static TouchSprite Root(BaseScene scene, string name)
 	{
-		var man = new GameObject(name + "Man");
-		man.transform.parent = scene.transform;
-		man.AddComponent<SpriteManager01>().material = new Material();
-		TouchSprite root = Sprite<TouchSprite>(name, man);
-		root.parentManager = man.GetComponent<SpriteManager01>();
-		return root;
+		return Root(name + "Man", scene.gameObject, name);
 	}
 
 	/// <summary>タップできるボタン（レイヤーGUI0、コライダー付き）</summary>
 	static T Button<T>(string name, TouchSprite root, float x, float y) where T : ButtonSprite
 	{
-		T b = Sprite<T>(name, root.gameObject, x, y);
+		T b = Add<T>(name, root.gameObject, x, y);
 		b.ChangeSize(120f, 80f);
 		b.animTime = 0.1f;
 		b.gameObject.layer = Levels.LayerGUI0;
@@ -136,7 +121,7 @@ public class TrainingCommunicateTests : LevelTests
 		s.m_SpriteManMenu2 = s.m_RootSpriteMenu2.parentManager;
 		s.m_SpriteManTutorial = s.m_RootSpriteTutorial.parentManager;
 		s.m_SpriteManBG = s.m_RootSpriteBG.parentManager;
-		s.m_TutorialImg = Sprite<TouchSprite>("tutorial_img", s.m_RootSpriteTutorial.gameObject);
+		s.m_TutorialImg = Add<TouchSprite>("tutorial_img", s.m_RootSpriteTutorial.gameObject);
 		Transform item = ((GameObject)Resources.Load(ScrollItem)).transform;
 		s.m_ScrollItemPrefabs = new[] { item, item };
 		s.m_UIScrollList = new GameObject("list").AddComponent<UIScrollList>();
@@ -177,12 +162,12 @@ public class TrainingCommunicateTests : LevelTests
 	/// <summary>ミニゲームのボタン：当たり判定とPerfect・リングの子スプライト</summary>
 	static UnityEngine.Object MakeBall()
 	{
-		MiniGameBallSprite ball = Sprite<MiniGameBallSprite>("ball", null);
+		MiniGameBallSprite ball = Add<MiniGameBallSprite>("ball", null);
 		ball.isMultiTouch = true;
 		ball.gameObject.layer = Levels.LayerGUI0;
 		ball.gameObject.AddComponent<BoxCollider>();
-		ball.m_PerfectSprite = Sprite<TouchSprite>("perfect", ball.gameObject);
-		ball.m_RingSprite = Sprite<TouchSprite>("ring", ball.gameObject);
+		ball.m_PerfectSprite = Add<TouchSprite>("perfect", ball.gameObject);
+		ball.m_RingSprite = Add<TouchSprite>("ring", ball.gameObject);
 		return ball.gameObject;
 	}
 
@@ -263,15 +248,15 @@ public class TrainingCommunicateTests : LevelTests
 		k.m_MenuHideRootSprite = Root(s, "menuHide");
 		k.m_MenuHideRootSprite.isDraw = false;
 		foreach (TouchSprite root in new[] { k.m_MenuRootSprite, k.m_MenuHideRootSprite }) {
-			Sprite<TouchSprite>("week", root.gameObject);
+			Add<TouchSprite>("week", root.gameObject);
 			string[] names = { "b_win", "b_clothes", "b_return" };
 			for (int i = 0; i < names.Length; i++) {
 				Button<ButtonSprite>(names[i], root, 100f + 150f * i, root.isDraw ? -900f : -60f).isDraw = root.isDraw;
 			}
 		}
 		k.m_TalkRootSprite = Root(s, "talk");
-		Sprite<TouchSprite>("Name", k.m_TalkRootSprite.gameObject);
-		Sprite<TouchSprite>("TalkWindow", k.m_TalkRootSprite.gameObject);
+		Add<TouchSprite>("Name", k.m_TalkRootSprite.gameObject);
+		Add<TouchSprite>("TalkWindow", k.m_TalkRootSprite.gameObject);
 		k.m_BGRootSprite = Root(s, "bg");
 		k.m_DispCTRLTexts = new SpriteText[3];
 		string[] texts = { "Date", "Time", "Text" };
@@ -288,7 +273,7 @@ public class TrainingCommunicateTests : LevelTests
 		k.m_TalkWindowMan = window.AddComponent<TalkWindowMan>();
 		k.m_EffectParent = k.transform;
 		k.m_EfeTouchEventColor = new Color[3];
-		MultiTouchCtrl pad = Sprite<MultiTouchCtrl>("MultiTouchCtrl", s.gameObject, 320f, -480f);
+		MultiTouchCtrl pad = Add<MultiTouchCtrl>("MultiTouchCtrl", s.gameObject, 320f, -480f);
 		pad.transform.localPosition = new Vector3(320f, -480f, 5f);	// ボタンより奥
 		pad.gameObject.layer = Levels.LayerGUI0;
 		pad.gameObject.AddComponent<BoxCollider>().size = new Vector3(640f, 960f, 1f);
@@ -343,13 +328,13 @@ public class TrainingCommunicateTests : LevelTests
 		for (int i = 0; i < tabs.Length; i++) {
 			Button<ButtonSprite>(tabs[i], c.m_RootMenu, 64f + 128f * i, -60f);
 		}
-		Sprite<TouchSprite>("display_line", c.m_RootMenu.gameObject);
+		Add<TouchSprite>("display_line", c.m_RootMenu.gameObject);
 		c.m_ArrowLeft = Button<ButtonZoomAnimSprite>("btn_arrow_l", c.m_RootMenu, 60f, -800f);
 		c.m_ArrowRight = Button<ButtonZoomAnimSprite>("btn_arrow_r", c.m_RootMenu, 580f, -800f);
 		c.m_RootBG1 = Root(s, "bg1");
 		c.m_RootBG2 = Root(s, "bg2");
-		Sprite<TouchSprite>("BG", c.m_RootBG1.gameObject);
-		Sprite<TouchSprite>("BG", c.m_RootBG2.gameObject);
+		Add<TouchSprite>("BG", c.m_RootBG1.gameObject);
+		Add<TouchSprite>("BG", c.m_RootBG2.gameObject);
 		c.m_CoordinateName = new GameObject("name").AddComponent<SpriteText>();
 		c.m_CoordinateNum = new GameObject("num").AddComponent<SpriteText>();
 		c.m_Carry = new GameObject("Carry");
