@@ -33,7 +33,7 @@ public static class Levels
 	public static readonly string[] TitleModes = { "CharaSelect", "Illust", "Rank", "Copyright" };
 
 	public const int LayerGUI0 = 8, LayerGUI1 = 9;
-	const string BGMShotPath = "Sound/BGMShot", OneShotPath = "Sound/OneShot";
+	public const string BGMShotPath = "Sound/BGMShot", OneShotPath = "Sound/OneShot";
 
 	/// <summary>Registers the prefabs the scenes load.</summary>
 	public static void Install()

@@ -63,9 +63,7 @@ public static class Parts
 		// ResourceMan は破棄時に静的リストを null にする（本来アプリ終了時だけ）ので、テスト毎に作り直す
 		foreach (string f in new[] { "m_ObjList", "m_VoiceResInfoList" })
 			typeof(ResourceMan).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new ArrayList());
-		UnityHost.Prefabs["Dialog/Dialog00"] = Levels.Dialog00;
-		UnityHost.Prefabs["Test/OneShot"] = () => Shot<OneShot>("OneShot");
-		UnityHost.Prefabs["Test/BGMShot"] = () => Shot<BGMShot>("BGMShot");
+		Levels.Install();	// ダイアログとBGM・SEのプレハブ
 
 		Camera cam = new GameObject("UICamera").AddComponent<Camera>();
 		cam.orthographic = true;
@@ -76,23 +74,15 @@ public static class Parts
 		fade.AddComponent<GUITexture>();
 		fade.AddComponent<Fade>().nowLoadingTextures = new Texture[0];
 
-		new GameObject("GameData").AddComponent<GameData>().OneShot = (GameObject)Resources.Load("Test/OneShot");
+		new GameObject("GameData").AddComponent<GameData>().OneShot = (GameObject)Resources.Load(Levels.OneShotPath);
 		GameObject bgm = new GameObject("BGMController");
 		bgm.active = false;
-		bgm.AddComponent<BGMController>().OneShot = (GameObject)Resources.Load("Test/BGMShot");
+		bgm.AddComponent<BGMController>().OneShot = (GameObject)Resources.Load(Levels.BGMShotPath);
 		bgm.active = true;
 
 		PartsScene scene = new GameObject("Scene").AddComponent<PartsScene>();
 		scene.targetCamera = cam;
 		return scene;
-	}
-
-	static GameObject Shot<T>(string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.AddComponent<AudioSource>();
-		go.AddComponent<T>();
-		return go;
 	}
 
 	/// <summary>スプライトを作る（size が 0 ならコライダー無し）</summary>
