@@ -20,13 +20,18 @@ public abstract class LevelTests : IDisposable
 		GoogleIAB.TestReset();
 		UnityHost.PersistentDataPath = Directory.CreateDirectory(m_SaveDir).FullName;
 		SaveData.Instance.Load();	// 空のフォルダから：新規データ（前のテストのメモリ上のデータや購入を残さない）
-		// ResourceMan の静的な状態は本来アプリ終了まで残る（OnDestroyで一覧がnullになる）ので作り直す
+		ResetResourceMan();
+		Levels.Install();
+		UnityHost.LevelLoader = level => Layout(Levels.Load(level));
+	}
+
+	/// <summary>ResourceMan の静的な状態は本来アプリ終了まで残る（OnDestroyで一覧がnullになる）ので作り直す</summary>
+	public static void ResetResourceMan()
+	{
 		const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
 		typeof(ResourceMan).GetField("m_ObjList", flags).SetValue(null, new ArrayList());
 		typeof(ResourceMan).GetField("m_VoiceResInfoList", flags).SetValue(null, new ArrayList());
 		typeof(ResourceMan).GetField("m_MainOBBPath", flags).SetValue(null, null);
-		Levels.Install();
-		UnityHost.LevelLoader = level => Layout(Levels.Load(level));
 	}
 
 	/// <summary>読み込んだレベルのシーンに、シーンファイルにあるべきオブジェクトを足す</summary>

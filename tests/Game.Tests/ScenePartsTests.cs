@@ -60,9 +60,7 @@ public static class Parts
 			Directory.Delete(s_Data, true);	// セーブデータ無し（初回起動）から
 		}
 		UnityHost.PersistentDataPath = s_Data;
-		// ResourceMan は破棄時に静的リストを null にする（本来アプリ終了時だけ）ので、テスト毎に作り直す
-		foreach (string f in new[] { "m_ObjList", "m_VoiceResInfoList" })
-			typeof(ResourceMan).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new ArrayList());
+		LevelTests.ResetResourceMan();
 		Levels.Install();	// ダイアログとBGM・SEのプレハブ
 
 		Camera cam = new GameObject("UICamera").AddComponent<Camera>();
