@@ -2,7 +2,8 @@
 // holds, as Unity's build settings list the scenes) and, as Unity reads a scene file, the level's objects.
 // Scene and prefab files are not written: every scene level gets its scene class, a UI camera and the
 // managers each scene holds (Fade, BGMController, GameData); the title level alone is laid out in full,
-// with blank art. The prefabs the scenes load (Dialog/Dialog00, the BGM and SE players) are built here.
+// with blank art. The prefabs with child objects or object values that the scenes load (Dialog/Dialog00, the BGM
+// and SE players, PV/PVComp, PV/PVEditV6, the PV cameras' DirectionCam) are built here; plain ones ship as files.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -41,6 +42,13 @@ public static class Levels
 		UnityHost.Prefabs["Dialog/Dialog00"] = Dialog00;
 		UnityHost.Prefabs[BGMShotPath] = BGMOneShot;
 		UnityHost.Prefabs[OneShotPath] = SEOneShot;
+		UnityHost.Prefabs["PV/PVComp"] = UnityHost.Prefabs["PV/PVComp5"] = PVComp;
+		UnityHost.Prefabs["PV/PVEditV6"] = UnityHost.Prefabs["PV/PVEdit5V6"] = PVEditV6;
+		for (int pv = 1; pv <= 5; pv++) {
+			for (int i = 1; i <= 3; i++) {
+				UnityHost.Prefabs[string.Format("PVCam{0:D2}_01A/DirectionCam{1}", pv, i)] = DirectionCam;
+			}
+		}
 	}
 
 	/// <summary>Lays out a level's objects and switches them on (Awake after the serialized values are in,
@@ -84,9 +92,9 @@ public static class Levels
 	/// (textures come from the TITMN bundle), the WP text, title_0 / f_new / f_newRank and the mode buttons.</summary>
 	static void TitleLayout(TitleScene t, List<GameObject> roots)
 	{
-		t.m_BGRootSprite = RootSprite(roots, "BGMan", "bg");
-		t.m_ChRootSprite = RootSprite(roots, "ChMan", "ch");
-		t.m_RootSprite = RootSprite(roots, "MenuMan", "menu");
+		t.m_BGRootSprite = RootSprite(Root(roots, "BGMan"), "bg");
+		t.m_ChRootSprite = RootSprite(Root(roots, "ChMan"), "ch");
+		t.m_RootSprite = RootSprite(Root(roots, "MenuMan"), "menu");
 		GameObject menu = t.m_RootSprite.gameObject;
 		t.m_TextWPValue = Add<SpriteText>("wp_value", menu, 400f, -250f);
 		Add<TouchSprite>("title_0", menu, 320f, -330f).ChangeSize(512f, 48f);
@@ -102,9 +110,8 @@ public static class Levels
 		}
 	}
 
-	static TouchSprite RootSprite(List<GameObject> roots, string manager, string sprite)
+	static TouchSprite RootSprite(GameObject man, string sprite)
 	{
-		GameObject man = Root(roots, manager);
 		man.AddComponent<SpriteManager01>().material = new Material();
 		TouchSprite ts = Add<TouchSprite>(sprite, man, 0f, 0f);
 		ts.parentManager = man.GetComponent<SpriteManager01>();
@@ -157,6 +164,64 @@ public static class Levels
 		return go;
 	}
 
+	/// <summary>PV/PVComp (and PV/PVComp5): the PVComponent with its title (title_bg, clips Open/Close), the PV camera,
+	/// the fixed camera, the look-at points and the look-at camera.</summary>
+	static UnityEngine.Object PVComp()
+	{
+		var go = new GameObject("PVComp");
+		PVComponent pc = go.AddComponent<PVComponent>();
+		pc.m_PVTitleSpriteRoot = RootSprite(Child("PVTitleMan", go), "root");
+		Animation anim = Add<Animation>("title_bg", pc.m_PVTitleSpriteRoot.gameObject, 320f, -480f);
+		foreach (string clip in new[] { "Open", "Close" }) {
+			anim.AddClip(new AnimationClip { name = clip, length = 0.5f }, clip);
+		}
+		anim.gameObject.AddComponent<AlphaSprite>();
+		pc.m_PVCamera = CameraRig<PVCamera>(go, "PVCamera", "StageCamera", "VistaCamera");
+		pc.m_MainCamera = CameraRig<PVFixCamera>(go, "FixCamera", "VistaCamera");
+		pc.m_LookAtObject = Add<LookAtObject>("LookAt", go, 0f, 0f);
+		pc.m_LookAtZoomObject = Add<LookAtObject>("LookAtZoom", go, 0f, 0f);
+		pc.m_LookCamera = CameraRig<PVCameraLookAnime>(go, "LookCamera", "VistaCamera");
+		pc.m_LookCamera.m_LookatPoint = pc.m_LookAtObject.transform;
+		return go;
+	}
+
+	/// <summary>A camera rig with its cameras as children (PVCameraBase switches every child Camera); the look-at
+	/// camera holds them under its AnimationPlayer.</summary>
+	static T CameraRig<T>(GameObject parent, string name, params string[] cameras) where T : PVCameraBase
+	{
+		GameObject go = Child(name, parent), holder = go;
+		if (typeof(T) == typeof(PVCameraLookAnime)) {
+			holder = Add<Animation>("AnimationPlayer", go, 0f, 0f).gameObject;
+		}
+		foreach (string cam in cameras) {
+			Add<Camera>(cam, holder, 0f, 0f);
+		}
+		T rig = go.AddComponent<T>();
+		if (rig is PVFixCamera fix) {
+			fix.m_Positions = new Vector3[27];
+		}
+		return rig;
+	}
+
+	/// <summary>PVCamNN_01A/DirectionCam1..3: an object whose Animation holds a camera clip.</summary>
+	static UnityEngine.Object DirectionCam()
+	{
+		var go = new GameObject("DirectionCam");
+		go.AddComponent<Animation>().clip = new AnimationClip { name = "DirectionCam", length = 1f };
+		return go;
+	}
+
+	/// <summary>PV/PVEditV6 (and PV/PVEdit5V6): PVEdit with its product data and the camera choice sprites (the cancel button).</summary>
+	static UnityEngine.Object PVEditV6()
+	{
+		var go = new GameObject("PVEditV6");
+		go.AddComponent<AcPVEdit>();
+		PVEdit edit = go.AddComponent<PVEdit>();
+		edit.m_SpriteRoot = RootSprite(Child("PVEditMan", go), "root");
+		Add<TouchSprite>(PVEdit.strBTNCancel, edit.m_SpriteRoot.gameObject, 560f, -800f);
+		return go;
+	}
+
 	/// <summary>A user's tap on a world point as the camera sees it: a touch on a device, else the mouse.</summary>
 	public static void Tap(Camera camera, Vector3 world)
 	{
@@ -184,9 +249,15 @@ public static class Levels
 
 	static T Add<T>(string name, GameObject parent, float x, float y) where T : Component
 	{
-		var go = new GameObject(name);
-		go.transform.parent = parent.transform;
+		GameObject go = Child(name, parent);
 		go.transform.localPosition = new Vector3(x, y, 0f);
 		return go.AddComponent<T>();
+	}
+
+	static GameObject Child(string name, GameObject parent)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
 	}
 }

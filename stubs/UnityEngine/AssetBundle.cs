@@ -57,7 +57,7 @@ namespace UnityEngine
 					if (string.Equals(fn, name, StringComparison.OrdinalIgnoreCase) || string.Equals(f, name, StringComparison.OrdinalIgnoreCase)
 						|| string.Equals(Path.GetFileNameWithoutExtension(fn), name, StringComparison.OrdinalIgnoreCase)) { file = f; break; }
 				}
-				o = Resources.MakeAsset(Path.GetFileNameWithoutExtension(name), file == null ? null : Path.GetExtension(file), file == null ? null : m_Files[file], null, false);
+				o = Resources.MakeAsset(Path.GetFileNameWithoutExtension(name), file == null ? null : Path.GetExtension(file), file == null ? null : m_Files[file], null);
 			}
 			return m_Loaded[name] = o;
 		}

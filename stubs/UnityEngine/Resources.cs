@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Resources: Load reads the asset folder (AssetsPath/Resources/<path>.*) or builds
-// a prefab that the host registered in UnityHost.Prefabs; what is missing comes as a blank of the asked type.
+// a prefab that the host registered in UnityHost.Prefabs; what is missing gives null, as in Unity (art ships as empty files).
 // A .prefab file there is plain text: a component's type name on its own line, then field=value lines
 // for its public fields (int, float, bool, string, enum; an array as comma-separated values).
 using System;
@@ -31,7 +31,8 @@ namespace UnityEngine
 					}
 				if (file != null && Path.GetExtension(file).ToLowerInvariant() == ".prefab")
 					o = Pick(UnityHost.BuildAsset(() => ReadPrefab(Path.GetFileName(path), File.ReadAllLines(file))), systemTypeInstance);
-				else o = MakeAsset(Path.GetFileName(path), file == null ? null : Path.GetExtension(file), file == null ? null : () => File.ReadAllBytes(file), systemTypeInstance, true);
+				else if (file != null) o = MakeAsset(Path.GetFileName(path), Path.GetExtension(file), () => File.ReadAllBytes(file), systemTypeInstance);
+				else o = null;
 			}
 			return s_Cache[key] = o;
 		}
@@ -76,11 +77,11 @@ namespace UnityEngine
 			return typeof(Component).IsAssignableFrom(type) && o is GameObject go ? go.GetComponent(type) : null;
 		}
 
-		/// <summary>An asset of a file (its extension tells its kind) or, if blank, a placeholder of the asked type.</summary>
-		internal static Object MakeAsset(string name, string ext, Func<byte[]> read, Type type, bool blank)
+		/// <summary>An asset of a file (its extension tells its kind; an empty file is blank art); null without a file.</summary>
+		internal static Object MakeAsset(string name, string ext, Func<byte[]> read, Type type)
 		{
 			Type kind = ext == null ? null : Kind(ext.ToLowerInvariant());
-			if (type == null || type == typeof(Object)) type = kind ?? (blank ? typeof(GameObject) : null);
+			if (type == null || type == typeof(Object)) type = kind;
 			else if (kind != null && type.IsAssignableFrom(kind)) type = kind;
 			if (type == null) return null;
 			if (type == typeof(TextAsset)) return new TextAsset(name, read != null ? read() : new byte[0]);

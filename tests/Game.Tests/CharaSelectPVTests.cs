@@ -20,14 +20,6 @@ public class CharaSelectPVTests : LevelTests
 		typeof(BaseScene).GetField("m_OldProductListTime", flags).SetValue(null, 0L);
 		PVBaseScene.PVNum = PVBaseScene.StageNum = 0;
 		PVBaseScene.UserMode = false;
-		UnityHost.Prefabs["PV/PVComp"] = PVComp;
-		UnityHost.Prefabs["PV/PVEditV6"] = PVEditV6;
-		for (int i = 1; i <= 2; i++) {
-			UnityHost.Prefabs["Effect/Stg01_Efe0" + i + "/Stg01_Efe0" + i] = ParticleEffect;
-		}
-		for (int i = 1; i <= 3; i++) {
-			UnityHost.Prefabs["PVCam01_01A/DirectionCam" + i] = DirectionCam;
-		}
 	}
 
 	protected override void Layout(MonoBehaviour scene)
@@ -212,74 +204,6 @@ public class CharaSelectPVTests : LevelTests
 			}
 		}
 		Button<TouchSprite>("b_return", s.m_PlayMenuSpriteRoot, 60f, -60f);
-	}
-
-	/// <summary>カメラの子を持つリグ（PVCameraBase はすべての子の Camera を切り替える）</summary>
-	static T CameraRig<T>(GameObject parent, string name, params string[] cameras) where T : PVCameraBase
-	{
-		var go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		GameObject holder = go;
-		if (typeof(T) == typeof(PVCameraLookAnime)) {
-			holder = new GameObject("AnimationPlayer");
-			holder.transform.parent = go.transform;
-			holder.AddComponent<Animation>();
-		}
-		foreach (string cam in cameras) {
-			Add<Camera>(cam, holder, 0f, 0f);
-		}
-		T rig = go.AddComponent<T>();
-		if (rig is PVFixCamera fix) {
-			fix.m_Positions = new Vector3[27];
-		}
-		return rig;
-	}
-
-	/// <summary>PV/PVComp：PVComponent とタイトル（title_bg）、PVカメラ、固定カメラ、注視カメラ、注視点</summary>
-	static UnityEngine.Object PVComp()
-	{
-		var go = new GameObject("PVComp");
-		PVComponent pc = go.AddComponent<PVComponent>();
-		pc.m_PVTitleSpriteRoot = Root("PVTitleMan", out _, go);
-		Animation anim = Add<Animation>("title_bg", pc.m_PVTitleSpriteRoot.gameObject, 320f, -480f);
-		foreach (string clip in new[] { "Open", "Close" }) {
-			anim.AddClip(new AnimationClip { name = clip, length = 0.5f }, clip);
-		}
-		anim.gameObject.AddComponent<AlphaSprite>();
-		pc.m_PVCamera = CameraRig<PVCamera>(go, "PVCamera", "StageCamera", "VistaCamera");
-		pc.m_MainCamera = CameraRig<PVFixCamera>(go, "FixCamera", "VistaCamera");
-		pc.m_LookAtObject = Add<LookAtObject>("LookAt", go, 0f, 0f);
-		pc.m_LookAtZoomObject = Add<LookAtObject>("LookAtZoom", go, 0f, 0f);
-		pc.m_LookCamera = CameraRig<PVCameraLookAnime>(go, "LookCamera", "VistaCamera");
-		pc.m_LookCamera.m_LookatPoint = pc.m_LookAtObject.transform;
-		return go;
-	}
-
-	/// <summary>PVCamNN_01A の DirectionCam1～3：カメラのアニメーションを持つ</summary>
-	static UnityEngine.Object DirectionCam()
-	{
-		var go = new GameObject("DirectionCam");
-		go.AddComponent<Animation>().clip = new AnimationClip { name = "DirectionCam", length = 1f };
-		return go;
-	}
-
-	/// <summary>Effect/StgNN_EfeNN：パーティクルの演出</summary>
-	static UnityEngine.Object ParticleEffect()
-	{
-		var go = new GameObject("Effect");
-		go.AddComponent<ParticleSystem>();
-		return go;
-	}
-
-	/// <summary>PV/PVEditV6：PVEdit と商品データ、カメラ選択のスプライト（キャンセルボタン）</summary>
-	static UnityEngine.Object PVEditV6()
-	{
-		var go = new GameObject("PVEditV6");
-		go.AddComponent<AcPVEdit>();
-		PVEdit edit = go.AddComponent<PVEdit>();
-		edit.m_SpriteRoot = Root("PVEditMan", out _, go);
-		Add<TouchSprite>(PVEdit.strBTNCancel, edit.m_SpriteRoot.gameObject, 560f, -800f);
-		return go;
 	}
 
 	// ---------------------------------------------------------------- CharaSelect

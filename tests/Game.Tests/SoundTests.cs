@@ -80,14 +80,14 @@ public class SoundTests
 		SaveData.Instance.SystemSaveData.SEVolume = 40;
 		SaveData.Instance.SystemSaveData.VoiceVolume = 80;
 
-		GameData.Instance.SE_Play(3);
+		GameData.Instance.SE_Play(1);
 		AudioSource se = Playing("OneShot");
 		Assert.True(se.isPlaying);
-		Assert.Equal("SE_01A_003", se.clip.name);
+		Assert.Equal("SE_01A_001", se.clip.name);
 		Assert.Equal(0.4f, se.volume, 4);
-		Assert.False(GameData.Instance.SE_IsStop(3));
+		Assert.False(GameData.Instance.SE_IsStop(1));
 		UnityHost.Run(70);
-		Assert.True(GameData.Instance.SE_IsStop(3));
+		Assert.True(GameData.Instance.SE_IsStop(1));
 		Assert.Null(Playing("OneShot"));
 
 		string bundle = "MGMVC01A";

@@ -20,8 +20,6 @@ public class TrainingCommunicateTests : LevelTests
 			UnityHost.Prefabs["Fixture/" + name] = () => Add<RankImgSprite>(name, null).gameObject;
 		}
 		UnityHost.Prefabs[ScrollItem] = MakeScrollItem;
-		UnityHost.Prefabs["Line/TrailLine"] = () => new GameObject("TrailLine").AddComponent<TrailRenderer>().gameObject;
-		UnityHost.Prefabs["Effect/EfeTouchEvent/EfeTouchEvent"] = () => new GameObject("EfeTouchEvent").AddComponent<ParticleSystem>().gameObject;
 	}
 
 	protected override void Layout(MonoBehaviour scene)
@@ -39,7 +37,7 @@ public class TrainingCommunicateTests : LevelTests
 
 	public override void Dispose()
 	{
-		foreach (string key in new[] { Ball, Popup, ScrollItem, "Line/TrailLine", "Effect/EfeTouchEvent/EfeTouchEvent" }) {
+		foreach (string key in new[] { Ball, Popup, ScrollItem }) {
 			UnityHost.Prefabs.Remove(key);
 		}
 		for (int i = 0; i < 4; i++) {
