@@ -26,6 +26,8 @@ public class TrainingCommunicateTests : LevelTests
 	{
 		if (scene is Training00Scene t) {
 			Training00Layout(t);
+		} else if (scene is Training01Scene t1) {
+			Training01Layout(t1);
 		} else if (scene is CommunicateScene cs) {
 			CommunicateLayout(cs);
 		} else if (scene is CoordinateScene co) {
@@ -172,10 +174,21 @@ public class TrainingCommunicateTests : LevelTests
 	/// <summary>Training00のシーンファイル：メニュー・結果のスプライトとボタン、譜面（タップ1つ）、ランク別WP</summary>
 	static void Training00Layout(Training00Scene t)
 	{
-		t.gameObject.name = "Scene";	// MiniGameBallSprite が名前で探す
-		t.m_AudioSourceSE10 = t.gameObject.AddComponent<AudioSource>();
 		var c = new TrainingMiniGameController();
 		t.m_Controller = c;
+		t.m_AudioSourceSE10 = MiniGameLayout(t, c);
+		c.m_TrainingScores = new[] { new BaseMiniGameController.GameScore {
+			m_Buttons = new[] { new BaseMiniGameController.ButtonScore { time = 0.5f, type = MiniGameButtonType.Tap, num = 1, pos = new Vector3(320f, -480f, 0f) } },
+			m_EndMotionTime = 1.5f, m_EndVoiceTime = 2f, m_GameEndTime = 3f } };
+		c.m_WPData.m_TrainingWP = new[] { new MiniGameWPDataItem { m_ID = 1, m_RankWP = new[] { 10, 20, 30, 40 } } };
+		c.m_DanceSpeedWait = new[] { 1f };
+		c.m_DanceSpeedRhythm = new[] { 1f };
+	}
+
+	/// <summary>Training00・01のシーンファイルに共通：シーンの名前、メニュー・結果のスプライトとボタン、プレハブ、ボタンの時間とUV、WPのデータ</summary>
+	static AudioSource MiniGameLayout(BaseScene t, BaseMiniGameController c)
+	{
+		t.gameObject.name = "Scene";	// MiniGameBallSprite が名前で探す
 		c.parentScene = t;
 		c.m_MenuTextureName = "2D_01A_game_menu";
 		c.m_RootSpriteMenu = Root(t, "menu");
@@ -195,17 +208,12 @@ public class TrainingCommunicateTests : LevelTests
 		for (int i = 0; i < 4; i++) {
 			c.m_RankImgPrefabs[i] = (GameObject)Resources.Load("Fixture/Rank" + (GameRank)i);
 		}
-		c.m_TrainingScores = new[] { new BaseMiniGameController.GameScore {
-			m_Buttons = new[] { new BaseMiniGameController.ButtonScore { time = 0.5f, type = MiniGameButtonType.Tap, num = 1, pos = new Vector3(320f, -480f, 0f) } },
-			m_EndMotionTime = 1.5f, m_EndVoiceTime = 2f, m_GameEndTime = 3f } };
 		c.m_ButtonStateTimes = new[] { 0.3f, 0.3f, 0.3f, 0.3f, 0.3f };	// タップ1: Bad1, Good1, Perfect, Good2, Bad2
 		c.m_ButtonUV = new Rect[4];
 		c.m_PerfectUV = new Rect[1];
 		c.m_RingUV = new Rect[1];
 		c.m_WPData = t.gameObject.AddComponent<MinigameWPData>();
-		c.m_WPData.m_TrainingWP = new[] { new MiniGameWPDataItem { m_ID = 1, m_RankWP = new[] { 10, 20, 30, 40 } } };
-		c.m_DanceSpeedWait = new[] { 1f };
-		c.m_DanceSpeedRhythm = new[] { 1f };
+		return t.gameObject.AddComponent<AudioSource>();
 	}
 
 	[Fact]
@@ -230,6 +238,45 @@ public class TrainingCommunicateTests : LevelTests
 		RunUntil(() => UnityHost.LoadedLevel == "TrainingTop");
 		SaveData.Instance.Load();
 		Assert.Equal(40, SaveData.Instance.GetPayload.WP);	// 出る時にセーブする
+	}
+
+	// ---- Training01 ----
+
+	/// <summary>Training01のシーンファイル：遷移でBGMをフェードアウト（消えるまで次のシーンを待つ）、Training00と同じ部品、
+	/// PV 1の譜面（ボタンなし、PVより先に終わる）とランク別WP</summary>
+	static void Training01Layout(Training01Scene t)
+	{
+		t.BGMFadeOut = true;
+		t.BGMFadeOutTime = 1f;
+		var c = new PVMiniGameController();
+		t.m_Controller = c;
+		t.m_AudioSourceSE10 = MiniGameLayout(t, c);
+		c.m_PVScores = new[] { new BaseMiniGameController.GameScore { m_Buttons = new BaseMiniGameController.ButtonScore[0], m_GameEndTime = 2f } };
+		c.m_WPData.m_PVWP = new[] { new MiniGameWPDataItem { m_ID = 1, m_RankWP = new[] { 50, 60, 70, 80 } } };
+	}
+
+	[Fact]
+	public void Training01PlaysThePVWithTheGameThenShowsTheResultAwardsItsWPAndSavesOnLeaving()
+	{
+		// TrainingTopのPV 1の項目から（かずさ、ステージ1）
+		SaveData.Instance.GetPayload.SaveSlot = WA2Data.CharacterType.Kazusa;
+		SaveData.Instance.GetPayload.GetPlayData(WA2Data.CharacterType.Kazusa).Initialize(WA2Data.CharacterType.Kazusa);
+		SaveData.Instance.Save();
+		Training01Scene.MGType = MiniGameType.PV;
+		Training01Scene.TrainingNo = Training01Scene.PVNum = Training01Scene.StageNum = 1;
+		float start = Time.time;
+		var scene = Scene<Training01Scene>("Training01");
+		PVMiniGameController c = scene.m_Controller;
+
+		RunUntil(() => c.m_RootSpriteResult.GetComponentInChildren<RankImgSprite>() != null);
+
+		// 読み込み（約0.6秒）の後、ゲームは2秒で終わってもPV（k01：3秒でEND、その1秒後まで）を待つ
+		Assert.InRange(Time.time - start, 4.4f, 4.8f);
+		Assert.Equal(50, CoreData.Instance.WP);
+		Tap(scene, c.m_RootSpriteResult.GetSprite("btn_situation"));
+		RunUntil(() => UnityHost.LoadedLevel == "TrainingTop");
+		SaveData.Instance.Load();
+		Assert.Equal(50, SaveData.Instance.GetPayload.WP);
 	}
 
 	// ---- Communicate ----
