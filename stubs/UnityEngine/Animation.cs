@@ -1,13 +1,13 @@
 // Stand-in for UnityEngine.Animation, AnimationState, AnimationClip, WrapMode and PlayMode (Unity 4, legacy
 // animation): nothing is animated; an Animation holds a state per clip name and knows which ones play.
-// A playing state's time advances by Time.deltaTime * speed each frame; a state that does not loop
-// (wrapMode Default/Once/Clamp) stops at the end of its clip. Fades and blends take effect at once.
+// A playing state's time advances by Time.deltaTime * speed each frame and it stops at the end of its
+// clip (wrapMode stays Default: no script sets another). Fades and blends take effect at once.
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0 }
 
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
@@ -62,7 +62,6 @@ namespace UnityEngine
 			m_Queue.RemoveAll(s => s.name == clipName);
 		}
 
-		public bool Play() => m_Clip != null && Play(m_Clip.name);
 		public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
 		{
 			AnimationState s = this[animation];
@@ -103,7 +102,7 @@ namespace UnityEngine
 
 		void Start()
 		{
-			if (playAutomatically) Play();
+			if (playAutomatically && m_Clip != null) Play(m_Clip.name);
 		}
 
 		// Stepped by the host as a script message.
@@ -113,11 +112,7 @@ namespace UnityEngine
 				if (!s.enabled) continue;
 				s.time += Time.deltaTime * s.speed;
 				float len = s.clip != null ? s.clip.length : 0f;
-				if (s.wrapMode == WrapMode.ClampForever) {
-					if (s.time > len) s.time = len;
-				} else if ((s.wrapMode == WrapMode.Default || s.wrapMode == WrapMode.Once) && (s.time >= len || s.time < 0f)) {
-					StopState(s);
-				}
+				if (s.time >= len || s.time < 0f) StopState(s);
 			}
 			if (m_Queue.Count > 0 && !isPlaying) {
 				AnimationState next = m_Queue[0];

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Color and UnityEngine.Color32 (Unity 4): RGBA colours, float and byte.
+// Stand-in for UnityEngine.Color and UnityEngine.Color32 (Unity 4): RGBA colours in floats, and the r, g, b bytes of a Color32.
 namespace UnityEngine
 {
 	public struct Color
@@ -11,15 +11,11 @@ namespace UnityEngine
 		public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
 		public static Color clear => new Color(0f, 0f, 0f, 0f);
 
-		public static Color operator *(Color x, float d) => new Color(x.r * d, x.g * d, x.b * d, x.a * d);
-
 		public override string ToString() => string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 	}
 
 	public struct Color32
 	{
-		public byte r, g, b, a;
-
-		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public byte r, g, b;
 	}
 }

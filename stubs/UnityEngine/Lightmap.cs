@@ -7,7 +7,7 @@ namespace UnityEngine
 		public Texture2D lightmapNear { get; set; }
 	}
 
-	public enum LightmapsMode { NonDirectional = 0, CombinedDirectional = 1 }
+	public enum LightmapsMode { CombinedDirectional = 1 }
 
 	public static class LightmapSettings
 	{

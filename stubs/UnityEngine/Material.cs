@@ -19,12 +19,10 @@ namespace UnityEngine
 			mainTextureOffset = source.mainTextureOffset;
 		}
 
-		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
+		public Texture mainTexture { get { m_Textures.TryGetValue("_MainTex", out Texture t); return t; } set => SetTexture("_MainTex", value); }
 		public Vector2 mainTextureOffset { get; set; }
 
 		public void SetTexture(string propertyName, Texture texture) { m_Textures[propertyName] = texture; }
-		public Texture GetTexture(string propertyName) => m_Textures.TryGetValue(propertyName, out Texture t) ? t : null;
 		public void SetColor(string propertyName, Color color) { m_Colors[propertyName] = color; }
-		public Color GetColor(string propertyName) => m_Colors.TryGetValue(propertyName, out Color c) ? c : Color.clear;
 	}
 }

@@ -37,7 +37,6 @@ namespace UnityEngine
 			get {
 				if (m_Done || UnityHost.s_Frame <= m_Frame) return false;
 				if (m_Wait is AsyncOperation a) return a.isDone;
-				if (m_Wait is WWW w) return w.isDone;
 				if (m_Wait is Coroutine c) return c.m_Done;
 				return true;
 			}

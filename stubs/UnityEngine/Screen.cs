@@ -14,7 +14,7 @@ namespace UnityEngine
 			get { return s_Orientation; }
 			set {
 				bool device = UnityHost.Platform == RuntimePlatform.Android || UnityHost.Platform == RuntimePlatform.IPhonePlayer;
-				bool landscape = value == ScreenOrientation.LandscapeLeft || value == ScreenOrientation.LandscapeRight;
+				bool landscape = value == ScreenOrientation.LandscapeLeft;
 				if (device && landscape != (UnityHost.ScreenWidth > UnityHost.ScreenHeight)) {
 					int w = UnityHost.ScreenWidth;
 					UnityHost.ScreenWidth = UnityHost.ScreenHeight;
@@ -25,5 +25,5 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4 }
+	public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3 }
 }

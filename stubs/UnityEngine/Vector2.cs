@@ -8,7 +8,6 @@ namespace UnityEngine
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 
 		public static Vector2 one => new Vector2(1f, 1f);
-		public float sqrMagnitude => x * x + y * y;
 
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
 		{

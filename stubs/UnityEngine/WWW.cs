@@ -44,7 +44,6 @@ namespace UnityEngine
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 
-		public bool isDone { get { return true; } }
 		public string error { get { return m_Error; } }
 		public string text { get { return UnityHost.Text(m_Bytes); } }
 		public AssetBundle assetBundle
