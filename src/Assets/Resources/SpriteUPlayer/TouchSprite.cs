@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// タッチできる2Dスプライトの基底クラス
-/// 描画データ（mSprite）は親マネージャー（SpriteManager01）のテクスチャ上のピクセル矩形で表す。
+/// 描画データ（mSprite）は親マネージャー（SpriteManager01）が持ち、テクスチャ上の位置はピクセル矩形で表す。
 /// 子スプライトは自分のゲームオブジェクト配下にあり、SetStartで名前のテーブルに登録する。
 /// タッチはBaseSceneから TouchBegan / Moved / Stationary / Ended / Canceled で通知される。
 /// </summary>
@@ -99,7 +99,7 @@ public class TouchSprite : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 初期化：マネージャーに描画データを作り、UV・サイズ・表示状態を反映する
+	/// 初期化：マネージャーに描画データを作り、表示状態を反映する
 	/// </summary>
 	public virtual void Initialize() {
 		if (parentManager == null) {
@@ -111,12 +111,6 @@ public class TouchSprite : MonoBehaviour
 		}
 		if (mSprite == null && parentManager != null) {
 			mSprite = parentManager.AddSprite(this);
-		}
-		if (mSprite != null) {
-			mSprite.drawLayer = drawLayer;
-			mSprite.SetSize(width, height);
-			mSprite.SetUV(pixelX, pixelY, pixelWidth, pixelHeight);
-			mSprite.Transform();
 		}
 		DrawCtrl(isDraw);
 		mIsActive = false;
@@ -181,17 +175,9 @@ public class TouchSprite : MonoBehaviour
 	}
 
 	/// <summary>
-	/// トランスフォームを描画データに反映（子スプライトも）
+	/// トランスフォームを描画データに反映（SpriteManager01.Sprite.Transform と同じく何もしない）
 	/// </summary>
 	public void TransformSprite() {
-		if (mSprite != null) {
-			mSprite.Transform();
-		}
-		foreach (TouchSprite sp in mSpriteTable.Values) {
-			if (sp != null) {
-				sp.TransformSprite();
-			}
-		}
 	}
 
 	/// <summary>
@@ -199,9 +185,6 @@ public class TouchSprite : MonoBehaviour
 	/// </summary>
 	public void DrawCtrl(bool _flag) {
 		isDraw = _flag;
-		if (mSprite != null) {
-			mSprite.hidden = !_flag;
-		}
 		if (collider != null) {
 			collider.enabled = _flag;
 		}
@@ -234,9 +217,6 @@ public class TouchSprite : MonoBehaviour
 		pixelY = _y;
 		pixelWidth = _width;
 		pixelHeight = _height;
-		if (mSprite != null) {
-			mSprite.SetUV(_x, _y, _width, _height);
-		}
 	}
 
 	/// <summary>
@@ -245,9 +225,6 @@ public class TouchSprite : MonoBehaviour
 	public void ChangeSize(float _width, float _height) {
 		width = _width;
 		height = _height;
-		if (mSprite != null) {
-			mSprite.SetSize(_width, _height);
-		}
 	}
 
 	public void SetColor(Color _color) {
