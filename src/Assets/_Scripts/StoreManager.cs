@@ -31,10 +31,6 @@ public class StoreManager : MonoBehaviour
 	/// <summary>種類ごとの購入情報ビット数（ビット位置 = 種類 × 32 + 商品ID）</summary>
 	private const int iItemBitsPerType	= 32;
 
-	/// <summary>PVエディットの移動カメラ・ズームカメラを解放する商品ID（PVEdit.InPurchasePVEditItemID と同じ割り当て）</summary>
-	private static readonly int[] m_PVEditMoveIDs	= { 1, 2, 3 };
-	private const int iPVEditZoomID					= 4;
-
 	private static StoreManager	m_Instance;
 
 	/// <summary>商品カタログ（ProductType の順）</summary>
@@ -242,21 +238,21 @@ public class StoreManager : MonoBehaviour
 	public bool IsPVEdit(int _no)				{ return IsHave(ProductType.PVEdit, _no); }
 	public bool IsSpt(int _no)					{ return IsHave(ProductType.Spt, _no); }
 
-	/// <summary>移動カメラセットを１つでも購入済みか</summary>
+	/// <summary>移動カメラセット（PVEdit が PVECAM101～106 に割り当てた商品）を１つでも購入済みか</summary>
 	public bool IsPVEditMoveEnable()
 	{
-		foreach (int no in m_PVEditMoveIDs) {
-			if (IsPVEdit(no)) {
+		for (int i = (int)PVEdit.PVEditItemID.PVECAM101; i < (int)PVEdit.PVEditItemID.PVEZCAM107; i++) {
+			if (IsPVEdit(PVEdit.InPurchasePVEditItemID[i])) {
 				return true;
 			}
 		}
 		return false;
 	}
 
-	/// <summary>ズームカメラのセットを購入済みか</summary>
+	/// <summary>ズームカメラのセット（PVEdit が PVEZCAM107～124 に割り当てた商品）を購入済みか</summary>
 	public bool IsPVEditZoomEnable()
 	{
-		return IsPVEdit(iPVEditZoomID);
+		return IsPVEdit(PVEdit.InPurchasePVEditItemID[(int)PVEdit.PVEditItemID.PVEZCAM107]);
 	}
 
 	/// <summary>購入した商品の WP の合計（CoreData.WP に加わる）</summary>

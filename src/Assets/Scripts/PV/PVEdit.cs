@@ -39,7 +39,7 @@ public class PVEdit : MonoBehaviour
 	
 	// 追加操作アイテムの一覧
 	//  コマンドに指定する値はEnumが増えても同一値になるように、値を固定する。
-	private enum PVEditItemID
+	public enum PVEditItemID
 	{
 		// カメラ移動
 		PVECAM101		= 0,	//!< カメラ移動
@@ -87,7 +87,7 @@ public class PVEdit : MonoBehaviour
 	// 追加操作のアイテムとカメラIDおよび移動カメラと固定カメラのマッピング
 	//  割り当てカメラの更新、
 	//
-	int[] InPurchasePVEditItemID = new int[] { 1,1,2,2,3,3,4,4,4,4,4,4,4,4,4,4,4,4,4,4,4,4,4,4 };
+	public static int[] InPurchasePVEditItemID = new int[] { 1,1,2,2,3,3,4,4,4,4,4,4,4,4,4,4,4,4,4,4,4,4,4,4 };
 
 
 	private const string PVEditItemMoveCameraPrefixWord = "PVECAM";
