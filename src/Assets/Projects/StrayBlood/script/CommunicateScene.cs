@@ -397,8 +397,8 @@ public class CommunicateScene : BaseScene
 		int _idx;
 		if (m_ComboMan.IsEvent(out _idx))			AddEvent(GameEventType.TouchTalkCombo, _idx);
 		else if (mGameData.Favorable == 0)			AddEvent(GameEventType.FavorableZeroTouchTalk, _type);
-		else if (Lottery(GameEventType.CheerTalk))	AddEvent(GameEventType.CheerTalk, _type);
-		else if (Lottery(GameEventType.TouchCostumeTalk))	AddEvent(GameEventType.TouchCostumeTalk, _type);
+		else if (m_EvCheerTalk.IsReady && Lottery(GameEventType.CheerTalk))	AddEvent(GameEventType.CheerTalk, _type);
+		else if (m_EvTouchCostumeTalk.IsReady && Lottery(GameEventType.TouchCostumeTalk))	AddEvent(GameEventType.TouchCostumeTalk, _type);
 		else										AddEvent(GameEventType.TouchTalk, _type);
 	}
 
