@@ -290,7 +290,9 @@ public class TrainingCommunicateTests : LevelTests
 		RunUntil(() => scene.IsActiveTouch);
 		Assert.True(scene.MainActor().IsReady);
 		Assert.Equal(WA2Actress.FacialExpressionType.Impassivity, scene.MainActor().Expression);	// 好感度1500（レベル2）の顔
+		Talk(scene, DateTime.Now.Hour + "時");	// 入室時の時間帯の会話（1日なら記念日の後）
 		float favorable = GameData.Instance.Favorable;
+		int wp = CoreData.Instance.WP;
 
 		UnityEngine.Random.seed = 1;	// 応援・衣装別の抽選は外れる
 		Levels.Tap(scene.targetCamera, new Vector3(320f, -480f, 0f));
@@ -298,7 +300,7 @@ public class TrainingCommunicateTests : LevelTests
 		RunUntil(() => text.Text == "タップ");
 
 		Assert.Equal(favorable + 10, GameData.Instance.Favorable);
-		Assert.Equal(5, CoreData.Instance.WP);
+		Assert.Equal(wp + 5, CoreData.Instance.WP);
 		RunUntil(() => !scene.m_Cockpit.TalkWindowEnable && scene.m_Cockpit.m_MenuRootSprite.GetSprite("b_return").IsTouch);
 		Tap(scene, scene.m_Cockpit.m_MenuRootSprite.GetSprite("b_return"));
 		Dialog dialog = scene.DlgMan.GetDialogObject().GetComponent<Dialog>();
@@ -307,7 +309,78 @@ public class TrainingCommunicateTests : LevelTests
 		Tap(scene, dialog.m_yesButtonLeft);
 		RunUntil(() => UnityHost.LoadedLevel == "CharaSelect");
 		SaveData.Instance.Load();
-		Assert.Equal(5, SaveData.Instance.GetPayload.WP);
+		Assert.Equal(wp + 5, SaveData.Instance.GetPayload.WP);
+	}
+
+	/// <summary>セリフが出て、キャラのボイス（空のクリップ）が鳴り、会話が終わる（次の会話が始まるか窓が閉じる）</summary>
+	static void Talk(CommunicateScene scene, string text)
+	{
+		SpriteText shown = scene.m_Cockpit.m_DispCTRLTexts[2];
+		RunUntil(() => shown.Text == text);
+		AudioSource voice = GameObject.Find("OneShot(Clone)").GetComponent<AudioSource>();
+		Assert.True(voice.isPlaying);
+		Assert.StartsWith("VO_01A_" + "sk"[(int)GameData.Instance.PlayCharacter], voice.clip.name);	// せつなは s、かずさは k
+		RunUntil(() => shown.Text != text || !scene.m_Cockpit.TalkWindowEnable);
+	}
+
+	/// <summary>マウスで右へ払う（0.05秒で240ドット）</summary>
+	static void Flick()
+	{
+		for (int i = 0; i < 3; i++) {
+			UnityHost.SetMouse(new Vector3(i == 0 ? 200f : 440f, 480f, 0f), i < 2);
+			UnityHost.Step();
+		}
+	}
+
+	[Theory]
+	[InlineData(WA2Data.CharacterType.Setuna, 0, "好感度ゼロのタッチ", "お別れ1")]
+	[InlineData(WA2Data.CharacterType.Kazusa, 1500, "フリック", "お別れ2")]
+	public void CommunicatePlaysTheEnteringTouchComboCheerAndFarewellTalksOfEachHeroine(WA2Data.CharacterType chara, int favorable, string flick, string farewell)
+	{
+		Payload payload = SaveData.Instance.GetPayload;
+		payload.SaveSlot = chara;
+		payload.GetPlayData(chara).Initialize(chara);
+		payload.GetPlayData(chara).Favorable = favorable;
+		SaveData.Instance.Save();
+		string campaign = Path.Combine(UnityHost.PersistentDataPath, "campaign.html");
+		File.WriteAllText(campaign, "1");	// キャンペーン中（ID1）
+		var scene = Scene<CommunicateScene>("Communicate");
+		UnityHost.Step();
+		scene.GetComponent<EvCountdownNet>().serverURL = "file://" + campaign;
+		DateTime now = DateTime.Now;
+		EvDateTalk date = scene.GetComponent<EvDateTalk>();
+		RunUntil(() => date.IsReady);
+		date.EventItem(1, now.Month).m_usCtrl = (ushort)(now.Month << 8 | now.Day);	// 今月1日の記念日を今日に
+		Assert.NotEqual(CommunicateScene.SceneMode.Main, scene.m_Mode);
+
+		// 入室：好感度ゼロの会話、記念日、カウントダウン、時間帯（好感度ゼロでない時）の順
+		if (favorable == 0) {
+			Talk(scene, "好感度ゼロ");
+		}
+		Talk(scene, now.Month + "月1日");
+		Talk(scene, "カウントダウン1");
+		if (favorable != 0) {
+			Talk(scene, now.Hour + "時");
+		}
+		UnityEngine.Random.seed = 1;	// 応援・衣装別の抽選は外れる
+		Flick();
+		Talk(scene, flick);	// 好感度ゼロならゼロのタッチ会話
+		Flick();
+		Talk(scene, "フリック");
+		Levels.Tap(scene.targetCamera, new Vector3(320f, -480f, 0f));
+		Talk(scene, "フリック、フリック、タップ");	// コンボ
+		CoreData.Instance.GetSaveData.GetPayload.GetPlayData().EvChances[(int)CommunicateScene.GameEventType.CheerTalk] = 1f;
+		Levels.Tap(scene.targetCamera, new Vector3(320f, -480f, 0f));
+		Talk(scene, "応援1");
+
+		TouchSprite back = scene.m_Cockpit.m_MenuRootSprite.GetSprite("b_return");
+		RunUntil(() => back.IsTouch);
+		Tap(scene, back);
+		Dialog dialog = scene.DlgMan.GetDialogObject().GetComponent<Dialog>();
+		RunUntil(() => dialog.Status == DialogState.Opened);
+		Tap(scene, dialog.m_yesButtonLeft);
+		Talk(scene, farewell);
+		RunUntil(() => UnityHost.LoadedLevel == "CharaSelect");
 	}
 
 	// ---- Coordinate ----
