@@ -76,6 +76,7 @@ public static class Levels
 			bs.targetCamera.orthographic = true;
 			bs.targetCamera.orthographicSize = Screen.height / 2f;
 			cam.AddComponent<UICamera>();
+			cam.AddComponent<UIManager>();	// EZ GUI's: the pointer to its controls
 			bs.m_BuildType = name == level ? BaseScene.SceneBuildType.Default : BaseScene.SceneBuildType.iPhone5;
 			bs.sceneType = (SceneType)Enum.Parse(typeof(SceneType), name);
 			if (bs is TitleScene t) {

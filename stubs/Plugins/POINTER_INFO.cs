@@ -16,6 +16,7 @@ public struct POINTER_INFO
 
 	public INPUT_EVENT evt;
 	public AutoSpriteControlBase targetObj;
+	public Ray ray;		// from the UI camera through the pointer
 }
 
 /// A rectangle in 3D space given by three corners (top-left, top-right, bottom-left).

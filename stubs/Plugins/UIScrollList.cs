@@ -1,5 +1,7 @@
-// Stands in for EZ GUI's (AnBSoft) UIScrollList, IUIListObject and UIListItemContainer:
-// the list holds its items in order and a scroll position; no layout or drawing.
+// Stands in for EZ GUI's (AnBSoft) UIScrollList, IUIListObject and UIListItemContainer: a vertical list.
+// Items added become its children, active, and are placed top-down from the top of its viewable area
+// (centred on the list), each as tall as the tallest collider in it, itemSpacing apart; the scroll
+// position moves them up. No drawing or clipping.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -25,6 +27,8 @@ public class UIScrollList : MonoBehaviour
 
 	public bool controlIsEnabled = true;
 	public bool touchScroll = true;
+	public Vector2 viewableArea;
+	public float itemSpacing;
 
 	public int Count {
 		get { return m_Items.Count; }
@@ -33,7 +37,7 @@ public class UIScrollList : MonoBehaviour
 	/// 0 = top of the list, 1 = end.
 	public float ScrollPosition {
 		get { return m_ScrollPosition; }
-		set { m_ScrollPosition = Mathf.Clamp01(value); }
+		set { m_ScrollPosition = Mathf.Clamp01(value); PositionItems(); }
 	}
 
 	public void AddItem(GameObject itemGO)
@@ -44,6 +48,9 @@ public class UIScrollList : MonoBehaviour
 	public void AddItem(IUIListObject item)
 	{
 		m_Items.Add(item);
+		item.transform.parent = transform;
+		item.gameObject.active = true;
+		PositionItems();
 	}
 
 	public IUIListObject GetItem(int index)
@@ -58,6 +65,7 @@ public class UIScrollList : MonoBehaviour
 		if (destroy) {
 			Destroy(item.gameObject);
 		}
+		PositionItems();
 	}
 
 	public void ClearList(bool destroy)
@@ -65,5 +73,45 @@ public class UIScrollList : MonoBehaviour
 		for (int i = m_Items.Count - 1; i >= 0; --i) {
 			RemoveItem(i, destroy);
 		}
+	}
+
+	/// A drag of the pointer by dy (world units, up is +) while touchScroll is on: the items follow it.
+	internal void ScrollDrag(float dy)
+	{
+		float range = ContentHeight() - viewableArea.y;
+		if (enabled && controlIsEnabled && touchScroll && range > 0f) {
+			ScrollPosition += dy / range;
+		}
+	}
+
+	private void PositionItems()
+	{
+		float range = ContentHeight() - viewableArea.y;
+		float y = viewableArea.y / 2f + (range > 0f ? m_ScrollPosition * range : 0f);
+		foreach (IUIListObject item in m_Items) {
+			float h = Height(item);
+			item.transform.localPosition = new Vector3(0f, y - h / 2f, 0f);
+			y -= h + itemSpacing;
+		}
+	}
+
+	private float ContentHeight()
+	{
+		float total = -itemSpacing;
+		foreach (IUIListObject item in m_Items) {
+			total += Height(item) + itemSpacing;
+		}
+		return total;
+	}
+
+	private static float Height(IUIListObject item)
+	{
+		float h = 0f;
+		foreach (BoxCollider box in item.gameObject.GetComponentsInChildren<BoxCollider>()) {
+			if (box.size.y > h) {
+				h = box.size.y;
+			}
+		}
+		return h;
 	}
 }

@@ -115,8 +115,10 @@ public class CharaSelectPVTests : LevelTests
 		s.m_RootSpriteBG = Root("BGMan", out s.m_SpriteManBG);
 		new GameObject("msg_text").AddComponent<SpriteText>();
 
-		s.m_scrollListEZGUI = new GameObject("ScrollList").AddComponent<UIScrollList>();
-		s.m_scrollListEZGUI.gameObject.AddComponent<BoxCollider>();
+		s.m_scrollListEZGUI = Add<UIScrollList>("ScrollList", null, 320f, -480f);
+		s.m_scrollListEZGUI.gameObject.AddComponent<BoxCollider>().size = new Vector3(600f, 600f, 1f);
+		s.m_scrollListEZGUI.viewableArea = new Vector2(600f, 600f);
+		s.m_scrollListEZGUI.itemSpacing = 10f;
 		s.m_ProductItem = ProductItem();
 		s.m_TexPurchaseBtnList = new Texture[6];
 		s.m_TexDisplayBtnList = new Texture[5];
@@ -126,9 +128,21 @@ public class CharaSelectPVTests : LevelTests
 		view.ParentScene = s;
 		Root("ItemWinMan", out view.m_SpriteManItemWin);
 		Root("ItemViewMan", out view.m_SpriteManItemView);
+		view.m_ItemViewSprite = ItemView();
 	}
 
-	/// <summary>商品1件のプレハブ（名前・価格の文字、購入・見るボタン）</summary>
+	/// <summary>EZ GUIのボタン（当たり 160x80）：タップで script の method を呼ぶ</summary>
+	static UIButton EZButton(string name, GameObject parent, float x, float y, MonoBehaviour script, string method)
+	{
+		UIButton b = Add<UIButton>(name, parent, x, y);
+		b.gameObject.AddComponent<BoxCollider>().size = new Vector3(160f, 80f, 1f);
+		b.gameObject.AddComponent<MeshRenderer>();
+		b.scriptWithMethodToInvoke = script;
+		b.methodToInvoke = method;
+		return b;
+	}
+
+	/// <summary>商品1件のプレハブ（名前・価格の文字、購入ボタン、見るボタン）</summary>
 	static GameObject ProductItem()
 	{
 		var go = new GameObject("ProductItem");
@@ -138,13 +152,27 @@ public class CharaSelectPVTests : LevelTests
 		p.m_ItemBigName = Add<SpriteText>("big", go, 0f, 0f);
 		p.m_ItemSmallName = Add<SpriteText>("small", go, 0f, 0f);
 		p.m_ItemMoney = Add<SpriteText>("money", go, 0f, 0f);
-		p.m_Button = Add<UIButton>("buy", go, 0f, 0f);
-		p.m_Display = Add<UIButton>("display", go, 0f, 0f);
-		foreach (UIButton b in new[] { p.m_Button, p.m_Display }) {
-			b.gameObject.AddComponent<BoxCollider>();
-			b.gameObject.AddComponent<MeshRenderer>();
-		}
+		p.m_Button = EZButton("buy", go, 180f, 0f, p, "OnClickButton");
+		p.m_Display = EZButton("display", go, -180f, 0f, null, "OnClickButton");
+		ProductItemDisplayButton display = p.m_Display.gameObject.AddComponent<ProductItemDisplayButton>();
+		display.parentProductItemSprite = p;
+		p.m_Display.scriptWithMethodToInvoke = display;
 		go.active = false;
+		return go;
+	}
+
+	/// <summary>商品の説明のプレハブ（窓、名前・価格の文字、購入ボタン、戻るボタン）。非アクティブの親の下に置き、複製だけが動く</summary>
+	static GameObject ItemView()
+	{
+		var prefabs = new GameObject("ItemViewPrefab");
+		prefabs.active = false;
+		ItemViewSprite v = Add<ItemViewSprite>("ItemView", prefabs, 320f, -480f);
+		GameObject go = v.gameObject;
+		v.m_Window = Add<TouchSprite>("window", go, 0f, 0f);
+		v.m_NameText = Add<SpriteText>("name", go, 0f, 0f);
+		v.m_MoneyText = Add<SpriteText>("money", go, 0f, 0f);
+		v.m_PurchaseBtn = EZButton("buy", go, 0f, -300f, v, "OnClickButton");
+		v.m_BackButton = Add<ButtonSprite>("btn_back_mode", go, -200f, -300f);
 		return go;
 	}
 
@@ -232,41 +260,71 @@ public class CharaSelectPVTests : LevelTests
 		Assert.False(Payload.GetPlayData(CharacterType.Kazusa).IsEmpty());
 	}
 
-	[Fact]
-	public void TheShopListsTheHeroinesProductsAndAPurchaseAnsweredUnpaidLeavesTheItemUnowned()
+	/// <summary>かずさを選んでアイテムショップを開き、一覧からかずさのPV 1 の商品を返す</summary>
+	static ProductItemSprite ShopPV(out CharaSelectScene scene)
 	{
 		GoogleIAB.TestAddSku(new GoogleSkuInfo { productId = "pvkazusa_01", title = "届かない恋", price = "￥170" });
-		var scene = StartLevel<CharaSelectScene>("CharaSelect");
-		Tap(scene, scene.m_RootSpriteChara.GetSprite("chara_kazusa"));
-		Tap(scene, scene.m_RootSpriteButton.GetSprite("btn_item_shop"));
-		UIScrollList list = scene.m_scrollListEZGUI;
-		RunUntil(() => list.Count > 0 && scene.IsActiveTouch);
+		var s = scene = StartLevel<CharaSelectScene>("CharaSelect");
+		Tap(s, s.m_RootSpriteChara.GetSprite("chara_kazusa"));
+		Tap(s, s.m_RootSpriteButton.GetSprite("btn_item_shop"));
+		RunUntil(() => s.m_scrollListEZGUI.Count > 0 && s.IsActiveTouch);
+		return Item(s.m_scrollListEZGUI, StoreManager.ProductType.PVKazusa, 1);
+	}
 
-		Assert.Equal(CharaSelectScene.MSGSceneItemShop, GameObject.Find("msg_text").GetComponent<SpriteText>().Text);
-		ProductItemSprite pv = null, edit = null;
+	/// <summary>一覧の商品（ID が負なら種類の最初のもの）。せつなの商品は並ばない</summary>
+	static ProductItemSprite Item(UIScrollList list, StoreManager.ProductType type, int id)
+	{
 		for (int i = 0; i < list.Count; i++) {
 			ProductItemSprite item = list.GetItem(i).gameObject.GetComponent<ProductItemSprite>();
 			Assert.NotEqual(CharacterType.Setuna, item.m_Info.Charatype);
-			if (item.m_Info.productType == StoreManager.ProductType.PVKazusa && item.m_Info.ID == 1) pv = item;
-			if (item.m_Info.productType == StoreManager.ProductType.PVEdit) edit = item;
+			if (item.m_Info.productType == type && (id < 0 || item.m_Info.ID == id)) {
+				return item;
+			}
 		}
+		return null;
+	}
+
+	[Fact]
+	public void TheShopListsTheHeroinesProductsAndATappedPurchaseAnsweredUnpaidLeavesTheItemUnowned()
+	{
+		ProductItemSprite pv = ShopPV(out CharaSelectScene scene);
+		Assert.Equal(CharaSelectScene.MSGSceneItemShop, GameObject.Find("msg_text").GetComponent<SpriteText>().Text);
 		Assert.Equal("かずさ　ＰＶ", pv.m_ItemBigName.Text);
 		Assert.Equal("届かない恋", pv.m_ItemSmallName.Text);
 		Assert.Equal("￥170", pv.m_ItemMoney.Text);
 		Assert.True(pv.m_Button.controlIsEnabled);
 		// PVを持つまでPV機能は買えない
-		Assert.False(edit.m_Button.controlIsEnabled);
+		Assert.False(Item(scene.m_scrollListEZGUI, StoreManager.ProductType.PVEdit, -1).m_Button.controlIsEnabled);
 
-		pv.OnClickButton();
+		Tap(scene, pv.m_Button);
 		RunUntil(() => scene.IsActiveTouch);
 
+		Assert.Equal(ItemShopController.ConnectType.Purchase, scene.m_ItemShopController.PreConnectType);
 		Assert.False(StoreManager.Instance.IsPVKazusa(1));
 		Assert.False(pv.IsHave);
 		Assert.Equal("￥170", pv.m_ItemMoney.Text);
-		Assert.True(list.controlIsEnabled);
+		Assert.True(scene.m_scrollListEZGUI.controlIsEnabled);
 		UnityHost.Run(30);
 		Assert.False(scene.IsActiveTouchDialog);
 		Assert.True(scene.IsActiveTouch);
+	}
+
+	[Fact]
+	public void TheDisplayButtonOpensTheItemViewWhoseBuyButtonBuysIt()
+	{
+		ProductItemSprite pv = ShopPV(out CharaSelectScene scene);
+
+		Tap(scene, pv.m_Display);
+		RunUntil(() => GameObject.Find("ItemView(Clone)") != null && scene.IsActiveTouch);
+		ItemViewSprite view = GameObject.Find("ItemView(Clone)").GetComponent<ItemViewSprite>();
+		Assert.Equal("届かない恋", view.m_NameText.Text);
+		Assert.False(pv.m_Button.GetComponent<BoxCollider>().enabled);	// 一覧は止まる
+		GoogleIAB.TestSell("pvkazusa_01");
+		Tap(scene, view.m_PurchaseBtn);
+
+		Assert.True(StoreManager.Instance.IsPVKazusa(1));
+		Assert.True(view.IsHave);
+		Assert.Equal(ProductItemSprite.MSGPurchased, view.m_MoneyText.Text);
 	}
 
 	// ---------------------------------------------------------------- PVSelect

@@ -100,7 +100,7 @@ public class TrainingCommunicateTests : LevelTests
 		button.transform.parent = item.transform;
 		button.AddComponent<TTItemInfo>();
 		button.AddComponent<UIListButton>();
-		button.AddComponent<BoxCollider>();
+		button.AddComponent<BoxCollider>().size = new Vector3(400f, 80f, 1f);
 		var info = new GameObject("info_text");
 		info.transform.parent = button.transform;
 		info.AddComponent<SpriteText>();
@@ -124,8 +124,9 @@ public class TrainingCommunicateTests : LevelTests
 		s.m_TutorialImg = Add<TouchSprite>("tutorial_img", s.m_RootSpriteTutorial.gameObject);
 		Transform item = ((GameObject)Resources.Load(ScrollItem)).transform;
 		s.m_ScrollItemPrefabs = new[] { item, item };
-		s.m_UIScrollList = new GameObject("list").AddComponent<UIScrollList>();
-		s.m_UIScrollList.transform.parent = s.transform;
+		s.m_UIScrollList = Add<UIScrollList>("list", s.gameObject, 320f, -480f);
+		s.m_UIScrollList.viewableArea = new Vector2(400f, 800f);
+		s.m_UIScrollList.itemSpacing = 10f;
 		new GameObject("wp_now").AddComponent<SpriteText>().transform.parent = s.transform;
 	}
 
@@ -150,8 +151,7 @@ public class TrainingCommunicateTests : LevelTests
 		Assert.False(buttons[3].controlIsEnabled);	// PVは買っていない
 		Assert.Equal(MiniGameSelectScene.MSGNoPurchesed, buttons[3].transform.Find("info_text").GetComponent<SpriteText>().Text);
 
-		var tap = new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.TAP };	// EZ GUIがボタンに渡すタップ
-		buttons[1].OnInput(ref tap);
+		Levels.Tap(scene.targetCamera, buttons[1].transform.position);
 		RunUntil(() => UnityHost.LoadedLevel == "Training00");
 		Assert.Equal(MiniGameType.Training, Training00Scene.MGType);
 		Assert.Equal(2, Training00Scene.TrainingNo);
