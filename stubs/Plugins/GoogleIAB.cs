@@ -3,7 +3,7 @@
 // payment. It answers UNPAID: the store lists no product, a purchase comes back as cancelled by the user,
 // and no purchase is owned. Only a test's own call (TestAddSku, TestSell) can make it list or sell a
 // product. Requests fail while Application.internetReachability is NotReachable.
-// Answers come back at once, through the events.
+// Answers come back at once, through the events (none to a purchase after a test's TestSilent: it times out).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -35,6 +35,7 @@ public static class GoogleIAB
 	private static Dictionary<string, GoogleSkuInfo>	m_Skus		= new Dictionary<string, GoogleSkuInfo>();
 	private static HashSet<string>						m_Sellable	= new HashSet<string>();
 	private static List<string>							m_Owned		= new List<string>();
+	private static bool									m_Silent;
 
 	private static bool IsOffline
 	{
@@ -68,6 +69,9 @@ public static class GoogleIAB
 	public static void purchaseProduct(string _sku)
 	{
 		int result = RESULT_USER_CANCELED;
+		if (m_Silent) {
+			return;
+		}
 		if (IsOffline) {
 			result = RESULT_SERVICE_UNAVAILABLE;
 		}
@@ -106,11 +110,18 @@ public static class GoogleIAB
 		m_Sellable.Add(_productId);
 	}
 
+	/// <summary>購入に応答しない（要求はタイムアウトする）</summary>
+	public static void TestSilent()
+	{
+		m_Silent = true;
+	}
+
 	/// <summary>何も載せず何も売らない状態に戻す</summary>
 	public static void TestReset()
 	{
 		m_Skus.Clear();
 		m_Sellable.Clear();
 		m_Owned.Clear();
+		m_Silent = false;
 	}
 }

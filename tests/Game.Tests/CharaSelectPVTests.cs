@@ -327,6 +327,23 @@ public class CharaSelectPVTests : LevelTests
 		Assert.Equal(ProductItemSprite.MSGPurchased, view.m_MoneyText.Text);
 	}
 
+	[Fact]
+	public void APurchaseTimeOutShowsItsMessageAndTheShopTakesTouchesAgain()
+	{
+		ProductItemSprite pv = ShopPV(out CharaSelectScene scene);
+		GoogleIAB.TestSilent();
+
+		Tap(scene, pv.m_Button);
+		Dialog dialog = scene.DlgMan.GetDialogObject().GetComponent<Dialog>();
+		UnityHost.Run((int)(BaseScene.m_ProductTimeOutSec * 60f) + 60);
+
+		Assert.Equal(BaseScene.MSGIAPTimeOut, dialog.m_textSprite.Text);
+		Tap(scene, dialog.m_yesButtonCenter);
+		RunUntil(() => scene.IsActiveTouch);
+		Assert.True(pv.m_Button.GetComponent<BoxCollider>().enabled);
+		Assert.False(StoreManager.Instance.IsPVKazusa(1));
+	}
+
 	// ---------------------------------------------------------------- PVSelect
 
 	[Fact]

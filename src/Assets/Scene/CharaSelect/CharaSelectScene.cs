@@ -1836,8 +1836,11 @@ public class CharaSelectScene : BaseScene
 	/* virtual */ protected override void PurchaseFailed(string _errorMessage) 
 	{
 		DlgMan.CloseFource(m_DlgId);
-		int errorCode = int.Parse(_errorMessage);
-		if ( errorCode == 7 ) {
+		int errorCode;
+		if ( !int.TryParse(_errorMessage, out errorCode) ) {
+			m_DlgId = DlgMan.Open(DialogType.Yes, _errorMessage);
+		}
+		else if ( errorCode == 7 ) {
 			m_DlgId = DlgMan.Open(DialogType.Yes, MSGPurchaseAlreadyOwNed);
 		}
 		else {
