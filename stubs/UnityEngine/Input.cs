@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public static class Input
 	{
-		internal static Vector3 s_MousePosition;
+		internal static Vector3 s_MousePosition, s_MousePressPosition;
 		internal static bool s_Mouse, s_MousePrev, s_MouseDown, s_MouseUp;
 		internal static Touch[] s_Touches = new Touch[0];
 		internal static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();

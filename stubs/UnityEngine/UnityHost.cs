@@ -48,6 +48,7 @@ namespace UnityEngine
 			Time.s_Time += 1f / 60f;
 			Input.s_MouseDown = Input.s_Mouse && !Input.s_MousePrev;
 			Input.s_MouseUp = !Input.s_Mouse && Input.s_MousePrev;
+			if (Input.s_MouseDown) Input.s_MousePressPosition = Input.s_MousePosition;
 			var all = new List<Component>();
 			foreach (var go in s_Objects.ToArray()) foreach (var c in go.m_Components) if (!(c is Transform)) all.Add(c);
 			foreach (var b in all)
