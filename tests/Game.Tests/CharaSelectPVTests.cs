@@ -20,17 +20,9 @@ public class CharaSelectPVTests : LevelTests
 		typeof(BaseScene).GetField("m_OldProductListTime", flags).SetValue(null, 0L);
 		PVBaseScene.PVNum = PVBaseScene.StageNum = 0;
 		PVBaseScene.UserMode = false;
-	}
-
-	protected override void Layout(MonoBehaviour scene)
-	{
-		if (scene is CharaSelectScene c) {
-			CharaSelectLayout(c);
-		} else if (scene is PVSelectScene p) {
-			PVSelectLayout(p);
-		} else if (scene is PVBaseScene v) {
-			PVLayout(v);
-		}
+		Layout<CharaSelectScene>(CharaSelectLayout);
+		Layout<PVSelectScene>(PVSelectLayout);
+		Layout<PVBaseScene>(PVLayout);
 	}
 
 	static T StartLevel<T>(string level) where T : BaseScene

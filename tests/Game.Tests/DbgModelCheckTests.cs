@@ -8,11 +8,9 @@ using static WA2Data;
 /// </summary>
 public class DbgModelCheckTests : LevelTests
 {
-	protected override void Layout(MonoBehaviour scene)
+	public DbgModelCheckTests()
 	{
-		if (scene is DbgModelCheck d) {
-			d.m_MainCamera = Add<Camera>("MainCamera", new GameObject("CameraRig")).gameObject;
-		}
+		Layout<DbgModelCheck>(d => d.m_MainCamera = Add<Camera>("MainCamera", new GameObject("CameraRig")).gameObject);
 	}
 
 	/// <summary>GUIの座標（画面の上から下へ y）をマウスで押して離す</summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -7,11 +8,12 @@ using Xunit;
 
 /// <summary>
 /// レベルを読み込むテストの共通部分：Unityの代役と静的な状態を戻し、一時フォルダのセーブで始める
-/// レベルは Player（Levels）が作り、シーンファイルにあるべきオブジェクトは派生クラスの Layout で足す
+/// レベルは Player（Levels）が作り、シーンファイルにあるべきオブジェクトは派生クラスが Layout で登録した配置で足す
 /// </summary>
 public abstract class LevelTests : IDisposable
 {
 	protected readonly string m_SaveDir = Path.Combine(Path.GetTempPath(), "level-tests-" + Guid.NewGuid().ToString("N"));
+	readonly Dictionary<Type, Action<MonoBehaviour>> m_Layouts = new Dictionary<Type, Action<MonoBehaviour>>();
 
 	protected LevelTests()
 	{
@@ -22,7 +24,13 @@ public abstract class LevelTests : IDisposable
 		SaveData.Instance.Load();	// 空のフォルダから：新規データ（前のテストのメモリ上のデータや購入を残さない）
 		ResetResourceMan();
 		Levels.Install();
-		UnityHost.LevelLoader = level => Layout(Levels.Load(level));
+		UnityHost.LevelLoader = level => {
+			MonoBehaviour scene = Levels.Load(level);
+			Action<MonoBehaviour> layout;
+			if (scene != null && m_Layouts.TryGetValue(scene.GetType(), out layout)) {
+				layout(scene);
+			}
+		};
 	}
 
 	/// <summary>ResourceMan の静的な状態は本来アプリ終了まで残る（OnDestroyで一覧がnullになる）ので作り直す</summary>
@@ -34,9 +42,10 @@ public abstract class LevelTests : IDisposable
 		typeof(ResourceMan).GetField("m_MainOBBPath", flags).SetValue(null, null);
 	}
 
-	/// <summary>読み込んだレベルのシーンに、シーンファイルにあるべきオブジェクトを足す</summary>
-	protected virtual void Layout(MonoBehaviour scene)
+	/// <summary>シーンの型 T のレベルを読み込んだら、シーンファイルにあるべきオブジェクトを layout で足す</summary>
+	protected void Layout<T>(Action<T> layout) where T : MonoBehaviour
 	{
+		m_Layouts[typeof(T)] = scene => layout((T)scene);
 	}
 
 	public virtual void Dispose()

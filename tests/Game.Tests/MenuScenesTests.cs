@@ -11,15 +11,11 @@ using Xunit;
 /// </summary>
 public class MenuScenesTests : LevelTests
 {
-	protected override void Layout(MonoBehaviour scene)
+	public MenuScenesTests()
 	{
-		if (scene is RankScene rank) {
-			RankLayout(rank);
-		} else if (scene is CopyrightScene copyright) {
-			CopyrightLayout(copyright);
-		} else if (scene is IllustScene illust) {
-			IllustLayout(illust);
-		}
+		Layout<RankScene>(RankLayout);
+		Layout<CopyrightScene>(CopyrightLayout);
+		Layout<IllustScene>(IllustLayout);
 	}
 
 	/// <summary>新しいセーブにWPを入れて保存してからレベルを読み込み、フェードインが終わって触れるようになるまで進める</summary>

@@ -20,21 +20,11 @@ public class TrainingCommunicateTests : LevelTests
 			UnityHost.Prefabs["Fixture/" + name] = () => Add<RankImgSprite>(name, null).gameObject;
 		}
 		UnityHost.Prefabs[ScrollItem] = MakeScrollItem;
-	}
-
-	protected override void Layout(MonoBehaviour scene)
-	{
-		if (scene is Training00Scene t) {
-			Training00Layout(t);
-		} else if (scene is Training01Scene t1) {
-			Training01Layout(t1);
-		} else if (scene is CommunicateScene cs) {
-			CommunicateLayout(cs);
-		} else if (scene is CoordinateScene co) {
-			CoordinateLayout(co);
-		} else if (scene is MiniGameSelectScene ms) {
-			TrainingTopLayout(ms);
-		}
+		Layout<Training00Scene>(Training00Layout);
+		Layout<Training01Scene>(Training01Layout);
+		Layout<CommunicateScene>(CommunicateLayout);
+		Layout<CoordinateScene>(CoordinateLayout);
+		Layout<MiniGameSelectScene>(TrainingTopLayout);
 	}
 
 	public override void Dispose()
