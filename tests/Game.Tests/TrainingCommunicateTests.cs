@@ -474,4 +474,30 @@ public class TrainingCommunicateTests : LevelTests
 		Assert.Equal(2, CoreData.Instance.GetSaveData.GetPayload.GetPlayData().Costume);
 		RunUntil(() => UnityHost.LoadedLevel == "Communicate");
 	}
+
+	[Fact]
+	public void CoordinateWithKazusaLoadsHerTwoBackgroundsAndConfirmingTheNextOneWritesIt()
+	{
+		Payload p = SaveData.Instance.GetPayload;
+		p.SaveSlot = WA2Data.CharacterType.Kazusa;
+		p.GetPlayData(WA2Data.CharacterType.Kazusa).Initialize(WA2Data.CharacterType.Kazusa);
+		SaveData.Instance.Save();
+		var scene = Scene<CoordinateScene>("Coordinate");
+		CoordinateController c = scene.m_Controller;
+		RunUntil(() => scene.IsActiveTouch);	// かずさの既定の背景1と、その隣の背景2（COMBG0201A）を読み込んだ
+
+		Tap(scene, c.m_RootMenu.GetSprite("btn_background"));
+		Assert.Equal("1 / 4", c.m_CoordinateNum.Text);	// 既定の背景1・2・8・9
+		Tap(scene, c.m_ArrowRight);
+		RunUntil(() => scene.IsActiveTouch);
+		Assert.Equal("2 / 4", c.m_CoordinateNum.Text);
+		Assert.Equal("2D_01A_communication_bg_02", c.m_RootBG2.parentManager.material.mainTexture.name);
+		Tap(scene, c.m_RootMenu.GetSprite("Communicate"));
+		Dialog dialog = scene.DlgMan.GetDialogObject().GetComponent<Dialog>();
+		RunUntil(() => dialog.Status == DialogState.Opened);
+		Tap(scene, dialog.m_yesButtonLeft);
+
+		Assert.Equal(2, CoreData.Instance.GetSaveData.GetPayload.GetPlayData().BGPicture);
+		RunUntil(() => UnityHost.LoadedLevel == "Communicate");
+	}
 }
