@@ -3,7 +3,8 @@
 // Scene and prefab files are not written: every scene level gets its scene class, a UI camera and the
 // managers each scene holds (Fade, BGMController, GameData); the title level alone is laid out in full,
 // with blank art. The prefabs with child objects or object values that the scenes load (Dialog/Dialog00, the BGM
-// and SE players, PV/PVComp, PV/PVEditV6, the PV cameras' DirectionCam) are built here; plain ones ship as files.
+// and SE players, PV/PVComp, PV/PVEditV6, the PV cameras' DirectionCam, stage 3's animated BG3) are built here;
+// plain ones ship as files.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -46,9 +47,10 @@ public static class Levels
 		UnityHost.Prefabs["PV/PVEditV6"] = UnityHost.Prefabs["PV/PVEdit5V6"] = PVEditV6;
 		for (int pv = 1; pv <= 5; pv++) {
 			for (int i = 1; i <= 3; i++) {
-				UnityHost.Prefabs[string.Format("PVCam{0:D2}_01A/DirectionCam{1}", pv, i)] = DirectionCam;
+				UnityHost.Prefabs[string.Format("PVCam{0:D2}_01A/DirectionCam{1}", pv, i)] = () => Animated("DirectionCam");
 			}
 		}
+		UnityHost.Prefabs["PVSTG0301A/BG3"] = () => Animated("BG3");	// EfeStg03 slows the stage's animations
 	}
 
 	/// <summary>Lays out a level's objects and switches them on (Awake after the serialized values are in,
@@ -204,11 +206,11 @@ public static class Levels
 		return rig;
 	}
 
-	/// <summary>PVCamNN_01A/DirectionCam1..3: an object whose Animation holds a camera clip.</summary>
-	static UnityEngine.Object DirectionCam()
+	/// <summary>PVCamNN_01A/DirectionCam1..3 (a camera clip) and PVSTG0301A/BG3: an object whose Animation holds a clip of its name.</summary>
+	static UnityEngine.Object Animated(string name)
 	{
-		var go = new GameObject("DirectionCam");
-		go.AddComponent<Animation>().clip = new AnimationClip { name = "DirectionCam", length = 1f };
+		var go = new GameObject(name);
+		go.AddComponent<Animation>().clip = new AnimationClip { name = name, length = 1f };
 		return go;
 	}
 
