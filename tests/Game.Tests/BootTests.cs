@@ -45,7 +45,6 @@ public class BootTests : LevelTests
 	{
 		UnityHost.Platform = platform;
 		UnityHost.ScreenHeight = height;
-		UnityHost.LevelLoader = null;
 		new GameObject("IOSTop").AddComponent<IOSTop>();
 
 		UnityHost.Step();
@@ -57,6 +56,7 @@ public class BootTests : LevelTests
 		Assert.Same(CoreData.Instance, core.GetComponent<CoreData>());
 		Assert.Same(ResourceMan.Instance, core.GetComponent<ResourceMan>());
 		Assert.Equal(1, ResourceMan.VersionExtension);		// ResInfo/AssetBundleVersion の値
+		TitleUp();	// iPhone 5 の形は 01B のバンドルで
 	}
 
 	[Fact]
