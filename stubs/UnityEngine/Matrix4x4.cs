@@ -1,30 +1,9 @@
-// Stand-in for UnityEngine.Matrix4x4 (Unity 4): transform matrices (column vectors, m<row><column>), computed for real.
+// Stand-in for UnityEngine.Matrix4x4 (Unity 4): an affine transform (m<row><column>; the bottom row is 0 0 0 1): TRS and the point transform, computed for real.
 namespace UnityEngine
 {
 	public struct Matrix4x4
 	{
-		public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
-
-
-		public float this[int row, int column]
-		{
-			get {
-				switch (row * 4 + column) {
-				case 0: return m00; case 1: return m01; case 2: return m02; case 3: return m03;
-				case 4: return m10; case 5: return m11; case 6: return m12; case 7: return m13;
-				case 8: return m20; case 9: return m21; case 10: return m22; case 11: return m23;
-				case 12: return m30; case 13: return m31; case 14: return m32; default: return m33;
-				}
-			}
-			set {
-				switch (row * 4 + column) {
-				case 0: m00 = value; break; case 1: m01 = value; break; case 2: m02 = value; break; case 3: m03 = value; break;
-				case 4: m10 = value; break; case 5: m11 = value; break; case 6: m12 = value; break; case 7: m13 = value; break;
-				case 8: m20 = value; break; case 9: m21 = value; break; case 10: m22 = value; break; case 11: m23 = value; break;
-				case 12: m30 = value; break; case 13: m31 = value; break; case 14: m32 = value; break; default: m33 = value; break;
-				}
-			}
-		}
+		public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23;
 
 		/// <summary>Translation * rotation * scale.</summary>
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
@@ -32,20 +11,10 @@ namespace UnityEngine
 			Vector3 c0 = q * new Vector3(s.x, 0f, 0f), c1 = q * new Vector3(0f, s.y, 0f), c2 = q * new Vector3(0f, 0f, s.z);
 			return new Matrix4x4 {
 				m00 = c0.x, m10 = c0.y, m20 = c0.z, m01 = c1.x, m11 = c1.y, m21 = c1.z,
-				m02 = c2.x, m12 = c2.y, m22 = c2.z, m03 = pos.x, m13 = pos.y, m23 = pos.z, m33 = 1f };
+				m02 = c2.x, m12 = c2.y, m22 = c2.z, m03 = pos.x, m13 = pos.y, m23 = pos.z };
 		}
 
-		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
-		{
-			Matrix4x4 r = new Matrix4x4();
-			for (int i = 0; i < 4; i++)
-				for (int j = 0; j < 4; j++)
-					r[i, j] = a[i, 0] * b[0, j] + a[i, 1] * b[1, j] + a[i, 2] * b[2, j] + a[i, 3] * b[3, j];
-			return r;
-		}
-
-		public Vector3 MultiplyPoint3x4(Vector3 v) => MultiplyVector(v) + new Vector3(m03, m13, m23);
-		public Vector3 MultiplyVector(Vector3 v) => new Vector3(
-			m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
+		public Vector3 MultiplyPoint3x4(Vector3 v) => new Vector3(
+			m00 * v.x + m01 * v.y + m02 * v.z + m03, m10 * v.x + m11 * v.y + m12 * v.z + m13, m20 * v.x + m21 * v.y + m22 * v.z + m23);
 	}
 }

@@ -98,13 +98,8 @@ namespace UnityEngine
 		/// <summary>Rotates by Euler angles in local space.</summary>
 		public void Rotate(Vector3 eulerAngles) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulerAngles.x, eulerAngles.y, eulerAngles.z); }
 
-		public Matrix4x4 localToWorldMatrix
-		{
-			get {
-				var m = Matrix4x4.TRS(m_LocalPosition, m_LocalRotation, m_LocalScale);
-				return (object)m_Parent == null ? m : m_Parent.localToWorldMatrix * m;
-			}
-		}
+		/// <summary>From the world position, rotation and (lossy) scale.</summary>
+		public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.TRS(position, rotation, lossyScale); } }
 
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 		static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
