@@ -68,10 +68,10 @@ public static class GoogleIAB
 	/// <summary>購入（テストが TestSell した商品だけ売れる。他はキャンセル）</summary>
 	public static void purchaseProduct(string _sku)
 	{
-		int result = RESULT_USER_CANCELED;
 		if (m_Silent) {
 			return;
 		}
+		int result = RESULT_USER_CANCELED;
 		if (IsOffline) {
 			result = RESULT_SERVICE_UNAVAILABLE;
 		}

@@ -16,11 +16,8 @@ public class DbgModelCheckTests : LevelTests
 	/// <summary>GUIの座標（画面の上から下へ y）をマウスで押して離す</summary>
 	static void Click(float x, float y)
 	{
-		var p = new Vector3(x, Screen.height - y, 0f);
-		UnityHost.SetMouse(p, true);
-		UnityHost.Run(2);
-		UnityHost.SetMouse(p, false);
-		UnityHost.Run(2);
+		Parts.Tap(x, Screen.height - y, 3);
+		UnityHost.Step();
 	}
 
 	[Fact]
