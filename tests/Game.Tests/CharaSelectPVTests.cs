@@ -344,11 +344,7 @@ public class CharaSelectPVTests : LevelTests
 		foreach (string id in new[] { "pvkazusa_01", "pvkazusa_02", "bg3d_02", "clotheskazusa_02" }) {
 			Own(id);
 		}
-		// キャラ選択でかずさを選んで来た
-		Payload p = SaveData.Instance.GetPayload;
-		p.SaveSlot = CharacterType.Kazusa;
-		p.GetPlayData(CharacterType.Kazusa).Initialize(CharacterType.Kazusa);
-		SaveData.Instance.Save();
+		Started(CharacterType.Kazusa);	// キャラ選択でかずさを選んで来た
 		var scene = StartLevel<PVSelectScene>("PVSelect");
 		PVSelectController c = scene.m_Controller;
 		Assert.Equal("届かない恋", c.m_MusicName.Text);
@@ -375,10 +371,7 @@ public class CharaSelectPVTests : LevelTests
 	/// <summary>PVSelect から（かずさ、PV 1、ステージ 2、カメラの編集あり／なし）</summary>
 	static PVBaseScene StartPV(bool userMode)
 	{
-		Payload p = SaveData.Instance.GetPayload;
-		p.SaveSlot = CharacterType.Kazusa;
-		p.GetPlayData(CharacterType.Kazusa).Initialize(CharacterType.Kazusa);
-		SaveData.Instance.Save();
+		Started(CharacterType.Kazusa);
 		PVBaseScene.PVNum = 1;
 		PVBaseScene.StageNum = 2;
 		PVBaseScene.UserMode = userMode;

@@ -77,6 +77,16 @@ public abstract class LevelTests : IDisposable
 		return root;
 	}
 
+	/// <summary>キャラ選択でそのヒロインを選んで始めたデータ（好感度1500）を保存しておく</summary>
+	protected static PlayData Started(WA2Data.CharacterType chara)
+	{
+		Payload p = SaveData.Instance.GetPayload;
+		p.SaveSlot = chara;
+		p.GetPlayData(chara).Initialize(chara);
+		SaveData.Instance.Save();
+		return p.GetPlayData(chara);
+	}
+
 	protected static void RunUntil(Func<bool> done)
 	{
 		for (int i = 0; i < 1800 && !done(); i++) {

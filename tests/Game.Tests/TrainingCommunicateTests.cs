@@ -72,13 +72,6 @@ public class TrainingCommunicateTests : LevelTests
 		UnityHost.Run(15);	// ボタンは戻りのアニメーションが終わってから働く
 	}
 
-	/// <summary>キャラ選択でせつなを選んで始めたデータ（好感度1500）を保存しておく</summary>
-	static void SetunaStarted()
-	{
-		SaveData.Instance.GetPayload.GetPlayData(WA2Data.CharacterType.Setuna).Initialize(WA2Data.CharacterType.Setuna);
-		SaveData.Instance.Save();
-	}
-
 	// ---- TrainingTop ----
 
 	/// <summary>リストの項目：コンテナの最初の子がボタン（項目の情報・当たり判定）、その下に説明の文字</summary>
@@ -249,9 +242,7 @@ public class TrainingCommunicateTests : LevelTests
 	public void Training01PlaysThePVWithTheGameThenShowsTheResultAwardsItsWPAndSavesOnLeaving()
 	{
 		// TrainingTopのPV 1の項目から（かずさ、ステージ1）
-		SaveData.Instance.GetPayload.SaveSlot = WA2Data.CharacterType.Kazusa;
-		SaveData.Instance.GetPayload.GetPlayData(WA2Data.CharacterType.Kazusa).Initialize(WA2Data.CharacterType.Kazusa);
-		SaveData.Instance.Save();
+		Started(WA2Data.CharacterType.Kazusa);
 		Training01Scene.MGType = MiniGameType.PV;
 		Training01Scene.TrainingNo = Training01Scene.PVNum = Training01Scene.StageNum = 1;
 		float start = Time.time;
@@ -318,7 +309,7 @@ public class TrainingCommunicateTests : LevelTests
 	[Fact]
 	public void CommunicateShowsTheHeroineATouchPlaysATalkThatMovesFavorabilityAndWPAndReturnGoesToCharaSelect()
 	{
-		SetunaStarted();
+		Started(WA2Data.CharacterType.Setuna);
 		var scene = Scene<CommunicateScene>("Communicate");
 		UnityHost.Step();	// Initialize：キャンペーンのサーバーはこのマシン上（ファイルが無いので通信エラー）
 		scene.GetComponent<EvCountdownNet>().serverURL = "file://" + System.IO.Path.Combine(UnityHost.PersistentDataPath, "campaign.html");
@@ -361,10 +352,9 @@ public class TrainingCommunicateTests : LevelTests
 	/// <summary>マウスで右へ払う（0.05秒で240ドット）</summary>
 	static void Flick()
 	{
-		for (int i = 0; i < 3; i++) {
-			UnityHost.SetMouse(new Vector3(i == 0 ? 200f : 440f, 480f, 0f), i < 2);
-			UnityHost.Step();
-		}
+		Parts.Press(200f, 480f);
+		Parts.Press(440f, 480f);
+		Parts.Release(440f, 480f);
 	}
 
 	[Theory]
@@ -372,10 +362,7 @@ public class TrainingCommunicateTests : LevelTests
 	[InlineData(WA2Data.CharacterType.Kazusa, 1500, "フリック", "お別れ2")]
 	public void CommunicatePlaysTheEnteringTouchComboCheerAndFarewellTalksOfEachHeroine(WA2Data.CharacterType chara, int favorable, string flick, string farewell)
 	{
-		Payload payload = SaveData.Instance.GetPayload;
-		payload.SaveSlot = chara;
-		payload.GetPlayData(chara).Initialize(chara);
-		payload.GetPlayData(chara).Favorable = favorable;
+		Started(chara).Favorable = favorable;
 		SaveData.Instance.Save();
 		string campaign = Path.Combine(UnityHost.PersistentDataPath, "campaign.html");
 		File.WriteAllText(campaign, "1");	// キャンペーン中（ID1）
@@ -452,7 +439,7 @@ public class TrainingCommunicateTests : LevelTests
 	[Fact]
 	public void CoordinateChangesToABoughtCostumeAndConfirmingWritesItToThePlayData()
 	{
-		SetunaStarted();
+		Started(WA2Data.CharacterType.Setuna);
 		GoogleIAB.TestSell("clothessetuna_02");
 		StoreManager.purchaseProduct("clothessetuna_02");	// 制服の他に1着買ってある
 		var scene = Scene<CoordinateScene>("Coordinate");
@@ -478,10 +465,7 @@ public class TrainingCommunicateTests : LevelTests
 	[Fact]
 	public void CoordinateWithKazusaLoadsHerTwoBackgroundsAndConfirmingTheNextOneWritesIt()
 	{
-		Payload p = SaveData.Instance.GetPayload;
-		p.SaveSlot = WA2Data.CharacterType.Kazusa;
-		p.GetPlayData(WA2Data.CharacterType.Kazusa).Initialize(WA2Data.CharacterType.Kazusa);
-		SaveData.Instance.Save();
+		Started(WA2Data.CharacterType.Kazusa);
 		var scene = Scene<CoordinateScene>("Coordinate");
 		CoordinateController c = scene.m_Controller;
 		RunUntil(() => scene.IsActiveTouch);	// かずさの既定の背景1と、その隣の背景2（COMBG0201A）を読み込んだ
