@@ -84,7 +84,7 @@ namespace UnityEngine
 			if (type == null || type == typeof(Object)) type = kind;
 			else if (kind != null && type.IsAssignableFrom(kind)) type = kind;
 			if (type == null) return null;
-			if (type == typeof(TextAsset)) return new TextAsset(name, read != null ? read() : new byte[0]);
+			if (type == typeof(TextAsset)) return new TextAsset(name, read());
 			if (type == typeof(GameObject)) return UnityHost.BuildAsset(() => new GameObject(name));
 			if (typeof(Component).IsAssignableFrom(type)) return UnityHost.BuildAsset(() => new GameObject(name).AddComponent(type));
 			var o = (Object)Object.Create(type);
