@@ -3,7 +3,7 @@
 // Scene and prefab files are not written: every scene level gets its scene class, a UI camera and the
 // managers each scene holds (Fade, BGMController, GameData); the title level alone is laid out in full,
 // with blank art. The prefabs with child objects or object values that the scenes load (Dialog/Dialog00, the BGM
-// and SE players, PV/PVComp, PV/PVEditV6, the PV cameras' DirectionCam, stage 3's animated BG3) are built here;
+// and SE players, PV/PVComp, PV/PVEditV6 with its camera buttons, the PV cameras' DirectionCam, stage 3's animated BG3) are built here;
 // plain ones ship as files.
 using System;
 using System.Collections.Generic;
@@ -178,7 +178,7 @@ public static class Levels
 		foreach (string clip in new[] { "Open", "Close" }) {
 			anim.AddClip(new AnimationClip { name = clip, length = 0.5f }, clip);
 		}
-		anim.gameObject.AddComponent<AlphaSprite>();
+		anim.gameObject.AddComponent<AlphaSprite>().isDraw = false;	// shown at TITLE_ON
 		pc.m_PVCamera = CameraRig<PVCamera>(go, "PVCamera", "StageCamera", "VistaCamera");
 		pc.m_MainCamera = CameraRig<PVFixCamera>(go, "FixCamera", "VistaCamera");
 		pc.m_LookAtObject = Add<LookAtObject>("LookAt", go, 0f, 0f);
@@ -214,15 +214,33 @@ public static class Levels
 		return go;
 	}
 
-	/// <summary>PV/PVEditV6 (and PV/PVEdit5V6): PVEdit with its product data and the camera choice sprites (the cancel button).</summary>
+	/// <summary>PV/PVEditV6 (and PV/PVEdit5V6): PVEdit with its product data and the camera choice buttons, hidden until
+	/// their menu opens: fixed BtnCam01-09, move Btn101-106, zoom in BtnZoomInCam107-115 and out 116-124 (three to a row,
+	/// each menu in the same places), and BtnCancel.</summary>
 	static UnityEngine.Object PVEditV6()
 	{
 		var go = new GameObject("PVEditV6");
 		go.AddComponent<AcPVEdit>();
 		PVEdit edit = go.AddComponent<PVEdit>();
 		edit.m_SpriteRoot = RootSprite(Child("PVEditMan", go), "root");
-		Add<TouchSprite>(PVEdit.strBTNCancel, edit.m_SpriteRoot.gameObject, 560f, -800f);
+		EditButton(edit.m_SpriteRoot, PVEdit.strBTNCancel, 10);
+		for (int i = 0; i < 9; i++) {
+			EditButton(edit.m_SpriteRoot, string.Format("BtnCam{0:D2}", i + 1), i);
+		}
+		for (int id = 101; id <= 124; id++) {
+			EditButton(edit.m_SpriteRoot, (id <= 106 ? "Btn" : "BtnZoomInCam") + id, id <= 106 ? id - 101 : (id - 107) % 9);
+		}
 		return go;
+	}
+
+	// A camera choice button in the i-th place of its menu: hidden, tappable on GUI0 when shown.
+	static void EditButton(TouchSprite root, string name, int i)
+	{
+		FATouchSprite b = Add<FATouchSprite>(name, root.gameObject, 120f + 200f * (i % 3), -240f - 120f * (i / 3));
+		b.ChangeSize(160f, 100f);
+		b.isDraw = false;
+		b.gameObject.layer = LayerGUI0;
+		b.gameObject.AddComponent<BoxCollider>().size = new Vector3(160f, 100f, 1f);
 	}
 
 	/// <summary>A user's tap on a world point as the camera sees it: a touch on a device, else the mouse.</summary>

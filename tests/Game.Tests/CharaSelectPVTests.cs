@@ -368,11 +368,11 @@ public class CharaSelectPVTests : LevelTests
 
 	// ---------------------------------------------------------------- PV
 
-	/// <summary>PVSelect から（かずさ、PV 1、ステージ 2、カメラの編集あり／なし）</summary>
-	static PVBaseScene StartPV(bool userMode)
+	/// <summary>PVSelect から（かずさ、PV 1 か pv、ステージ 2、カメラの編集あり／なし）</summary>
+	static PVBaseScene StartPV(bool userMode, int pv = 1)
 	{
 		Started(CharacterType.Kazusa);
-		PVBaseScene.PVNum = 1;
+		PVBaseScene.PVNum = pv;
 		PVBaseScene.StageNum = 2;
 		PVBaseScene.UserMode = userMode;
 		Application.LoadLevel("PV");
@@ -390,16 +390,21 @@ public class CharaSelectPVTests : LevelTests
 		TouchSprite title = GameObject.Find("title_bg").GetComponent<TouchSprite>();
 
 		// k01: 0.5秒でタイトル表示、1.5秒で消す、3秒でBGM停止と END（1秒後に終わり、BGMを1秒でフェードアウトして遷移）
+		Assert.False(title.IsDraw);
 		RunUntil(() => title.IsDraw);
+		Assert.InRange(Time.time - start, 0.45f, 0.55f);
 		RunUntil(() => UnityHost.LoadedLevel == "PVSelect");
 
 		Assert.InRange(Time.time - start, 4.9f, 5.2f);
+		// 続けて再生する PV 2 は自分のカメラを読む
+		StartPV(false, 2);
+		Assert.NotNull(GameObject.Find("PVCam02_01A"));
 	}
 
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
-	public void TheMoveAndZoomCameraButtonsWorkOnlyWithThePaidPVEditItems(bool bought)
+	public void ACameraButtonPicksItsCameraAndTheMoveAndZoomOnesWorkOnlyWithThePaidPVEditItems(bool bought)
 	{
 		if (bought) {
 			Own("pvedit_01");
@@ -412,10 +417,33 @@ public class CharaSelectPVTests : LevelTests
 		Assert.Equal(bought ? ButtonSprite.ButtonState.Normal : state, ((ButtonSprite)menu.GetSprite("BtnZoomIn")).m_btnState);
 		Assert.NotEqual(state, ((ButtonSprite)menu.GetSprite("BtnNear")).m_btnState);
 
+		PVEdit edit = GameObject.Find("PVEditV6(Clone)").GetComponent<PVEdit>();
+		TouchSprite cams = edit.m_SpriteRoot;
+
 		Tap(scene, menu.GetSprite("BtnMove"));
 
 		Assert.Equal(bought ? PVEdit.EditCameraMode.Move : PVEdit.EditCameraMode.None, PVEdit.NowEditCamera);
+		Assert.Equal(bought, cams.GetSprite("Btn101").IsDraw);
+		if (bought) {
+			Tap(scene, cams.GetSprite("Btn101"));
+			Assert.Equal(101, edit.MoveCameraID);
+			Tap(scene, menu.GetSprite("BtnZoomIn"));
+			Tap(scene, cams.GetSprite("BtnZoomInCam107"));
+			Assert.Equal(107, edit.ZoomCameraID);
+			Assert.Equal(PVEdit.PVEditMode.Free, edit.GetMenu());
+		}
+		// 近：固定カメラを選ぶとメニューが閉じる
 		Tap(scene, menu.GetSprite("BtnNear"));
 		Assert.Equal(PVEdit.EditCameraMode.Near, PVEdit.NowEditCamera);
+		Tap(scene, cams.GetSprite("BtnCam03"));
+		Assert.Equal(3, edit.FixCameraID);
+		Assert.Equal(PVEdit.EditCameraMode.None, PVEdit.NowEditCamera);
+		Assert.False(cams.GetSprite("BtnCam03").IsDraw);
+		// 遠：キャンセルで閉じる
+		Tap(scene, menu.GetSprite("BtnFar"));
+		Assert.True(cams.GetSprite("BtnCam01").IsDraw);
+		Tap(scene, cams.GetSprite(PVEdit.strBTNCancel));
+		Assert.Equal(PVEdit.PVEditMode.Free, edit.GetMenu());
+		Assert.False(cams.GetSprite("BtnCam01").IsDraw);
 	}
 }

@@ -37,6 +37,7 @@ public class PVCamera : PVCameraBase
 
 	private void Start()
 	{
+		PVCameraBase.m_PVNum = 0;
 		this.ClearMotionList();
 		this.m_Animation = base.gameObject.AddComponent<Animation>();
 		this.m_Animation.playAutomatically = false;
