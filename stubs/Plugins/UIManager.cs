@@ -1,8 +1,9 @@
 // Stands in for EZ GUI's (AnBSoft) UIManager, which a scene holds beside its UI camera. Each frame it
 // takes the host's pointer (the first touch, else mouse button 0) through that camera to the nearest
-// enabled control whose collider it hits and sends that control POINTER_INFO events: NO_CHANGE while
-// held, DRAG once moved past the drag threshold, then on release TAP (not dragged, still over it),
-// RELEASE (dragged) or RELEASE_OFF (off it). A drag on a list item, or on the list, scrolls the list.
+// enabled control whose collider it hits (a nearer collider of no control or list takes the press) and
+// sends that control POINTER_INFO events: NO_CHANGE while held, DRAG once moved past the drag threshold,
+// then on release TAP (not dragged, still over it), RELEASE (dragged) or RELEASE_OFF (off it). A drag on
+// a list item, or on the list, scrolls the list.
 using UnityEngine;
 
 public class UIManager : MonoBehaviour
@@ -62,16 +63,22 @@ public class UIManager : MonoBehaviour
 		}
 	}
 
-	/// The nearest enabled control the ray hits, and the list it is an item of (or, with no control, the nearest list hit).
+	/// The nearest enabled control the ray hits, and the list it is an item of (or, with no control, the nearest list hit);
+	/// nothing when the ray's first collider belongs to no control or list (it takes the press).
 	private static AutoSpriteControlBase Hit(Ray ray, out UIScrollList list)
 	{
 		AutoSpriteControlBase target = null;
 		list = null;
-		float near = float.PositiveInfinity, nearList = float.PositiveInfinity;
+		float near = float.PositiveInfinity, nearList = float.PositiveInfinity, first = float.PositiveInfinity;
+		bool blocked = false;
 		foreach (RaycastHit hit in Physics.RaycastAll(ray)) {
 			float d = (hit.point - ray.origin).sqrMagnitude;
 			AutoSpriteControlBase c = hit.collider.GetComponent<AutoSpriteControlBase>();
 			UIScrollList l = hit.collider.GetComponent<UIScrollList>();
+			if (d < first) {
+				first = d;
+				blocked = c == null && l == null;
+			}
 			if (c != null && c.enabled && c.controlIsEnabled && d < near) {
 				target = c;
 				near = d;
@@ -80,6 +87,10 @@ public class UIManager : MonoBehaviour
 				list = l;
 				nearList = d;
 			}
+		}
+		if (blocked) {
+			list = null;
+			return null;
 		}
 		if (target != null) {
 			list = null;

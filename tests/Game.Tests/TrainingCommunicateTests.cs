@@ -90,7 +90,7 @@ public class TrainingCommunicateTests : LevelTests
 		return item;
 	}
 
-	/// <summary>TrainingTopのシーンファイル：5つのルートスプライトとマネージャー、チュートリアル画像、リスト、項目のプレハブ、3D背景の商品、WPの文字</summary>
+	/// <summary>TrainingTopのシーンファイル：5つのルートスプライトとマネージャー、チュートリアルのボタンと画像（全面、リストの手前）、リスト、項目のプレハブ、3D背景の商品、WPの文字</summary>
 	static void TrainingTopLayout(MiniGameSelectScene s)
 	{
 		s.gameObject.AddComponent<AcBG3D>();
@@ -104,7 +104,11 @@ public class TrainingCommunicateTests : LevelTests
 		s.m_SpriteManMenu2 = s.m_RootSpriteMenu2.parentManager;
 		s.m_SpriteManTutorial = s.m_RootSpriteTutorial.parentManager;
 		s.m_SpriteManBG = s.m_RootSpriteBG.parentManager;
-		s.m_TutorialImg = Add<TouchSprite>("tutorial_img", s.m_RootSpriteTutorial.gameObject);
+		s.m_TutorialImg = Add<TouchSprite>("tutorial_img", s.m_RootSpriteTutorial.gameObject, 320f, -480f);
+		s.m_TutorialImg.transform.localPosition += new Vector3(0f, 0f, -1f);	// リストの手前
+		s.m_TutorialImg.gameObject.layer = Levels.LayerGUI0;
+		s.m_TutorialImg.gameObject.AddComponent<BoxCollider>().size = new Vector3(640f, 960f, 1f);
+		Button<ButtonSprite>("btn_tutorial", s.m_RootSpriteMenu, 580f, -40f);
 		Transform item = ((GameObject)Resources.Load(ScrollItem)).transform;
 		s.m_ScrollItemPrefabs = new[] { item, item };
 		s.m_UIScrollList = Add<UIScrollList>("list", s.gameObject, 320f, -480f);
@@ -134,6 +138,12 @@ public class TrainingCommunicateTests : LevelTests
 		Assert.False(buttons[3].controlIsEnabled);	// PVは買っていない
 		Assert.Equal(MiniGameSelectScene.MSGNoPurchesed, buttons[3].transform.Find("info_text").GetComponent<SpriteText>().Text);
 
+		// チュートリアルの画像を押すと閉じるだけで、下の項目は始まらない
+		Tap(scene, scene.m_RootSpriteMenu.GetSprite("btn_tutorial"));
+		Assert.True(scene.m_TutorialImg.IsDraw);
+		Tap(scene, buttons[1]);
+		Assert.False(scene.m_TutorialImg.IsDraw);
+		Assert.True(scene.IsActiveTouch);
 		Levels.Tap(scene.targetCamera, buttons[1].transform.position);
 		RunUntil(() => UnityHost.LoadedLevel == "Training00");
 		Assert.Equal(MiniGameType.Training, Training00Scene.MGType);
@@ -200,18 +210,22 @@ public class TrainingCommunicateTests : LevelTests
 	}
 
 	[Fact]
-	public void Training00RunsFromStartToResultATapOnTimeScoresRankSAndItsWP()
+	public void Training00RunsFromStartToResultATapOnTimeScoresRankSAndItsWPWithKazusasVoices()
 	{
+		Started(WA2Data.CharacterType.Kazusa);
 		Training00Scene.MGType = MiniGameType.Training;
 		Training00Scene.TrainingNo = 1;
 		var scene = Scene<Training00Scene>("Training00");
 		TrainingMiniGameController c = scene.m_Controller;
 
+		RunUntil(() => Voice() != null);
+		Assert.Matches("VO_01A_k140[5-7]", Voice());	// 開始のボイスは3つから
 		RunUntil(() => c.m_RootSpriteComboMenu.GetComponentInChildren<MiniGameBallSprite>() != null);
 		Assert.True(c.m_BackButton.IsTouch);
 		MiniGameBallSprite ball = c.m_RootSpriteComboMenu.GetComponentInChildren<MiniGameBallSprite>();
 		UnityHost.Run(44);	// Bad1・Good1（0.6秒）の後のPerfectの中ほど（タップは押した時に判定）
 		Tap(scene, ball);
+		RunUntil(() => Voice() == "VO_01A_k1404");	// ランクSのボイス
 		RunUntil(() => c.m_RootSpriteResult.GetComponentInChildren<RankImgSprite>() != null);
 
 		Assert.Equal("RankRANK_S(Clone)", c.m_RootSpriteResult.GetComponentInChildren<RankImgSprite>().name);
@@ -221,6 +235,14 @@ public class TrainingCommunicateTests : LevelTests
 		RunUntil(() => UnityHost.LoadedLevel == "TrainingTop");
 		SaveData.Instance.Load();
 		Assert.Equal(40, SaveData.Instance.GetPayload.WP);	// 出る時にセーブする
+	}
+
+	/// <summary>鳴っているボイスのクリップ名（なければ null）</summary>
+	static string Voice()
+	{
+		GameObject shot = GameObject.Find("OneShot(Clone)");
+		AudioSource audio = shot != null && shot.GetComponent<OneShot>().isVoice ? shot.GetComponent<AudioSource>() : null;
+		return audio != null && audio.isPlaying ? audio.clip.name : null;
 	}
 
 	// ---- Training01 ----
@@ -343,9 +365,7 @@ public class TrainingCommunicateTests : LevelTests
 	{
 		SpriteText shown = scene.m_Cockpit.m_DispCTRLTexts[2];
 		RunUntil(() => shown.Text == text);
-		AudioSource voice = GameObject.Find("OneShot(Clone)").GetComponent<AudioSource>();
-		Assert.True(voice.isPlaying);
-		Assert.StartsWith("VO_01A_" + "sk"[(int)GameData.Instance.PlayCharacter], voice.clip.name);	// せつなは s、かずさは k
+		Assert.StartsWith("VO_01A_" + "sk"[(int)GameData.Instance.PlayCharacter], Voice());	// せつなは s、かずさは k
 		RunUntil(() => shown.Text != text || !scene.m_Cockpit.TalkWindowEnable);
 	}
 
