@@ -223,12 +223,15 @@ public static class Levels
 		go.AddComponent<AcPVEdit>();
 		PVEdit edit = go.AddComponent<PVEdit>();
 		edit.m_SpriteRoot = RootSprite(Child("PVEditMan", go), "root");
-		EditButton(edit.m_SpriteRoot, PVEdit.strBTNCancel, 10);
+		EditButton(edit.m_SpriteRoot, PVEdit.strBTNCancel, 10);	// below the menus
 		for (int i = 0; i < 9; i++) {
 			EditButton(edit.m_SpriteRoot, string.Format("BtnCam{0:D2}", i + 1), i);
 		}
-		for (int id = 101; id <= 124; id++) {
-			EditButton(edit.m_SpriteRoot, (id <= 106 ? "Btn" : "BtnZoomInCam") + id, id <= 106 ? id - 101 : (id - 107) % 9);
+		for (int id = 101; id <= 106; id++) {
+			EditButton(edit.m_SpriteRoot, "Btn" + id, id - 101);
+		}
+		for (int id = 107; id <= 124; id++) {
+			EditButton(edit.m_SpriteRoot, "BtnZoomInCam" + id, (id - 107) % 9);
 		}
 		return go;
 	}
