@@ -56,6 +56,7 @@ public class PVCameraLookAnime : PVFixCamera
 				this.m_ExtensionClipIDList = null;
 			}
 			this.m_Animation = null;
+			this.m_isZoomOut = false;
 		}
 		if (this.m_AnimationTFM != null)
 		{

@@ -16,7 +16,7 @@ public class PerspectiveCamera : MonoBehaviour
 	{
 	}
 
-	private void AWake()
+	private void Awake()
 	{
 		this.SelfAwake();
 	}

@@ -128,7 +128,7 @@ public class BaseLensFlare : MonoBehaviour
 
         cross = cross.normalized;
         rotation = Quaternion.AngleAxis(90.0f, Vector3.right) *
-                    Quaternion.AngleAxis(theta, normal) *
+                    Quaternion.AngleAxis(theta * Mathf.Rad2Deg, normal) *
                     Quaternion.AngleAxis(rot, normal);
         return rotation;
     }

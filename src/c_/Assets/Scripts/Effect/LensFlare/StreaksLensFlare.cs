@@ -39,8 +39,8 @@ public class StreaksLensFlare : BaseLensFlare
 	{
 		// エフェクト
 		GameObject obj = Instantiate(_obj) as GameObject;
-		obj.GetComponent<ZoomLensFlare>().m_Camera		= _camera;
-		obj.GetComponent<ZoomLensFlare>().m_Light		= _light;
+		obj.GetComponent<StreaksLensFlare>().m_Camera		= _camera;
+		obj.GetComponent<StreaksLensFlare>().m_Light		= _light;
 		
 		return obj;
 	}
