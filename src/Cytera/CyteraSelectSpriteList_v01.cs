@@ -875,6 +875,7 @@ private float contentExtents;
             case POINTER_INFO.INPUT_EVENT.TAP:
             case POINTER_INFO.INPUT_EVENT.RELEASE_OFF:
 
+                mbSliderFocus = false;
                 break;
         }
            

@@ -288,9 +288,10 @@ public class EventManager
         int active = mActiveQueue;
         mActiveQueue = (mActiveQueue + 1) % NumQueues;
         mQueues[mActiveQueue].Clear();
+        int startMillis = System.Environment.TickCount;
 
-		// 有効になっているバッファ（とりあえずは１つ！）を順々に処理します
-        while (mQueues[active].Count > 0)
+		// 有効になっているバッファ（とりあえずは１つ！）を順々に処理します（maxMillis を過ぎたら残りは次へ）
+        while (mQueues[active].Count > 0 && (uint)(System.Environment.TickCount - startMillis) < maxMillis)
         {
         	// キューの先頭からイベントをピン！と取りだして
             BaseEventData e = mQueues[active][0];

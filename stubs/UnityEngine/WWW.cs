@@ -44,6 +44,9 @@ namespace UnityEngine
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 
+		/// <summary>Releases the loaded bundle (Unity frees the download's native memory).</summary>
+		public void Dispose() { m_Bundle = null; }
+
 		public string error { get { return m_Error; } }
 		public string text { get { return UnityHost.Text(m_Bytes); } }
 		public AssetBundle assetBundle

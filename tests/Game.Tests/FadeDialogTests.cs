@@ -87,16 +87,18 @@ public class FadeDialogTests
 	public void QueuedDialogsOpenInTurn()
 	{
 		m_Scene.DlgMan.Open(DialogType.Yes, "first");
-		m_Scene.DlgMan.Open(DialogType.Yes, "second");
+		m_Scene.DlgMan.Open(DialogType.Yes, "second\nline");
 		UnityHost.Run(20);
 		Assert.Equal("first", Dlg.Text);
+		Assert.Equal(26f + 13f, Dlg.m_textSprite.transform.localPosition.y);	// 1行の高さの半分ずつ上に
 		Assert.True(Dlg.m_yesButtonCenter.IsDraw);
 		Assert.False(Dlg.m_noButton.IsDraw);
 
 		Parts.Tap(320f, 420f);
 		UnityHost.Run(40);
 		Assert.Equal(new[] { DialogEndType.Yes }, m_Scene.m_Dialogs);
-		Assert.Equal("second", Dlg.Text);
+		Assert.Equal("second\nline", Dlg.Text);
+		Assert.Equal(26f + 26f, Dlg.m_textSprite.transform.localPosition.y);	// 位置は出すメッセージの行数から
 		Assert.Equal(DialogState.Opened, Dlg.Status);
 
 		Parts.Tap(320f, 420f);
@@ -124,5 +126,10 @@ public class FadeDialogTests
 		Assert.Empty(m_Scene.m_Dialogs);
 		UnityHost.Run(120);	// m_TypeNoneDispTime = 2秒
 		Assert.Equal(new[] { DialogEndType.None }, m_Scene.m_Dialogs);
+
+		m_Scene.DlgMan.Open(DialogType.Yes, "next");	// 自分で閉じた後もキューは進む
+		UnityHost.Run(20);
+		Assert.Equal(DialogState.Opened, Dlg.Status);
+		Assert.Equal("next", Dlg.Text);
 	}
 }

@@ -83,6 +83,8 @@ public class SaveDataTests : IDisposable
 			pd.Costume = 2 + n;
 			pd.HeadAccessory = 3 + n;
 			pd.FaceAccessory = 1 - n;
+			pd.PVStage = 3;	// 選び直すと前の値は残らない
+			pd.PVNum = 2;
 			pd.PVStage = 4 + n;
 			pd.PVNum = 5 + n;
 			pd.BGPicture = 10 + n;

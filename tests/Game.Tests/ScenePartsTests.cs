@@ -200,6 +200,22 @@ public class ScenePartsTests
 	}
 
 	[Fact]
+	public void PairSpriteOfAButtonStartingDisabledGetsItsOwnUVWhenEnabled()
+	{
+		m_Root = Parts.Root("menu");
+		ButtonPairSprite button = Parts.Sprite<ButtonPairSprite>(m_Root.transform, "b_win", Parts.World(320f, 480f, 0f), new Vector2(200f, 80f), "GUI0");
+		button.m_btnState = ButtonSprite.ButtonState.Disable;
+		TouchSprite pair = Parts.Sprite<TouchSprite>(button.transform, "icon", Vector3.zero, new Vector2(0f, 0f), "GUI0");
+		pair.ChangeUV(64, 16, 32, 48);
+		button.m_PairSprite = pair;
+		m_Root.SetStart();
+		Assert.Equal(0, pair.pixelWidth);	// 無効のUV（指定なし）は見えない
+
+		button.ButtonCTRL(true);	// コックピットのメニューを使えるようにする時と同じ
+		Assert.Equal(new[] { 64, 16, 32, 48 }, new[] { pair.pixelX, pair.pixelY, pair.pixelWidth, pair.pixelHeight });
+	}
+
+	[Fact]
 	public void TouchScreenLayerIsHitOnlyWhenEnabledAndTheNearestSpriteWins()
 	{
 		Menu();
@@ -316,7 +332,7 @@ public class ScenePartsTests
 		Assert.Equal(4, m_Scene.transform2D.childCount);
 		Assert.Equal(4, PointerSprite.sCounter);
 
-		UnityHost.Run(30);
+		UnityHost.Run(90);	// 拡大（1秒）の後に消える（1/3秒）
 		Assert.Equal(0, m_Scene.transform2D.childCount);
 		Assert.Equal(0, PointerSprite.sCounter);
 	}
@@ -421,7 +437,7 @@ public class ScrollListTests
 	}
 
 	/// <summary>画面中央の 600x200 の枠に 200 幅のセル9個（3ページ）を並べたリスト</summary>
-	SelectSpriteList List(enListSctollType type)
+	SelectSpriteList List(enListSctollType type, UISlider slider = null)
 	{
 		UnityHost.Prefabs["Test/Cell"] = () => {
 			GameObject cell = new GameObject("cell");
@@ -439,6 +455,7 @@ public class ScrollListTests
 		list.mItemSize = new Vector3(200f, 200f, 0f);
 		list.objectPrefab = (GameObject)Resources.Load("Test/Cell");
 		list.mScrollType = type;
+		list.mSlider = slider;
 		list.Initialize(1, 9);
 		return list;
 	}
@@ -474,6 +491,25 @@ public class ScrollListTests
 		UnityHost.Run(90);
 		Assert.Equal(1, list.Page);
 		Assert.Equal(0.5f, Rate(list), 3);
+	}
+
+	[Fact]
+	public void AfterTheSliderIsLetGoThePageButtonsTurnTheListAgain()
+	{
+		m_Scene.targetCamera.gameObject.AddComponent<UIManager>();
+		UISlider slider = new GameObject("slider").AddComponent<UISlider>();	// 画面下の幅 600 のスライダー
+		slider.transform.position = Parts.World(320f, 800f, 0f);
+		slider.gameObject.AddComponent<BoxCollider>().size = new Vector3(600f, 40f, 1f);
+		SelectSpriteList list = List(enListSctollType.Flick, slider);
+		Parts.Press(20f, 800f);	// つまみを左端へ
+		UnityHost.Run(5);
+		Parts.Release(20f, 800f);
+		Assert.Equal(0f, Rate(list), 3);
+
+		list.NextPage();
+		UnityHost.Run(90);
+		Assert.Equal(0.5f, Rate(list), 3);	// 2ページ目へ送られ、つまみも付いて来る
+		Assert.Equal(0.5f, slider.Value, 3);
 	}
 
 	[Fact]

@@ -21,7 +21,7 @@ public class PointerSprite : ScaleAnime {
 				mBaseScale = false;
 				mIsFadeOut = true;
 			}
-		} 
+		} else {
 
 	    mFadeOutWait += UnityEngine.Time.deltaTime * fadeOutSpeed;
 	    if (mFadeOutWait >= 1f) {
@@ -30,5 +30,6 @@ public class PointerSprite : ScaleAnime {
 	        return;
 	    }
 	    this.SetAlpha (Mathf.Lerp (1f, 0f, mFadeOutWait));
+		}
 	}
 }

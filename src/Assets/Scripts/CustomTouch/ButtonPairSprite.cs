@@ -11,8 +11,6 @@ public class ButtonPairSprite : ButtonSprite {
 	/// </summary>
 	public override void Initialize()
 	{
-		base.Initialize();
-
 		//指定されていなかったら通常時初期値をいれる
 		if ((int)m_pairUVRect[0].x == 0 
 		    && (int)m_pairUVRect[0].y == 0
@@ -36,6 +34,7 @@ public class ButtonPairSprite : ButtonSprite {
 			m_pairUVRect[1].height = m_PairSprite.pixelHeight;
 		}
 		
+		base.Initialize();	// 無効で始まるとペアのUVを変えるので、初期値を取ってから
 
 		ChangePairUVNo((int)m_btnState);
 	}

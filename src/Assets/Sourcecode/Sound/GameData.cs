@@ -851,6 +851,6 @@ public class GameData : MonoBehaviour {
     //! 繰り返しBGM停止
     //-------------------------------------------------
     public void BGM_Stop_Loop(int iNo){
-        BGM_Stop(m_LastPlayNum);
+        BGM_Stop(iNo);
     }
 }

@@ -190,7 +190,7 @@ public class PlayData
 		}
 		set
 		{
-			m_iPV = m_iPV | value;
+			m_iPV = (m_iPV & ~0x00ff) | value;
 		}
 	}
 
@@ -202,7 +202,7 @@ public class PlayData
 		}
 		set
 		{
-			m_iPV = m_iPV | (value << 8);
+			m_iPV = (m_iPV & ~0xff00) | (value << 8);
 		}
 	}
 

@@ -426,12 +426,15 @@ public class ResourceObj : MonoBehaviour
 		m_OriginalName.Remove(0);
 		if ( m_WWW != null )
 		{
-			m_WWW.assetBundle.Unload(true);
+			if ( m_WWW.assetBundle != null )
+				m_WWW.assetBundle.Unload(true);
+			m_WWW.Dispose();
 			m_WWW = null;
 		}
 		if( m_AssetBundleCreateRequest != null )
 		{
-			m_AssetBundleCreateRequest.assetBundle.Unload(true);
+			if ( m_AssetBundleCreateRequest.assetBundle != null )
+				m_AssetBundleCreateRequest.assetBundle.Unload(true);
 			m_AssetBundleCreateRequest = null;
 		}
 	}

@@ -145,7 +145,7 @@ public class Dialog : MonoBehaviour {
                 m_timer += Time.deltaTime;
                 if( m_timer >= m_TypeNoneDispTime ) {
                     m_eventData.EndType = DialogEndType.None;
-                    Close();
+                    CloseRequest();
                 }
             }
             // 待ち式のアニメ

@@ -174,12 +174,12 @@ public class DialogMan : MonoBehaviour {
                 if( m_Dialog.IsReady() ) {
                     // 定義
                     m_Dialog.Type = que.EvType;
+                    // メッセージを入れて（行数で文字の位置が決まる）
+                    m_Dialog.Text = que.MessageText;
                     // 実行できたら
                     if( m_Dialog.Open() ) {
                         // ハンドル
                         m_Dialog.HandleValue = que.GetHashCode();
-                        // メッセージを入れて
-                        m_Dialog.Text = que.MessageText;
                         // 完了通知
                         if( que.ComoleteDelegate == null ) {
                             m_Dialog.OnComplete = m_BaseOnComoleteDelegate;
