@@ -32,6 +32,14 @@ public class DbgModelCheckTests : LevelTests
 		Click(80f, 150f);		// Kazusa
 		Assert.Equal(CharacterType.Kazusa, scene.m_CharaType);
 		Click(180f, 30f);		// ツールバーの Model
+		var log = new System.IO.StringWriter();
+		System.IO.TextWriter console = System.Console.Out;
+		System.Console.SetOut(log);
+		Click(80f, 210f);		// 読み込む前の Play・Stop・AllStop は何もしない
+		Click(80f, 300f);
+		Click(80f, 390f);
+		System.Console.SetOut(console);
+		Assert.DoesNotContain("Exception", log.ToString());
 		Click(80f, 120f);		// Model のページの ResLoad
 		RunUntil(() => scene.MainActor() != null && scene.MainActor().IsReady);
 		Assert.Equal("WA2ActressKazusa", scene.MainActor().name);

@@ -1962,6 +1962,7 @@ public class CharaSelectScene : BaseScene
 
 		//<<【スクロールリスト】処理
 		DestroyBuffScrollItemList(); // ダウンロード中に表示されていないスクロールリストのデータをリセット
+		m_isCreatedProductItemList[(int)GameData.Instance.PlayCharacter] = true;	// 表示中のリストは残る
 		if ( m_scrollListEZGUI != null ) {
 			bool buff_clear = false;
 			for (int i = 0; i < m_scrollListEZGUI.Count; ++i) {

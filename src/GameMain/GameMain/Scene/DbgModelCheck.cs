@@ -1025,6 +1025,7 @@ public class DbgModelCheck : BaseScene {
         if (GUI.Button(new Rect(sidePos, downPos, ww, hh),
          "Play"))
         {
+            if (m_Actor == null) return;
             m_Actor.GetComponent<Actor>().MotionPlay(int.Parse(m_ClipName));
         }
 
@@ -1033,6 +1034,7 @@ public class DbgModelCheck : BaseScene {
         if (GUI.Button(new Rect(sidePos, downPos, ww, hh),
          "Stop"))
         {
+            if (m_Actor == null) return;
             m_Actor.GetComponent<Actor>().MotionStop(int.Parse(m_ClipName));
         }
 
@@ -1041,6 +1043,7 @@ public class DbgModelCheck : BaseScene {
         if (GUI.Button(new Rect(sidePos, downPos, ww, hh),
          "AllStop"))
         {
+            if (m_Actor == null) return;
             m_Actor.GetComponent<Actor>().MotionStop();
         }
 

@@ -55,7 +55,7 @@ public class EvTouchClockTalk : EvTalks
             }
             else
             {
-                m_isPlaying = true;
+                m_isPlaying = false;
             }
         }
     }

@@ -101,6 +101,7 @@ public class RankScene : BaseScene
 		// テクスチャを開放
 		m_BGRootSprite.parentManager.material.mainTexture = null;
 		m_RootSprite.parentManager.material.mainTexture = null;
+		m_WindowSprite.parentManager.material.mainTexture = null;
 
 		if( m_ResourceObj != null ){
 			ResourceMan.Instance.DestroyAssetBundle( ref m_ResourceObj );

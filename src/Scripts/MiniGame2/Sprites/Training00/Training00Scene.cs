@@ -103,7 +103,7 @@ public class Training00Scene : BaseScene
 		var playData = CoreData.Instance.GetSaveData.GetPayload.GetPlayData();	
 		int[] accessory = WA2Actress.AccessoriesArray();
 		if(MGType==MiniGameType.PV){
-			int pv_no=0;
+			int pv_no=TrainingNo;
 			accessory = WA2Accessory.AccessoriesArray(pv_no,GameData.Instance.PlayCharacter);
 		}
 		byte[] motionList = WA2Actress.MotionLists[(int)GameData.Instance.PlayCharacter][(int)MiniGameActressMotionType.Average];

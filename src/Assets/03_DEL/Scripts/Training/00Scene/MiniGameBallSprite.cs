@@ -125,7 +125,7 @@ public class MiniGameBallSprite : TouchSprite
 
 //	概要:終了処理
 //	@return なし
-	private void OnDestory()
+	private void OnDestroy()
 	{ 
 		m_RingSprite.RemoveSprite(m_RingSprite);
 		Destroy(m_RingSprite);

@@ -79,6 +79,7 @@ public class LineMan : MonoBehaviour {
 
         if (m_Object != null)
         {
+            Destroy(m_Object.GetComponent<TrailRenderer>().material);	// SetColorType で複製したマテリアル
             Destroy(m_Object);
             m_Object = null;
         }
@@ -103,6 +104,7 @@ public class LineMan : MonoBehaviour {
     {
         if (m_Object != null)
         {
+            Destroy(m_Object.GetComponent<TrailRenderer>().material);	// SetColorType で複製したマテリアル
             Destroy(m_Object);
             m_Object = null;
         }
