@@ -66,12 +66,12 @@ public class ComboMan : MonoBehaviour
 
     public bool IsEvent(out int _eventIndex)
     {
-        bool flag = false;
+        bool isCombo = false;
         _eventIndex = 0;
 
-        flag = CheckIsCombo(out _eventIndex);
+        isCombo = CheckIsCombo(out _eventIndex);
 
-        return flag;
+        return isCombo;
     }
 
     private CommunicateScene Scene { get { return gameObject.GetComponent<CommunicateScene>(); } }
@@ -158,7 +158,7 @@ public class ComboMan : MonoBehaviour
 
     private bool CheckIsCombo(out int _eventIndex)
     {
-        bool flag = false;
+        bool isCombo = false;
         _eventIndex = 0;
 
         int combo_count = Enum.GetValues(typeof(ComboType)).Length;
@@ -169,9 +169,9 @@ public class ComboMan : MonoBehaviour
 
             if (t_maxCount <= m_PreEvTouch.Count)
             {
-                int score_i = m_PreEvTouch.Count - 1 - (t_maxCount - 1);
+                int start_i = m_PreEvTouch.Count - 1 - (t_maxCount - 1);
 
-                TouchEventInfo t_preInfo = (TouchEventInfo)m_PreEvTouch[score_i];
+                TouchEventInfo t_preInfo = (TouchEventInfo)m_PreEvTouch[start_i];
                 TouchEventInfo t_nowInfo = (TouchEventInfo)m_PreEvTouch[m_PreEvTouch.Count - 1];
 
                 TimeSpan ts = t_nowInfo.m_EvTime - t_preInfo.m_EvTime;
@@ -180,7 +180,7 @@ public class ComboMan : MonoBehaviour
                     // 時間もOK
                     for (int j = 0; j < t_maxCount; ++j)
                     {
-                        if (touches[i][j] != ((TouchEventInfo)m_PreEvTouch[score_i + j]).m_EvType)
+                        if (touches[i][j] != ((TouchEventInfo)m_PreEvTouch[start_i + j]).m_EvType)
                         {
                             break;
                         }
@@ -188,7 +188,7 @@ public class ComboMan : MonoBehaviour
                         if (j == (t_maxCount - 1))
                         {
                             // MAX
-                            flag = true;
+                            isCombo = true;
                             _eventIndex = GetEventIndex((ComboType)i);
                             m_PreEvTouch.Clear();
                             break;
@@ -197,11 +197,11 @@ public class ComboMan : MonoBehaviour
                 }
             }
 
-            if(true == flag)
+            if(true == isCombo)
             {
                 break;
             }
         }
-        return flag;
+        return isCombo;
     }
 }
