@@ -31,14 +31,14 @@ public class IllustPickupItem : SpriteItemListData
 	{
 		if(CoreData.Instance.GetSaveData.SystemSaveData.IsFlag(m_IllustType) == true)
 		{
-			TouchSprite m_mask = GetComponentInChildren<TouchSprite>();
-			m_mask.DrawCtrl(true);
+			TouchSprite mask = GetComponentInChildren<TouchSprite>();
+			mask.DrawCtrl(true);
 			m_VisibleType = enSchollItemVisibleType.VISIBLE;
 		}
 		else
 		{
-			TouchSprite m_mask = GetComponentInChildren<TouchSprite>();
-			m_mask.DrawCtrl(false);
+			TouchSprite mask = GetComponentInChildren<TouchSprite>();
+			mask.DrawCtrl(false);
 			m_VisibleType = enSchollItemVisibleType.IGNORE;
 		}
 	}
