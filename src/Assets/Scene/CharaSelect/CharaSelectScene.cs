@@ -173,8 +173,8 @@ public class CharaSelectScene : BaseScene
 		// Resource
 		//
 		int	res_no	= 0;
-		foreach (	string	rename in Enum.GetNames(typeof(ResourceType))) {
-			string	path	= string.Format("{0}{1}", rename, ResourceMan.VersionName(m_BuildType));
+		foreach (	string	res_name in Enum.GetNames(typeof(ResourceType))) {
+			string	path	= string.Format("{0}{1}", res_name, ResourceMan.VersionName(m_BuildType));
 			m_ResourceGameObjs[res_no]	= ResourceMan.Instance.ReadAssetBundle(ref path);
 			res_no++;
 		}
@@ -802,13 +802,13 @@ public class CharaSelectScene : BaseScene
 			pos.x = 464;
 
 			{//setuna:有効 kazusa:無効
-				TouchSprite	setuna_b = m_RootSpriteChara.GetSprite("chara_setuna");
-				setuna_b.ChangeUV(0, 0, 280, 388);
-				setuna_b.IsTouch = false;
+				TouchSprite	setuna = m_RootSpriteChara.GetSprite("chara_setuna");
+				setuna.ChangeUV(0, 0, 280, 388);
+				setuna.IsTouch = false;
 
-				TouchSprite	setuna_g = m_RootSpriteChara.GetSprite("chara_kazusa");
-				setuna_g.ChangeUV(560, 0, 280, 388);
-				setuna_g.IsTouch = true;
+				TouchSprite	kazusa = m_RootSpriteChara.GetSprite("chara_kazusa");
+				kazusa.ChangeUV(560, 0, 280, 388);
+				kazusa.IsTouch = true;
 			}
 
 			break;
@@ -818,13 +818,13 @@ public class CharaSelectScene : BaseScene
 			pos.x = 176;
 			
 			{//setuna:無効 kazusa:有効
-				TouchSprite	setuna_b = m_RootSpriteChara.GetSprite("chara_setuna");
-				setuna_b.ChangeUV(280, 0, 280, 388);
-				setuna_b.IsTouch = true;
+				TouchSprite	setuna = m_RootSpriteChara.GetSprite("chara_setuna");
+				setuna.ChangeUV(280, 0, 280, 388);
+				setuna.IsTouch = true;
 
-				TouchSprite	setuna_g = m_RootSpriteChara.GetSprite("chara_kazusa");
-				setuna_g.ChangeUV(0, 388, 280, 388);
-				setuna_g.IsTouch = false;
+				TouchSprite	kazusa = m_RootSpriteChara.GetSprite("chara_kazusa");
+				kazusa.ChangeUV(0, 388, 280, 388);
+				kazusa.IsTouch = false;
 			}
 			
 			break;
