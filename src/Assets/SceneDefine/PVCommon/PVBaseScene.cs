@@ -227,125 +227,125 @@ public class PVBaseScene : BaseScene
 	private void ModeButtonDispCtrl(bool _enable){
 		if( m_PlayMenuSpriteRoot.IsInitialized ){
 			foreach( ModeButtonType _name in Enum.GetValues(typeof(ModeButtonType)) ){
-				TouchSprite _sprite_name = m_PlayMenuSpriteRoot.GetSprite(_name.ToString());
-				_sprite_name.DrawCtrl(_enable);
+				TouchSprite _sprite = m_PlayMenuSpriteRoot.GetSprite(_name.ToString());
+				_sprite.DrawCtrl(_enable);
 			}
 			if( _enable ){
 				if( StoreManager.Instance.IsPVEditMoveEnable() ){
-					ButtonSprite _sprite_name = m_PlayMenuSpriteRoot.GetSprite(ModeButtonType.BtnMove.ToString()) as ButtonSprite;
-					_sprite_name.ButtonCTRL(true);
+					ButtonSprite _sprite = m_PlayMenuSpriteRoot.GetSprite(ModeButtonType.BtnMove.ToString()) as ButtonSprite;
+					_sprite.ButtonCTRL(true);
 				}
 				if( StoreManager.Instance.IsPVEditZoomEnable() ){
-					ButtonSprite _sprite_name = m_PlayMenuSpriteRoot.GetSprite(ModeButtonType.BtnZoomIn.ToString()) as ButtonSprite;
-					_sprite_name.ButtonCTRL(true);
-					_sprite_name = m_PlayMenuSpriteRoot.GetSprite(ModeButtonType.BtnZoomOut.ToString()) as ButtonSprite;
-					_sprite_name.ButtonCTRL(true);
+					ButtonSprite _sprite = m_PlayMenuSpriteRoot.GetSprite(ModeButtonType.BtnZoomIn.ToString()) as ButtonSprite;
+					_sprite.ButtonCTRL(true);
+					_sprite = m_PlayMenuSpriteRoot.GetSprite(ModeButtonType.BtnZoomOut.ToString()) as ButtonSprite;
+					_sprite.ButtonCTRL(true);
 				}
 			}
 		}
 	}
 	//! メニューボタンの有効化
 	private void ModeButtonActiveCtrlEnable(ModeButtonType _active, ModeButtonType _flashing){
-		FAButtonSprite _sprite_name = null;
+		FAButtonSprite _sprite = null;
 		// ボタン種別で判断
 		if( StoreManager.Instance.IsPVEditZoomEnable() ){
 			ModeButtonType[] _checkTypes = new ModeButtonType[]{ModeButtonType.BtnZoomIn,ModeButtonType.BtnZoomOut};
 			foreach( ModeButtonType _button_type in _checkTypes ){
-				_sprite_name = m_PlayMenuSpriteRoot.GetSprite(_button_type.ToString()) as FAButtonSprite;
+				_sprite = m_PlayMenuSpriteRoot.GetSprite(_button_type.ToString()) as FAButtonSprite;
 				if( _active == _button_type ){
-				_sprite_name.ChangeUVNo(1);
+				_sprite.ChangeUVNo(1);
 			}
 			else{
-				_sprite_name.ChangeUVNo(0);
+				_sprite.ChangeUVNo(0);
 			}
 			if( _flashing == _button_type ){
-				_sprite_name.Flashing = true;
+				_sprite.Flashing = true;
 			}
 			else{
-				_sprite_name.Flashing = false;
-				_sprite_name.SetAlpha(1.0f);
+				_sprite.Flashing = false;
+				_sprite.SetAlpha(1.0f);
 			}
 			// 参照を空に
-			_sprite_name = null;
+			_sprite = null;
 		}
 		}
 		if( StoreManager.Instance.IsPVEditMoveEnable() ){
-			_sprite_name = m_PlayMenuSpriteRoot.GetSprite(ModeButtonType.BtnMove.ToString()) as FAButtonSprite;
+			_sprite = m_PlayMenuSpriteRoot.GetSprite(ModeButtonType.BtnMove.ToString()) as FAButtonSprite;
 			if( _active == ModeButtonType.BtnMove ){
-				_sprite_name.ChangeUVNo(1);
+				_sprite.ChangeUVNo(1);
 			}
 			else{
-				_sprite_name.ChangeUVNo(0);
+				_sprite.ChangeUVNo(0);
 			}
 			if( _flashing == ModeButtonType.BtnMove ){
-				_sprite_name.Flashing = true;
+				_sprite.Flashing = true;
 			}
 			else{
-				_sprite_name.Flashing = false;
-				_sprite_name.SetAlpha(1.0f);
+				_sprite.Flashing = false;
+				_sprite.SetAlpha(1.0f);
 			}
 			// 参照を空に
-			_sprite_name = null;
+			_sprite = null;
 		}
 		foreach( ModeButtonFixType _button_type in Enum.GetValues(typeof(ModeButtonFixType)) ){
-			_sprite_name = m_PlayMenuSpriteRoot.GetSprite(_button_type.ToString()) as FAButtonSprite;
+			_sprite = m_PlayMenuSpriteRoot.GetSprite(_button_type.ToString()) as FAButtonSprite;
 			int _uvno = 0;
 			if( (int)_active == (int)_button_type ){
 				_uvno = 1;
 			}
 			if( (int)_flashing == (int)_button_type ){
-				_sprite_name.Flashing = true;
+				_sprite.Flashing = true;
 			}
 			else{
-				_sprite_name.Flashing = false;
-				_sprite_name.SetAlpha(1.0f);
+				_sprite.Flashing = false;
+				_sprite.SetAlpha(1.0f);
 			}
-			_sprite_name.ChangeUVNo(_uvno);
+			_sprite.ChangeUVNo(_uvno);
 		}
 	}
 	//! メニューボタンの全部無効化
 	private void ModeButtonActiveCtrlDisable(ModeButtonType _flashing){
-		FAButtonSprite _sprite_name = null;
+		FAButtonSprite _sprite = null;
 		
 		// ボタン種別で判断
 		if( StoreManager.Instance.IsPVEditZoomEnable() ){
 			ModeButtonType[] _checkTypes = new ModeButtonType[]{ModeButtonType.BtnZoomIn,ModeButtonType.BtnZoomOut};
 			foreach( ModeButtonType _button_type in _checkTypes ){
-				_sprite_name = m_PlayMenuSpriteRoot.GetSprite(_button_type.ToString()) as FAButtonSprite;
-				_sprite_name.ChangeUVNo(0);
+				_sprite = m_PlayMenuSpriteRoot.GetSprite(_button_type.ToString()) as FAButtonSprite;
+				_sprite.ChangeUVNo(0);
 				if( _flashing == _button_type ){
-					_sprite_name.Flashing = true;
+					_sprite.Flashing = true;
 				}
 				else{
-					_sprite_name.Flashing = false;
-					_sprite_name.SetAlpha(1.0f);
+					_sprite.Flashing = false;
+					_sprite.SetAlpha(1.0f);
 				}
 				// 参照を空に
-				_sprite_name = null;
+				_sprite = null;
 			}
 		}
 		if( StoreManager.Instance.IsPVEditMoveEnable() ){
-			_sprite_name = m_PlayMenuSpriteRoot.GetSprite(ModeButtonType.BtnMove.ToString()) as FAButtonSprite;
-			_sprite_name.ChangeUVNo(0);
+			_sprite = m_PlayMenuSpriteRoot.GetSprite(ModeButtonType.BtnMove.ToString()) as FAButtonSprite;
+			_sprite.ChangeUVNo(0);
 			if( _flashing == ModeButtonType.BtnMove ){
-				_sprite_name.Flashing = true;
+				_sprite.Flashing = true;
 			}
 			else{
-				_sprite_name.Flashing = false;
-				_sprite_name.SetAlpha(1.0f);
+				_sprite.Flashing = false;
+				_sprite.SetAlpha(1.0f);
 			}
 			// 参照を空に
-			_sprite_name = null;
+			_sprite = null;
 		}
 		foreach( ModeButtonFixType _button_type in Enum.GetValues(typeof(ModeButtonFixType)) ){
-			_sprite_name = m_PlayMenuSpriteRoot.GetSprite(_button_type.ToString()) as FAButtonSprite;
-			_sprite_name.ChangeUVNo(0);
+			_sprite = m_PlayMenuSpriteRoot.GetSprite(_button_type.ToString()) as FAButtonSprite;
+			_sprite.ChangeUVNo(0);
 			if( (int)_flashing == (int)_button_type ){
-				_sprite_name.Flashing = true;
+				_sprite.Flashing = true;
 			}
 			else{
-				_sprite_name.Flashing = false;
-				_sprite_name.SetAlpha(1.0f);
+				_sprite.Flashing = false;
+				_sprite.SetAlpha(1.0f);
 			}
 		}
 	}
@@ -456,9 +456,9 @@ public class PVBaseScene : BaseScene
 		bool result = false;
 		switch(m_ResReadSeq){
 		case ResReadSeq.Menu:{
-				string _bundle_file_with_extention = string.Format("{0}{1}", SceneResourceType.PVSMN.ToString(), ResourceMan.VersionName() );
+				string _bundle_name = string.Format("{0}{1}", SceneResourceType.PVSMN.ToString(), ResourceMan.VersionName() );
 				// リソースを得る
-				m_ResourceObjs[(int)SceneResourceType.PVSMN] = ResourceMan.Instance.ReadAssetBundle(ref _bundle_file_with_extention);		//	PV Select Menu
+				m_ResourceObjs[(int)SceneResourceType.PVSMN] = ResourceMan.Instance.ReadAssetBundle(ref _bundle_name);		//	PV Select Menu
 				m_ResReadSeq++;
 			}
 			break;
