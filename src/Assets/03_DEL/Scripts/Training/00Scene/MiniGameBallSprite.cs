@@ -905,25 +905,25 @@ public class MiniGameBallSprite : TouchSprite
 		float time = 0.1f;
 
 		//何番目のボタン名前を割り出す
-		int num = 0;
+		int buttonIndex = 0;
 
-		num += m_Num-1;
+		buttonIndex += m_Num-1;
 
 		switch(m_Type)
 		{
 			case MiniGameButtonType.Tap:
 				break;
 			case MiniGameButtonType.Flick:
-				num += 3;
+				buttonIndex += 3;
 				break;
 			case MiniGameButtonType.Slide:
-				num += 7;
+				buttonIndex += 7;
 				break;
 		}
 
 		if(m_GetMiniGameButtonTimes != null)
 		{
-			time = m_GetMiniGameButtonTimes(num
+			time = m_GetMiniGameButtonTimes(buttonIndex
 											,(int)stat);	
 		}
 
@@ -935,25 +935,25 @@ public class MiniGameBallSprite : TouchSprite
 		float time = 0.1f;
 
 		//何番目のボタン名前を割り出す
-		int num = 0;
+		int buttonIndex = 0;
 
-		num += m_Num-1;
+		buttonIndex += m_Num-1;
 
 		switch(m_Type)
 		{
 			case MiniGameButtonType.Tap:
 				break;
 			case MiniGameButtonType.Flick:
-				num += 3;
+				buttonIndex += 3;
 				break;
 			case MiniGameButtonType.Slide:
-				num += 7;
+				buttonIndex += 7;
 				break;
 		}
 
 		if(m_GetMiniGameButtonTimer != null)
 		{
-			time = m_GetMiniGameButtonTimer(num
+			time = m_GetMiniGameButtonTimer(buttonIndex
 											,(int)stat);	
 		}
 		
