@@ -185,8 +185,8 @@ public class CommunicateCockpit : MonoBehaviour {
         foreach (EffectType efect in Enum.GetValues(typeof(EffectType)))
         {
 
-            string scename = "Effect/" + efect.ToString() + "/" + efect.ToString();
-            m_EffectObjects[(int)efect] = (GameObject)Resources.Load(scename);
+            string path = "Effect/" + efect.ToString() + "/" + efect.ToString();
+            m_EffectObjects[(int)efect] = (GameObject)Resources.Load(path);
         }
         return true;
 	}
