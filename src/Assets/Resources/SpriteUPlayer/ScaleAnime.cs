@@ -38,13 +38,13 @@ public class ScaleAnime : TouchSprite {
 		}
 
 		if ( this.IsDraw == true ){
-			Vector2 sc1 = origialScale;
-			Vector2 sc2 = origialScale;
+			Vector2 fromScale = origialScale;
+			Vector2 toScale = origialScale;
 
 			if ( mBaseScale == true ){
-				sc1 = targetScale;
+				fromScale = targetScale;
 			}else{
-				sc2 = targetScale;
+				toScale = targetScale;
 			}
 			mTimer += UnityEngine.Time.deltaTime * animTime;
 			float fLerp = mTimer;
@@ -57,7 +57,7 @@ public class ScaleAnime : TouchSprite {
 					mBaseScale = true;
 				}
 			}
-			Vector2 lerpScale = UnityEngine.Vector2.Lerp(sc1,sc2,fLerp);
+			Vector2 lerpScale = UnityEngine.Vector2.Lerp(fromScale,toScale,fLerp);
 
 			transform.localScale = lerpScale;
 
