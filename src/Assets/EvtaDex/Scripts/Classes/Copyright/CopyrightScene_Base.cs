@@ -67,8 +67,8 @@ public class CopyrightScene : BaseScene
 
 		// 読み込むアセットリストバンドル作成
 		int _cnt = 0;
-		foreach(string _debug_res in Enum.GetNames(typeof(ResourceType))) {
-			string asset_name = string.Format("{0}{1}", _debug_res, ResourceMan.VersionName(m_BuildType));
+		foreach(string _res_name in Enum.GetNames(typeof(ResourceType))) {
+			string asset_name = string.Format("{0}{1}", _res_name, ResourceMan.VersionName(m_BuildType));
 			m_ResourceGameObjs[_cnt++] = ResourceMan.Instance.ReadAssetBundle(ref asset_name);
 		}
 
