@@ -447,8 +447,8 @@ public class ResourceObj : MonoBehaviour
 
 			if ( m_isFileIO == true )
 			{
-				var AssetBundle = m_AssetBundleCreateRequest.assetBundle;
-				load_object		= AssetBundle.Load(_file_name);
+				var assetBundle = m_AssetBundleCreateRequest.assetBundle;
+				load_object		= assetBundle.Load(_file_name);
 			}else{
 				load_object		= m_WWW.assetBundle.Load(_file_name);
 			}
