@@ -57,7 +57,7 @@ public class GameSystemData
 
 	// NB20150707より以前まではWPの配信音量を防止する為、ビットを使用していたが
 	// WPの配信量にビットを使用してデータ保存をすることにしたので不要。
-	private sbyte		sbTmp2			= 0;
+	private sbyte		sbUnused		= 0;
 
 	private long		lFirstDataTime	= 0;
 	public System.DateTime FirstDataTime
@@ -136,7 +136,7 @@ public class GameSystemData
 		_w.Write(sbSEVolume );
 		_w.Write(sbBGMVolume );
 		_w.Write(sbVoiceVolume );
-		_w.Write(sbTmp2 );
+		_w.Write(sbUnused );
 
 		uint	uiCheckSum;
 		int		iRandKey1;		// bFlagsの暗号化用
@@ -185,7 +185,7 @@ public class GameSystemData
 		sbSEVolume			= _r.ReadSByte();
 		sbBGMVolume			= _r.ReadSByte();
 		sbVoiceVolume		= _r.ReadSByte();
-		sbTmp2				= _r.ReadSByte();
+		sbUnused			= _r.ReadSByte();
 
 		uint	uiCheckSum;
 
