@@ -314,10 +314,10 @@ public class PVComponent : MonoBehaviour
             // BGM
             case ResReadSeq.BGM:
                 {
-                    BGMRes_Type bgmRes = (BGMRes_Type)(BGMRes_Type.BGM_PV01 + (m_PVNum - 1));
+                    BGMRes_Type bgmRes = BGMRes_Type.BGM_PV01 + (m_PVNum - 1);
                     m_SceneObject.SetBGMResource(bgmRes);
 
-                    BGM_Type bgmType = (BGM_Type)(BGM_Type.PV01 + (m_PVNum - 1));
+                    BGM_Type bgmType = BGM_Type.PV01 + (m_PVNum - 1);
                     m_SceneObject.SetBGM(bgmType, true);
                     
                     m_ResReadSeq++;
@@ -647,7 +647,7 @@ public class PVComponent : MonoBehaviour
         }
         else
         {
-            m_SeqTime += (float)GameData.deltaTime;
+            m_SeqTime += GameData.deltaTime;
             PVSeqItems si;
             while ((si = m_PVSeq.PickItem(m_SeqTime)) != null)
             {
@@ -711,7 +711,7 @@ public class PVComponent : MonoBehaviour
                     if (motCam != 0)
                     {
                         // 通常アニメ再生
-                        m_LookCamera.PlayAnimation(motCam, ((int)_item.m_value & 0x00FF));
+                        m_LookCamera.PlayAnimation(motCam, (_item.m_value & 0x00FF));
                     }
                     else
                     {
@@ -817,7 +817,7 @@ public class PVComponent : MonoBehaviour
                 break;
             case PVSeqItems.PVSeqCMD.SE_ON:
                 // SEデータ 通常 
-                GameData.Instance.SE_Play((int)_item.m_value);
+                GameData.Instance.SE_Play(_item.m_value);
                 break;
             case PVSeqItems.PVSeqCMD.SE_LOOP_ON:
                 // SEデータ ループSEデータ
