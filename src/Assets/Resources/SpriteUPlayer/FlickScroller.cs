@@ -164,7 +164,7 @@ public class FlickScroller : BaseScroller
 
 		float touchEndPos  = mParentSelectList.TouchToScrollRate(touchPos);
 		float size         = mParentSelectList.pageSize.x / mParentSelectList.scrollDistMax;
-		int sizedivide     = (int)((float)mParentSelectList.ContentExtents / mParentSelectList.pageSize.x);
+		int sizedivide     = (int)(mParentSelectList.ContentExtents / mParentSelectList.pageSize.x);
 
 		float flickValue = TouchStartPos - touchEndPos;
 		if (flickValue < -0.25f) {
@@ -197,7 +197,7 @@ public class FlickScroller : BaseScroller
 
 		float touchEndPos  = mParentSelectList.TouchToScrollRate(touchPos);
 		float size         = mParentSelectList.pageSize.x / mParentSelectList.scrollDistMax;
-		int sizedivide     = (int)((float)mParentSelectList.ContentExtents / mParentSelectList.pageSize.x);
+		int sizedivide     = (int)(mParentSelectList.ContentExtents / mParentSelectList.pageSize.x);
 
 		float flickValue = TouchStartPos - touchEndPos;
 		if (flickValue < -0.25f) {
@@ -227,14 +227,14 @@ public class FlickScroller : BaseScroller
 	}
 
 	public override void setPage(int _page){
-		int sizedivide = (int)((float)mParentSelectList.ContentExtents / mParentSelectList.pageSize.x);
+		int sizedivide = (int)(mParentSelectList.ContentExtents / mParentSelectList.pageSize.x);
 		float sideSize = mParentSelectList.pageSize.x / mParentSelectList.scrollDistMax;
 		
 		if ( _page >= sizedivide ){
 			_page = sizedivide-1;
 		}
 		
-		scrollPos = (float)_page * sideSize;
+		scrollPos = _page * sideSize;
 		if ( _page == sizedivide - 1 ){
 			scrollPos = 1.0f;
 		}
@@ -249,7 +249,7 @@ public class FlickScroller : BaseScroller
 		if (IsTouchEnableWhenScrolling == false && isScrolling == true) { return; }
 
 		float size         = mParentSelectList.pageSize.x / mParentSelectList.scrollDistMax;
-		int sizedivide     = (int)((float)mParentSelectList.ContentExtents / mParentSelectList.pageSize.x);
+		int sizedivide     = (int)(mParentSelectList.ContentExtents / mParentSelectList.pageSize.x);
 		scrollFlickPosIndex ++;
 		if ( mParentSelectList.mbLoopScroll == false && scrollFlickPosIndex >= sizedivide ){
 			scrollFlickPosIndex = sizedivide - 1;
@@ -286,7 +286,7 @@ public class FlickScroller : BaseScroller
 	}
 	
 	public override int getPage(){
-		int sizedivide     = (int)((float)mParentSelectList.ContentExtents / mParentSelectList.pageSize.x);
+		int sizedivide     = (int)(mParentSelectList.ContentExtents / mParentSelectList.pageSize.x);
 		return (int)UnityEngine.Mathf.Repeat(scrollFlickPosIndex, sizedivide);
 	}
 }
