@@ -311,7 +311,7 @@ public class CommunicateCockpit : MonoBehaviour {
 
     protected void SetString2Text(ref string _string,SpriteTextType _type)
 	{
-				m_DispCTRLTexts[(int)m_DispCTRLTextsIndex[(int)_type]].Text = _string;
+				m_DispCTRLTexts[m_DispCTRLTextsIndex[(int)_type]].Text = _string;
 	}
 
     private void MainMenuEnableButtonCTRL(bool _enable)
