@@ -467,7 +467,7 @@ public class PVBaseScene : BaseScene
 				// リソースを得る
 				ResourceObj _resourceObj = ResourceMan.Resource(ref m_ResourceObjs[(int)SceneResourceType.PVSMN]);
 				// リソース確認
-				if((int)ResourceObj.ResultType.OK == (int)_resourceObj.Result){
+				if(ResourceObj.ResultType.OK == _resourceObj.Result){
 					string _name = string.Format("2D{0}pvedit_menu", ResourceMan.VersionNameUB());
 					SetMenuTexture(_resourceObj.GetTexture(ref _name));
 					m_ResReadSeq++;
@@ -718,7 +718,7 @@ public class PVBaseScene : BaseScene
 				try{
 					// カメラの方向が設定できないパターン
 					PVEdit _pvEdit = m_PVEdit.GetComponent<PVEdit>();
-					ModeButtonType _button_type = (ModeButtonType)(int)Enum.Parse(typeof(ModeButtonType),_buttonName);
+					ModeButtonType _button_type = (ModeButtonType)Enum.Parse(typeof(ModeButtonType),_buttonName);
 					switch(_button_type){
 						case ModeButtonType.BtnFar:
 							if( PVEdit.NowEditCamera == PVEdit.EditCameraMode.Far ){
