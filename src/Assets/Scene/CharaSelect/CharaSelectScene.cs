@@ -1124,7 +1124,7 @@ public class CharaSelectScene : BaseScene
 					}
 				}
 				
-				if( ( (int)NextScene() ) != (int)SceneType.ExitAndroid ){
+				if( NextScene() != SceneType.ExitAndroid ){
 
 					ReleaseBGMResource();
 				}
