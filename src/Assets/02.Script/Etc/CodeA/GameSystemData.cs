@@ -18,7 +18,7 @@ public class GameSystemData
 		get
 		{
 			// データ
-			return (int)sbSEVolume;
+			return sbSEVolume;
 		}
 		set
 		{
@@ -32,7 +32,7 @@ public class GameSystemData
 		get
 		{
 			// データ
-			return (int)sbBGMVolume;
+			return sbBGMVolume;
 		}
 		set
 		{
@@ -46,7 +46,7 @@ public class GameSystemData
 		get
 		{
 			// データ
-			return (int)sbVoiceVolume;
+			return sbVoiceVolume;
 		}
 		set
 		{

@@ -320,10 +320,10 @@ public class Payload
 		uint[] uiCheckSums = new uint[iPlayDataMax];
 		for (int page = 0; page < Payload.iPlayDataMax; page++) {
 			// CRCチェックサムの読み込み
-			uiCheckSums[page] = (uint)_r.ReadUInt32();
+			uiCheckSums[page] = _r.ReadUInt32();
 
 			// ランダムキーの読み込み
-			iRandKeys[page] = (int)_r.ReadInt32();
+			iRandKeys[page] = _r.ReadInt32();
 		}
         for (int page=0; page<Payload.iPlayDataMax; page++)
         {
