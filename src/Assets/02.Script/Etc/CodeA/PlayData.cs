@@ -244,9 +244,9 @@ public class PlayData
 		m_iPV				= 0;
 		if( _index == 1)
 		{
-			m_iBGPicture		= 1;
+			m_iBGPicture		= WA2Data.InitialPictureKazusa;
 		}else{
-			m_iBGPicture	= 8;
+			m_iBGPicture	= WA2Data.InitialPictureSetuna;
 		}
 
 		for (int i = 0; i < ibFlagsLen; ++i)
