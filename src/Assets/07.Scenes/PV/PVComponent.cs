@@ -395,7 +395,7 @@ public class PVComponent : MonoBehaviour
 
                 {
                     string shadowResName = ShadowAssetBundleName(m_StageNum);
-                    m_ResourceObjs[0] = ResourceMan.Instance.ReadAssetBundle(ref shadowResName);
+                    m_ResourceObjs[(int)SceneResourceType.Efe00_] = ResourceMan.Instance.ReadAssetBundle(ref shadowResName);
                 }
 
                 m_ResReadSeq++;
@@ -404,7 +404,7 @@ public class PVComponent : MonoBehaviour
             case ResReadSeq.ShadowWait:
 
                 {
-                    ResourceObj resObj = ResourceMan.Resource(ref m_ResourceObjs[0]);
+                    ResourceObj resObj = ResourceMan.Resource(ref m_ResourceObjs[(int)SceneResourceType.Efe00_]);
                     if (resObj.Result == ResourceObj.ResultType.OK)
                     {
                         string shadowObjName = "CrossShadow";
@@ -518,7 +518,7 @@ public class PVComponent : MonoBehaviour
 
                 {
                     System.String pvDataName = string.Format("{0}{1:D2}_{2}", SceneResourceType.PVDat, m_PVNum, ResourceMan.VersionName());
-                    m_ResourceObjs[1] = ResourceMan.Instance.ReadAssetBundle(ref pvDataName);
+                    m_ResourceObjs[(int)SceneResourceType.PVDat] = ResourceMan.Instance.ReadAssetBundle(ref pvDataName);
                 }
 
                 m_ResReadSeq++;
@@ -528,7 +528,7 @@ public class PVComponent : MonoBehaviour
 
                 // PVデータ
                 {
-                    ResourceObj pvDataRes = ResourceMan.Resource(ref m_ResourceObjs[1]);
+                    ResourceObj pvDataRes = ResourceMan.Resource(ref m_ResourceObjs[(int)SceneResourceType.PVDat]);
                     if (pvDataRes.Result == ResourceObj.ResultType.OK)
                     {
                         string pvDataName = string.Format("{0}{1:D2}", ch_fix[(int)GameData.Instance.PlayCharacter], m_PVNum);
