@@ -57,7 +57,7 @@ public class CommunicateCockpit : MonoBehaviour {
 
     //　コックピット文字表示コントローラ
 	public  SpriteText[] m_DispCTRLTexts;
-    private int[] m_DispCTRLTextsIndex = new int[3];
+    private int[] m_DispCTRLTextsIndex = new int[(int)SpriteTextType.Max];
 
 	public TalkWindowMan m_TalkWindowMan;
 	private TalkWindowStatus      m_TalkWindowStatus;
