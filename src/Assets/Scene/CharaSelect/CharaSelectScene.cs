@@ -1566,8 +1566,8 @@ public class CharaSelectScene : BaseScene
 			}
 			m_BufscrollProductItemList.Clear();
 		}
-		m_isCreatedProductItemList[1] = false;
-		m_isCreatedProductItemList[0] = false;
+		m_isCreatedProductItemList[(int)WA2Data.CharacterType.Kazusa] = false;
+		m_isCreatedProductItemList[(int)WA2Data.CharacterType.Setuna] = false;
 	}
 	//------------------------------------------------
 	/*!
