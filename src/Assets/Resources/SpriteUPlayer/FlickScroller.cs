@@ -113,7 +113,7 @@ public class FlickScroller : BaseScroller
 		noTouch		= false;
 		isScrolling = true;
 
-		TouchStartPos = mParentSelectList.TouchToScrollRate(touchPos); ;
+		TouchStartPos = mParentSelectList.TouchToScrollRate(touchPos);
 
 		if (OnScrollStart != null) { OnScrollStart.Invoke(getPage()); }
 	}

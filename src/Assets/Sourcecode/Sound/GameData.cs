@@ -249,7 +249,7 @@ public class GameData : MonoBehaviour {
 
     public int ViewableIllustWP(int no)
     {
-        if (no < 0) return 00;
+        if (no < 0) return 0;
         int[] iIllustViewCheckWPList = GetIllustViewCheckWPList();
         int wp = iIllustViewCheckWPList[no];
         iIllustViewCheckWPList = null;
