@@ -59,8 +59,8 @@ public class OneShot: MonoBehaviour {
 			if ( robj != null ){
 				string resid = "k"; // 掛け合い
 				if ( VoiceID == 0 ) resid = "s"; // 単発
-				string En = string.Format("VO{0}{1}{2:D4}", ResourceMan.VersionNameUB() , resid , iSeNo );
-				audio.clip = robj.GetAudioClip( ref En ); 
+				string Name = string.Format("VO{0}{1}{2:D4}", ResourceMan.VersionNameUB() , resid , iSeNo );
+				audio.clip = robj.GetAudioClip( ref Name ); 
 			}
 		}else{
 			
