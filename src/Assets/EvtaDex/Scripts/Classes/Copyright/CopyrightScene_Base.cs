@@ -118,8 +118,8 @@ public class CopyrightScene : BaseScene
 			string name;
 
 			name = "2D_01A_window_0";
-			Texture _t = _resCopyRight.GetTexture(ref name);
-			m_RootSpriteMenu.parentManager.material.SetTexture("_MainTex", _t);
+			Texture windowTex = _resCopyRight.GetTexture(ref name);
+			m_RootSpriteMenu.parentManager.material.SetTexture("_MainTex", windowTex);
 
 			name = "2D_01A_illustration_menu";
 			Texture frameTex = _resCopyRight.GetTexture(ref name);
@@ -164,13 +164,13 @@ public class CopyrightScene : BaseScene
 			{
 				targetText = m_CopyrightText.DisplayString;
 
-				string [] temp = targetText.Split('\n');
-				targetText = temp[0];
+				string [] lines = targetText.Split('\n');
+				targetText = lines[0];
 				lineCount = 1;
 
-				for (int j = 1; j < temp.Length; j++)
+				for (int j = 1; j < lines.Length; j++)
 				{
-					targetText += "\n" + temp[j];
+					targetText += "\n" + lines[j];
 					lineCount ++;
 
 						if (lineCount == m_ViewLength)
@@ -178,9 +178,9 @@ public class CopyrightScene : BaseScene
 							m_Copyrights.Add(targetText);
 
 							j++;
-							if (j < temp.Length)
+							if (j < lines.Length)
 							{
-								targetText = temp[j];
+								targetText = lines[j];
 								lineCount = 1;
 							}
 							else
