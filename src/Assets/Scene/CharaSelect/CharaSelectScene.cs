@@ -1505,7 +1505,7 @@ public class CharaSelectScene : BaseScene
 	}
 	private int FindScrollItemList(WA2Data.CharacterType chara_type, StoreManager.ProductType product_type, int _id)
 	{
-		int ui = -1;
+		int index = -1;
 		for (int i = 0; i < m_scrollListEZGUI.Count; ++i) {
 
 			UIListItemContainer	container	= (UIListItemContainer)m_scrollListEZGUI.GetItem(i);
@@ -1514,13 +1514,13 @@ public class CharaSelectScene : BaseScene
 				if ( item != null ) {
 					if ( item.m_Info.Charatype == chara_type && item.m_Info.productType == product_type && item.m_Info.ID == _id ) {
 
-						ui = i;
+						index = i;
 						break;
 					}
 				}
 			}
 		}
-		return ui;
+		return index;
 	}
 	private void DestroyScrollItemList()
 	{
