@@ -340,8 +340,8 @@ public class PVComponent : MonoBehaviour
                     {
                         ofs_yarray = go_ofsdata.GetComponent<PVOfsData>().m_StageYofsSetuna;
                     }
-                    int cos = CoreData.Instance.GetSaveData.GetPayload.GetPlayData().Costume - 1;
-                    m_yOfs = ofs_yarray[cos];
+                    int costume = CoreData.Instance.GetSaveData.GetPayload.GetPlayData().Costume - 1;
+                    m_yOfs = ofs_yarray[costume];
                     ofs_yarray = null;
                     go_ofsdata = null;
                 }
