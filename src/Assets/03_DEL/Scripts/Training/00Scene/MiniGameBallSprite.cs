@@ -851,24 +851,24 @@ public class MiniGameBallSprite : TouchSprite
 
 	
 		float angle = Mathf.Atan2(end.y- start.y ,end.x-start.x);
-		float ret = angle*180/Mathf.PI;
+		float degree = angle*180/Mathf.PI;
 
 
 		//カードを左にスワイプしたことになっているのを
 		//時計回しに90度補正する
-		ret += 90;
+		degree += 90;
 
-		if(ret <= -45)
+		if(degree <= -45)
 		{
-			ret += 360;
+			degree += 360;
 		}
 
 		float agree= m_AgreeAngle / 2;
 		float min = -agree + (m_Num-1)*90;
 		float max = agree + (m_Num-1)*90;
 
-		if(ret >= min
-		   && ret <= max)
+		if(degree >= min
+		   && degree <= max)
 		{
 			valid = true;
 		}
