@@ -563,16 +563,16 @@ public class CommunicateScene : BaseScene
 		EvTouchTalk.EvTouchTalkEmotionType _emo = EvTouchTalk.EvTouchTalkEmotionType.Normal;
 		if (level <= 1)								_emo = EvTouchTalk.EvTouchTalkEmotionType.Low;
 		else if (level >= GameData.FavorableLevelMax)	_emo = EvTouchTalk.EvTouchTalkEmotionType.Hight;
-		TouchTalkEmotionItem _e = _touch.m_Emotions[(int)_emo];
+		TouchTalkEmotionItem _emoItem = _touch.m_Emotions[(int)_emo];
 
 		TalkEventItem item = new TalkEventItem();
 		item.m_WP = _touch.m_WP;
 		item.m_Favorability = _touch.m_Favorability;
 		item.m_Message = _touch.m_Message;
 		item.m_Motion = _touch.m_Motion;
-		item.m_Eye = _e.m_Eye;
-		item.m_Mouth = _e.m_Mouth;
-		item.m_VoiceNum = _e.m_VoiceNum;
+		item.m_Eye = _emoItem.m_Eye;
+		item.m_Mouth = _emoItem.m_Mouth;
+		item.m_VoiceNum = _emoItem.m_VoiceNum;
 		return item;
 	}
 	#endregion
