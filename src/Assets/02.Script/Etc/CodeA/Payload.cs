@@ -371,9 +371,9 @@ public class Payload
 		int   offset = 0;
 		for (int i = 0; i < arrList.Count; i++)
 		{
-			byte[] buff04	= (byte[])arrList[i];
-			buff04.CopyTo(array, offset);		// コピー
-			offset			+= buff04.Length;
+			byte[] buff		= (byte[])arrList[i];
+			buff.CopyTo(array, offset);		// コピー
+			offset			+= buff.Length;
 
 			if (offset >= iArraySize)
 			{
