@@ -591,8 +591,7 @@ public class PVComponent : MonoBehaviour
 
     public string ShadowAssetBundleName(int _stageNum)
     {
-        string name = string.Format("Efe{0:D2}_{1}", StageShadowEffectOfs[_stageNum - 1], ResourceMan.VersionName());
-        return name;
+        return string.Format("Efe{0:D2}_{1}", StageShadowEffectOfs[_stageNum - 1], ResourceMan.VersionName());
     }
 
     // 止まる

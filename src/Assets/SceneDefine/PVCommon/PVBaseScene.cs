@@ -423,8 +423,7 @@ public class PVBaseScene : BaseScene
 	}
 	//! 戻るボタンの参照を取得
 	private TouchSprite GetReturnButton(){
-		TouchSprite _sprite = m_PlayMenuSpriteRoot.GetSprite("b_return");
-		return _sprite;
+		return m_PlayMenuSpriteRoot.GetSprite("b_return");
 	}
 	//! リソース破棄
 	private void ResourceFree(){
