@@ -300,15 +300,12 @@ public class ResourceMan :	MonoBehaviour
 
 	public static string MakeURLMainOBB( ref string _name )
 	{
-		string url = "jar:file://" + MainOBBPath + "!/" + _name + AssetBundleExtension;
-		return url;
+		return "jar:file://" + MainOBBPath + "!/" + _name + AssetBundleExtension;
 	}
 	
 	public static string MakeFileName( ref string _name )
 	{
-		string url = Application.streamingAssetsPath + "/" + _name + AssetBundleExtension;
-		
-		return url;
+		return Application.streamingAssetsPath + "/" + _name + AssetBundleExtension;
 	}
 }
 
