@@ -393,8 +393,7 @@ public class CharaSelectScene : BaseScene
 	 */
 	public ResourceObj ItemViewResource( ItemViewResourceType _type, int _id )
 	{
-		ResourceObj	obj_res	= ResourceMan.Resource(m_ItemViewResourceGameObj);
-		return obj_res;
+		return ResourceMan.Resource(m_ItemViewResourceGameObj);
 	}
 	//------------------------------------------------
 	/*!
@@ -1073,9 +1072,7 @@ public class CharaSelectScene : BaseScene
 
 	private CharaSelectSceneMode NormalChangeSceneMode(CharaSelectSceneMode _mode)
 	{
-		CharaSelectSceneMode next = _mode;
-
-		return next;
+		return _mode;
 	}
 
 	// アイテムページからアイテム情報を見る用ノーマルシーン変更
