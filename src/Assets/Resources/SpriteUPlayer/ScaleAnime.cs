@@ -57,9 +57,7 @@ public class ScaleAnime : TouchSprite {
 					mBaseScale = true;
 				}
 			}
-			Vector2 lerpScale = UnityEngine.Vector2.Lerp(fromScale,toScale,fLerp);
-
-			transform.localScale = lerpScale;
+			transform.localScale = UnityEngine.Vector2.Lerp(fromScale,toScale,fLerp);
 
 			AnimUpdate();
 		}
