@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using System.Collections.Generic;
 
 public class Training00Scene : BaseScene
 {
@@ -349,8 +348,6 @@ public class Training00Scene : BaseScene
 		return null;
 	}
 		
-	private static Dictionary<string, int> bz;
-
 	private BGM_Type GetTrainingBGMType(){
 		BGM_Type type = BGM_Type.Training00_1;
 		string typeName = string.Format( "Training00_{0}", TrainingNo );
