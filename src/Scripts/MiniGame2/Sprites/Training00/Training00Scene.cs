@@ -61,9 +61,7 @@ public class Training00Scene : BaseScene
 		IsActiveTouch = false;
 		mGameData = GameData.Instance;
 
-		GameObject g = gameObject;
-
-		m_EventListener = g.AddComponent<Training00EventListener>();
+		m_EventListener = gameObject.AddComponent<Training00EventListener>();
 		m_EventListener.SetScene(this);
 
 		var eventManager = EventManager.Instance;
