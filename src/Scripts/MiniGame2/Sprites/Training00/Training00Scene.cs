@@ -91,10 +91,10 @@ public class Training00Scene : BaseScene
 		}
 		
 		string resName = string.Format( "{0}{1}", ResourceType.MGMMN.ToString(), ResourceMan.VersionName( m_BuildType ) );
-		m_ResourceGameObjs[0] = ResourceMan.Instance.ReadAssetBundle(ref resName);
+		m_ResourceGameObjs[(int)ResourceType.MGMMN] = ResourceMan.Instance.ReadAssetBundle(ref resName);
 
 		resName = string.Format( "{0}{1}", ResourceType.MGMVC.ToString(), ResourceMan.VersionName() );
-		m_ResourceGameObjs[1] = ResourceMan.Instance.ReadAssetBundle(ref resName);
+		m_ResourceGameObjs[(int)ResourceType.MGMVC] = ResourceMan.Instance.ReadAssetBundle(ref resName);
 
 
 		var playData = CoreData.Instance.GetSaveData.GetPayload.GetPlayData();	
@@ -173,17 +173,17 @@ public class Training00Scene : BaseScene
 	//===========================================================
     public ResourceObj MenuResouceObj()
     {
-        GameObject	mgmmn = m_ResourceGameObjs[0];
+        GameObject	mgmmn = m_ResourceGameObjs[(int)ResourceType.MGMMN];
     	return ResourceMan.Resource(ref mgmmn);
     }
     
     public ResourceObj BGResourceObj(){
-		GameObject	mgmmn = m_ResourceGameObjs[0];
+		GameObject	mgmmn = m_ResourceGameObjs[(int)ResourceType.MGMMN];
     	return ResourceMan.Resource(ref mgmmn);
     }
 	
 	public ResourceObj VoiceResourceObj() {
-		GameObject mgvc = m_ResourceGameObjs[1];
+		GameObject mgvc = m_ResourceGameObjs[(int)ResourceType.MGMVC];
     	return ResourceMan.Resource(ref mgvc);
 	}
     
