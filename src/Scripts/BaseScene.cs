@@ -567,8 +567,7 @@ public class BaseScene : MonoBehaviour {
 
 	}
 	
-	private bool BeginTouchCheckTouch( Touch _touch ){
-		Touch touch		= _touch;
+	private bool BeginTouchCheckTouch( Touch touch ){
 		bool _Endblc	= false;
 		if( IsTouchAddSprite ) {
 			Ray ray2d = targetCamera.ScreenPointToRay(touch.position);
