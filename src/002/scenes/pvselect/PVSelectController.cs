@@ -212,7 +212,7 @@ public class PVSelectController : MonoBehaviour
         // 上のボタン
         ResourceObj res1 = ParentScene.MenuResource(PVSelectScene.ResourceType.COO2D);
         string str1 = "2D_01A_clothes_menu";
-        Texture texMenu = (Texture)res1.GetTexture(ref str1);
+        Texture texMenu = res1.GetTexture(ref str1);
         m_RootMenu.parentManager.material.SetTexture("_MainTex", texMenu);
         m_RootMenu.SetStart();
 
@@ -220,7 +220,7 @@ public class PVSelectController : MonoBehaviour
         int stgID = m_CoordinateID[(int)CoordinateType.BackGrounds];
         ResourceObj res2 = ParentScene.BGResource(stgID);
         string str2 = string.Format("2D_01A_pv_stage_{0:D2}", stgID);
-        Texture texBGNow = (Texture)res2.GetTexture(ref str2);
+        Texture texBGNow = res2.GetTexture(ref str2);
         m_RootBG1.parentManager.material.SetTexture("_MainTex", texBGNow);
         texBGNow = null;
 
@@ -237,7 +237,7 @@ public class PVSelectController : MonoBehaviour
             }
             ResourceObj res3 = ParentScene.BGResource(nextID);
             string str3 = string.Format("2D_01A_pv_stage_{0:D2}", nextID);
-            Texture texBGNext = (Texture)res3.GetTexture(ref str3);
+            Texture texBGNext = res3.GetTexture(ref str3);
 
             m_RootBG2.parentManager.material.SetTexture("_MainTex", texBGNext);
             texBGNext = null;
@@ -660,11 +660,11 @@ public class PVSelectController : MonoBehaviour
     {
 
         ResourceObj res = ParentScene.BGResource(m_CoordinateID[(int)CoordinateType.BackGrounds]);
-        string str = string.Format("2D_01A_pv_stage_{0:D2}",(int)m_CoordinateID[(int)CoordinateType.BackGrounds]);
+        string str = string.Format("2D_01A_pv_stage_{0:D2}",m_CoordinateID[(int)CoordinateType.BackGrounds]);
         if (spr.parentManager.material.mainTexture.name != str)
         {
             Texture oldtex = spr.parentManager.material.mainTexture;
-            Texture tex = (Texture)res.GetTexture(ref str);
+            Texture tex = res.GetTexture(ref str);
             spr.parentManager.material.SetTexture("_MainTex", tex);
             tex         = null;
             Resources.UnloadAsset(oldtex);
