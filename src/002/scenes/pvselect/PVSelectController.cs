@@ -984,10 +984,10 @@ public class PVSelectController : MonoBehaviour
             return;
         }
 
-        int temp = 1;
+        int direction = 1;
         if(m_ChangeType == ChangeType.Next)
         {
-            temp    = -1;
+            direction = -1;
         }
 
         GameObject obj = m_Carry;
@@ -1046,7 +1046,7 @@ public class PVSelectController : MonoBehaviour
         {
             Vector3 pos = obj.transform.position;
 
-            pos.x += GameData.deltaTime * m_f3DScrollSpeed * temp;
+            pos.x += GameData.deltaTime * m_f3DScrollSpeed * direction;
             obj.transform.position = pos;
         }
     }
@@ -1150,16 +1150,16 @@ public class PVSelectController : MonoBehaviour
             return;
         }
 
-        int temp = 1;
+        int direction = 1;
         if (m_ChangeType == ChangeType.Next)
         {
-            temp    = -1;
+            direction = -1;
         }
 
         TouchSprite sprite1 = m_ScrollArray[0] as TouchSprite;
         TouchSprite sprite2 = m_ScrollArray[1] as TouchSprite;
 
-        float nowScrollSpeed = m_fScrollSpeed * temp * GameData.deltaTime;
+        float nowScrollSpeed = m_fScrollSpeed * direction * GameData.deltaTime;
         Vector3 tPos    = sprite1.transform.position;
         tPos.x  += nowScrollSpeed;
         sprite1.transform.position  = tPos;
