@@ -143,35 +143,35 @@ public class CoordinateController : MonoBehaviour
     // 現在の衣装
     public int Costume
     {
-        get { return m_CoordinateID[0]; }
-        set { m_CoordinateID[0] = value; }
+        get { return m_CoordinateID[(int)CoordinateType.Clothes]; }
+        set { m_CoordinateID[(int)CoordinateType.Clothes] = value; }
     }
 
     // 現在の頭飾り
     public int HeadAccesory
     {
-        get { return m_CoordinateID[1]; }
-        set { m_CoordinateID[1] = value; }
+        get { return m_CoordinateID[(int)CoordinateType.HeadAccessories]; }
+        set { m_CoordinateID[(int)CoordinateType.HeadAccessories] = value; }
     }
 
     // 現在の顔飾り
     public int FaceAccesory
     {
-        get { return m_CoordinateID[2]; }
-        set { m_CoordinateID[2] = value; }
+        get { return m_CoordinateID[(int)CoordinateType.FaceAccessories]; }
+        set { m_CoordinateID[(int)CoordinateType.FaceAccessories] = value; }
     }
 
     // 現在の背景
     public int BackGround
     {
-        get { return m_CoordinateID[3]; }
-        set { m_CoordinateID[3] = value; }
+        get { return m_CoordinateID[(int)CoordinateType.BackGrounds]; }
+        set { m_CoordinateID[(int)CoordinateType.BackGrounds] = value; }
     }
 
     // 背景のリストデータ
     public ArrayList BGArray
     {
-        get { return m_ItemArrays[3]; }
+        get { return m_ItemArrays[(int)CoordinateType.BackGrounds]; }
     }
 
     //-------------------------------------------------------------------
@@ -185,15 +185,15 @@ public class CoordinateController : MonoBehaviour
         var payload = CoreData.Instance.GetSaveData.GetPayload;
 
         var data = payload.GetPlayData();
-        m_CoordinateID[0] = data.Costume;
-        m_CoordinateID[3] = data.BGPicture;
-        m_CoordinateID[1] = data.HeadAccessory;
-        m_CoordinateID[2] = data.FaceAccessory;
+        m_CoordinateID[(int)CoordinateType.Clothes] = data.Costume;
+        m_CoordinateID[(int)CoordinateType.BackGrounds] = data.BGPicture;
+        m_CoordinateID[(int)CoordinateType.HeadAccessories] = data.HeadAccessory;
+        m_CoordinateID[(int)CoordinateType.FaceAccessories] = data.FaceAccessory;
 
-        m_PreCoordinateID[0] = data.Costume;
-        m_PreCoordinateID[3] = data.BGPicture;
-        m_PreCoordinateID[1] = data.HeadAccessory;
-        m_PreCoordinateID[2] = data.FaceAccessory;
+        m_PreCoordinateID[(int)CoordinateType.Clothes] = data.Costume;
+        m_PreCoordinateID[(int)CoordinateType.BackGrounds] = data.BGPicture;
+        m_PreCoordinateID[(int)CoordinateType.HeadAccessories] = data.HeadAccessory;
+        m_PreCoordinateID[(int)CoordinateType.FaceAccessories] = data.FaceAccessory;
 
         for (int i = 0; i < System.Enum.GetValues(typeof(CoordinateType)).Length; ++i)
         {
@@ -218,14 +218,14 @@ public class CoordinateController : MonoBehaviour
         m_RootMenu.SetStart();
 
         // ルートの背景画像を更新
-        ResourceObj root_bg_obj1 = ParentScene.BGResource(m_CoordinateID[3]);
-        string name1 = string.Format("2D_01A_communication_bg_{0:D2}" , m_CoordinateID[3]);
+        ResourceObj root_bg_obj1 = ParentScene.BGResource(m_CoordinateID[(int)CoordinateType.BackGrounds]);
+        string name1 = string.Format("2D_01A_communication_bg_{0:D2}" , m_CoordinateID[(int)CoordinateType.BackGrounds]);
         Texture tex1 = root_bg_obj1.GetTexture(ref name1);
         m_RootBG1.parentManager.material.SetTexture("_MainTex", tex1);
         tex1 = null;
 
         int no = 1;
-        if (m_CoordinateID[3] == 1)
+        if (m_CoordinateID[(int)CoordinateType.BackGrounds] == 1)
         {
             no = 2;
         }
@@ -544,10 +544,10 @@ public class CoordinateController : MonoBehaviour
     {
         var payload = CoreData.Instance.GetSaveData.GetPayload;
         PlayData data = payload.GetPlayData();
-        data.Costume = m_CoordinateID[0];
-        data.BGPicture = m_CoordinateID[3];
-        data.HeadAccessory = m_CoordinateID[1];
-        data.FaceAccessory = m_CoordinateID[2];
+        data.Costume = m_CoordinateID[(int)CoordinateType.Clothes];
+        data.BGPicture = m_CoordinateID[(int)CoordinateType.BackGrounds];
+        data.HeadAccessory = m_CoordinateID[(int)CoordinateType.HeadAccessories];
+        data.FaceAccessory = m_CoordinateID[(int)CoordinateType.FaceAccessories];
     }
 
     /// <summary>
@@ -557,10 +557,10 @@ public class CoordinateController : MonoBehaviour
     {
         var payload = CoreData.Instance.GetSaveData.GetPayload;
         PlayData data = payload.GetPlayData();
-        data.Costume = m_PreCoordinateID[0];
-        data.BGPicture = m_PreCoordinateID[3];
-        data.HeadAccessory = m_PreCoordinateID[1];
-        data.FaceAccessory = m_PreCoordinateID[2];
+        data.Costume = m_PreCoordinateID[(int)CoordinateType.Clothes];
+        data.BGPicture = m_PreCoordinateID[(int)CoordinateType.BackGrounds];
+        data.HeadAccessory = m_PreCoordinateID[(int)CoordinateType.HeadAccessories];
+        data.FaceAccessory = m_PreCoordinateID[(int)CoordinateType.FaceAccessories];
     }
 
     /// <summary>
@@ -616,8 +616,8 @@ public class CoordinateController : MonoBehaviour
     /// <param name="spr">適応するスプライト</param>
     private void LoadBackgroundTexture(TouchSprite spr)
     {
-        ResourceObj temp_res = ParentScene.BGResource(m_CoordinateID[3]);
-        string name = string.Format("2D_01A_communication_bg_{0:D2}", (m_CoordinateID[3]));
+        ResourceObj temp_res = ParentScene.BGResource(m_CoordinateID[(int)CoordinateType.BackGrounds]);
+        string name = string.Format("2D_01A_communication_bg_{0:D2}", (m_CoordinateID[(int)CoordinateType.BackGrounds]));
         if (spr.parentManager.material.mainTexture.name != name)
         {
             Texture tempTex = spr.parentManager.material.mainTexture;
@@ -990,9 +990,9 @@ public class CoordinateController : MonoBehaviour
             pos.x = 960.0f;
             ((TouchSprite)m_ScrollArray[1]).transform.position = pos;
             ((TouchSprite)m_ScrollArray[1]).TransformSprite();
-            if (!ParentScene.IsBGResource(m_CoordinateID[3]))
+            if (!ParentScene.IsBGResource(m_CoordinateID[(int)CoordinateType.BackGrounds]))
             {
-                ParentScene.LoadBGResource(m_CoordinateID[3]);
+                ParentScene.LoadBGResource(m_CoordinateID[(int)CoordinateType.BackGrounds]);
                 m_isLoadingImg = true;
             }
             else
@@ -1007,9 +1007,9 @@ public class CoordinateController : MonoBehaviour
             pos.x = -320.0f;
             ((TouchSprite)m_ScrollArray[0]).transform.position = pos;
             ((TouchSprite)m_ScrollArray[0]).TransformSprite();
-            if (!ParentScene.IsBGResource(m_CoordinateID[3]))
+            if (!ParentScene.IsBGResource(m_CoordinateID[(int)CoordinateType.BackGrounds]))
             {
-                ParentScene.LoadBGResource(m_CoordinateID[3]);
+                ParentScene.LoadBGResource(m_CoordinateID[(int)CoordinateType.BackGrounds]);
                 m_isLoadingImg = true;
             }
             else
@@ -1036,7 +1036,7 @@ public class CoordinateController : MonoBehaviour
         }
         if (m_isLoadingImg)
         {
-            if (!ParentScene.IsBGResource(m_CoordinateID[3]))
+            if (!ParentScene.IsBGResource(m_CoordinateID[(int)CoordinateType.BackGrounds]))
             {
                 return;
             }
