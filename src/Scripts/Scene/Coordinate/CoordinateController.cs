@@ -135,7 +135,7 @@ public class CoordinateController : MonoBehaviour
         get
         {
             var obj = transform.parent.gameObject;
-            CoordinateScene scene = obj.GetComponent<CoordinateScene>() as CoordinateScene;
+            CoordinateScene scene = obj.GetComponent<CoordinateScene>();
             return scene;
         }
     }
@@ -781,7 +781,7 @@ public class CoordinateController : MonoBehaviour
         }
         m_3DObject.transform.localScale = scale;
 
-        var wa2Actress = m_3DObject.GetComponent<WA2Actress>() as WA2Actress;
+        var wa2Actress = m_3DObject.GetComponent<WA2Actress>();
         if (wa2Actress.m_Options != null)
         {
             GameObject[] objs = ParentScene.MainActor().m_Options;
@@ -962,8 +962,8 @@ public class CoordinateController : MonoBehaviour
     /// <param name="type">切り替えのタイプ</param>
     private void StartChangeBackGround(ChangeType type)
     {
-        TouchSprite spr1 = m_RootBG1.GetSprite("BG") as TouchSprite;
-        TouchSprite spr2 = m_RootBG2.GetSprite("BG") as TouchSprite;
+        TouchSprite spr1 = m_RootBG1.GetSprite("BG");
+        TouchSprite spr2 = m_RootBG2.GetSprite("BG");
 
         if ((type == ChangeType.Next && (spr2.transform.position.x >= 640.0f)) ||
             (type == ChangeType.Pre && (spr1.transform.position.x >= 640.0f)))
@@ -1121,7 +1121,7 @@ public class CoordinateController : MonoBehaviour
     {
         ButtonSprite buttonLeft = m_ArrowLeft;
         ButtonSprite buttonRight = m_ArrowRight;
-        TouchSprite show_frame = m_RootMenu.GetSprite("display_line") as TouchSprite;
+        TouchSprite show_frame = m_RootMenu.GetSprite("display_line");
 
         if (m_ItemArrays[(int)m_NowType] != null)
         {
