@@ -484,19 +484,19 @@ public class CoordinateController : MonoBehaviour
     public void ContinueDrag(Vector3 now_pos)
     {
         Vector3 add = now_pos - m_StartRotate;
-        float num = add.x;
+        float temp = add.x;
         add.x = add.y;
-        add.y = num;
+        add.y = temp;
     
-        Quaternion buf = m_3DObject.transform.rotation;
-        Quaternion buf2 = Quaternion.identity;
+        Quaternion spin = m_3DObject.transform.rotation;
+        Quaternion rotation = Quaternion.identity;
 
         if (m_YRotOfs > 0 && !m_YRotLock)
         {
-            buf2 = Quaternion.AngleAxis(add.y / m_YRotOfs, Vector3.down);
+            rotation = Quaternion.AngleAxis(add.y / m_YRotOfs, Vector3.down);
         }
-        buf = buf * buf2;
-        m_3DObject.transform.rotation = buf;
+        spin = spin * rotation;
+        m_3DObject.transform.rotation = spin;
 
         Vector3 pos = m_3DObject.transform.position;
 
@@ -755,12 +755,12 @@ public class CoordinateController : MonoBehaviour
         Vector3 pos = m_3DObject.transform.position;
         float full = SwipeTopLimit - SwipeBottomLimit;
         float half = full / 2.0f;
-        float full_length = half + SwipeBottomLimit;
-        float now = (full_length - pos.y);
-        float length = 0.0f;
+        float center_y = half + SwipeBottomLimit;
+        float now = (center_y - pos.y);
+        float rate = 0.0f;
         if (full != 0.0f)
         {
-            length = now / full;
+            rate = now / full;
         }
         Vector3 scale = m_3DObject.transform.localScale;
         if (m_3DToScale.x > scale.x)
@@ -793,8 +793,8 @@ public class CoordinateController : MonoBehaviour
 
         float new_full = SwipeTopLimit - SwipeBottomLimit;
         float new_half = new_full / 2.0f;
-        float new_full_length = new_half + SwipeBottomLimit;
-		pos.y = - ( length * new_full) + new_full_length;
+        float new_center_y = new_half + SwipeBottomLimit;
+		pos.y = - ( rate * new_full) + new_center_y;
         if (full == 0f && new_full != 0)
         {
             pos.y -= (new_full * 0.05f);
@@ -1125,9 +1125,9 @@ public class CoordinateController : MonoBehaviour
 
         if (m_ItemArrays[(int)m_NowType] != null)
         {
-            int num = -1;
-            var data = ParentScene.FindPurchaseData(m_ItemArrays[(int)m_NowType], m_CoordinateID[(int)m_NowType], ref num);
-            m_NowNo = num;
+            int findNo = -1;
+            var data = ParentScene.FindPurchaseData(m_ItemArrays[(int)m_NowType], m_CoordinateID[(int)m_NowType], ref findNo);
+            m_NowNo = findNo;
             if (m_ItemArrays[(int)m_NowType].Count <= 1)
             {
                 buttonLeft.ButtonDisable();
