@@ -131,7 +131,7 @@ public class DbgModelCheck : BaseScene {
                             return; //終了
                         }
 
-                        int num = 0;
+                        int headAccessoryID = 0;
                         int[] accessoriesIDs = null;
 
                         if (int.Parse(m_AccessoriesHeadName) != 0)
@@ -144,11 +144,11 @@ public class DbgModelCheck : BaseScene {
                         {
                             if (accessoriesIDs != null)
                             {
-                                num = accessoriesIDs[0];
+                                headAccessoryID = accessoriesIDs[0];
                                 accessoriesIDs = null;
                                 accessoriesIDs = new int[2];
                                 accessoriesIDs[0] = int.Parse(m_AccessoriesFaceName) + 100;
-                                accessoriesIDs[1] = num;
+                                accessoriesIDs[1] = headAccessoryID;
                             }
                             else
                             {
@@ -157,9 +157,9 @@ public class DbgModelCheck : BaseScene {
                             }
                         }
 
-                        byte[] FacialIDs = WA2Actress.MotionLists[(int)m_CharaType][2];
+                        byte[] motionList = WA2Actress.MotionLists[(int)m_CharaType][2];
 
-                        m_Actor = WA2Actress.Initalize(new Vector3(0f, 0f, 0f), this.m_CharaType, WA2Data.MotionPackType.Debug, 1, int.Parse(m_HairName), int.Parse(m_BodyName), ref accessoriesIDs, ref FacialIDs, this.gameObject.transform);
+                        m_Actor = WA2Actress.Initalize(new Vector3(0f, 0f, 0f), this.m_CharaType, WA2Data.MotionPackType.Debug, 1, int.Parse(m_HairName), int.Parse(m_BodyName), ref accessoriesIDs, ref motionList, this.gameObject.transform);
 
                         //待ちモード
                         m_Mode = DbgModelCheck.SceneMode.ResLoadWait;
@@ -473,11 +473,11 @@ public class DbgModelCheck : BaseScene {
         bool pushedflag = false;
         foreach (int type in System.Enum.GetValues(typeof(WA2Actress.FacialExpressionType)))
         {
-            WA2Actress.FacialExpressionType type10000 = (WA2Actress.FacialExpressionType)type;
+            WA2Actress.FacialExpressionType expression = (WA2Actress.FacialExpressionType)type;
 
             downPos += faceHh + faceHh / 2;
             if (GUI.Button(new Rect(sidePos, downPos, ww * 1.5f, faceHh),
-                type10000.ToString()))
+                expression.ToString()))
             {
                 m_FacialNumText = string.Format("{0:D3}", type);
                 pushedflag = true;
@@ -506,13 +506,13 @@ public class DbgModelCheck : BaseScene {
         bool pushedflag = false;
         foreach (int type in System.Enum.GetValues(typeof(WA2Actress.FacialVectorType)))
         {
-            WA2Actress.FacialVectorType type10000 = (WA2Actress.FacialVectorType)type;
+            WA2Actress.FacialVectorType vector = (WA2Actress.FacialVectorType)type;
 
             downPos += faceHh + faceHh / 2;
             if (GUI.Button(new Rect(sidePos, downPos, ww * 1.5f, faceHh),
-                type10000.ToString()))
+                vector.ToString()))
             {
-                m_FacialVectorType = type10000;
+                m_FacialVectorType = vector;
                 pushedflag = true;
             }
         }
@@ -652,10 +652,10 @@ public class DbgModelCheck : BaseScene {
         {
             foreach (int type in System.Enum.GetValues(typeof(WA2Data.ModelKazusaCostumeType)))
             {
-                WA2Data.ModelKazusaCostumeType type10000 = (WA2Data.ModelKazusaCostumeType)type;
+                WA2Data.ModelKazusaCostumeType costume = (WA2Data.ModelKazusaCostumeType)type;
                 downPos += hh + hh / 2;
                 if (GUI.Button(new Rect(sidePos, downPos, ww, hh),
-                    type10000.ToString()))
+                    costume.ToString()))
                 {
                     m_BodyName = string.Format("{0:D3}", type);
                     pushedflag = true;
@@ -666,10 +666,10 @@ public class DbgModelCheck : BaseScene {
         {
             foreach (int type in System.Enum.GetValues(typeof(WA2Data.ModelSetunaCostumeType)))
             {
-                WA2Data.ModelSetunaCostumeType type10000 = (WA2Data.ModelSetunaCostumeType)type;
+                WA2Data.ModelSetunaCostumeType costume = (WA2Data.ModelSetunaCostumeType)type;
                 downPos += hh + hh / 2;
                 if (GUI.Button(new Rect(sidePos, downPos, ww, hh),
-                    type10000.ToString()))
+                    costume.ToString()))
                 {
                     m_BodyName = string.Format("{0:D3}", type);
                     pushedflag = true;
@@ -698,10 +698,10 @@ public class DbgModelCheck : BaseScene {
         {
             foreach (int type in System.Enum.GetValues(typeof(WA2Data.ModelKazusaHairType)))
             {
-                WA2Data.ModelKazusaHairType type10000 = (WA2Data.ModelKazusaHairType)type;
+                WA2Data.ModelKazusaHairType hair = (WA2Data.ModelKazusaHairType)type;
                 downPos += hh + hh / 2;
                 if (GUI.Button(new Rect(sidePos, downPos, ww, hh),
-                    type10000.ToString()))
+                    hair.ToString()))
                 {
                     m_HairName = string.Format("{0:D3}", type);
                     pushedflag = true;
@@ -712,10 +712,10 @@ public class DbgModelCheck : BaseScene {
         {
             foreach (int type in System.Enum.GetValues(typeof(WA2Data.ModelSetunaHairType)))
             {
-                WA2Data.ModelSetunaHairType type10000 = (WA2Data.ModelSetunaHairType)type;
+                WA2Data.ModelSetunaHairType hair = (WA2Data.ModelSetunaHairType)type;
                 downPos += hh + hh / 2;
                 if (GUI.Button(new Rect(sidePos, downPos, ww, hh),
-                    type10000.ToString()))
+                    hair.ToString()))
                 {
                     m_HairName = string.Format("{0:D3}", type);
                     pushedflag = true;
@@ -744,10 +744,10 @@ public class DbgModelCheck : BaseScene {
         {
             foreach (int type in System.Enum.GetValues(typeof(WA2Data.ModelKazusaAcFaceType)))
             {
-                WA2Data.ModelKazusaAcFaceType type10000 = (WA2Data.ModelKazusaAcFaceType)type;
+                WA2Data.ModelKazusaAcFaceType accessory = (WA2Data.ModelKazusaAcFaceType)type;
                 downPos += hh + hh / 2;
                 if (GUI.Button(new Rect(sidePos, downPos, ww, hh),
-                    type10000.ToString()))
+                    accessory.ToString()))
                 {
                     m_AccessoriesFaceName = string.Format("{0:D3}", type);
                     pushedflag = true;
@@ -758,10 +758,10 @@ public class DbgModelCheck : BaseScene {
         {
             foreach (int type in System.Enum.GetValues(typeof(WA2Data.ModelSetunaAcFaceType)))
             {
-                WA2Data.ModelSetunaAcFaceType type10000 = (WA2Data.ModelSetunaAcFaceType)type;
+                WA2Data.ModelSetunaAcFaceType accessory = (WA2Data.ModelSetunaAcFaceType)type;
                 downPos += hh + hh / 2;
                 if (GUI.Button(new Rect(sidePos, downPos, ww, hh),
-                    type10000.ToString()))
+                    accessory.ToString()))
                 {
                     m_AccessoriesFaceName = string.Format("{0:D3}", type);
                     pushedflag = true;
@@ -789,10 +789,10 @@ public class DbgModelCheck : BaseScene {
         {
             foreach (int type in System.Enum.GetValues(typeof(WA2Data.ModelKazusaAcHeadType)))
             {
-                WA2Data.ModelKazusaAcHeadType type10000 = (WA2Data.ModelKazusaAcHeadType)type;
+                WA2Data.ModelKazusaAcHeadType accessory = (WA2Data.ModelKazusaAcHeadType)type;
                 downPos += hh + hh / 2;
                 if (GUI.Button(new Rect(sidePos, downPos, ww, hh),
-                    type10000.ToString()))
+                    accessory.ToString()))
                 {
                     m_AccessoriesHeadName = string.Format("{0:D3}", type);
                     pushedflag = true;
@@ -803,10 +803,10 @@ public class DbgModelCheck : BaseScene {
         {
             foreach (int type in System.Enum.GetValues(typeof(WA2Data.ModelSetunaAcHeadType)))
             {
-                WA2Data.ModelSetunaAcHeadType type10000 = (WA2Data.ModelSetunaAcHeadType)type;
+                WA2Data.ModelSetunaAcHeadType accessory = (WA2Data.ModelSetunaAcHeadType)type;
                 downPos += hh + hh / 2;
                 if (GUI.Button(new Rect(sidePos, downPos, ww, hh),
-                    type10000.ToString()))
+                    accessory.ToString()))
                 {
                     m_AccessoriesHeadName = string.Format("{0:D3}", type);
                     pushedflag = true;
@@ -837,7 +837,7 @@ public class DbgModelCheck : BaseScene {
         {
             foreach (int type in System.Enum.GetValues(typeof(WA2Data.DBGMotionKazusaType)))
             {
-                WA2Data.DBGMotionKazusaType type10000 = (WA2Data.DBGMotionKazusaType)type;
+                WA2Data.DBGMotionKazusaType motion = (WA2Data.DBGMotionKazusaType)type;
                 downPos += hh + hh / 2;
                 if ((downPos + hh) >= Screen.height )
                 {
@@ -845,7 +845,7 @@ public class DbgModelCheck : BaseScene {
                     sidePos += ww*2 + ww/4;
                 }
                 if (GUI.Button(new Rect(sidePos, downPos, ww*2, hh),
-                    type10000.ToString()))
+                    motion.ToString()))
                 {
                     m_ClipName = string.Format("{0:D3}", type);
                     pushedflag = true;
@@ -856,7 +856,7 @@ public class DbgModelCheck : BaseScene {
         {
             foreach (int type in System.Enum.GetValues(typeof(WA2Data.DBGMotionSetunaType)))
             {
-                WA2Data.DBGMotionSetunaType type10000 = (WA2Data.DBGMotionSetunaType)type;
+                WA2Data.DBGMotionSetunaType motion = (WA2Data.DBGMotionSetunaType)type;
                 downPos += hh + hh / 2;
                 if ((downPos + hh) >= Screen.height)
                 {
@@ -864,7 +864,7 @@ public class DbgModelCheck : BaseScene {
                     sidePos += ww * 2 + ww / 4;
                 }
                 if (GUI.Button(new Rect(sidePos, downPos, ww*2, hh),
-                    type10000.ToString()))
+                    motion.ToString()))
                 {
                     m_ClipName = string.Format("{0:D3}", type);
                     pushedflag = true;
@@ -929,18 +929,18 @@ public class DbgModelCheck : BaseScene {
         newRect.height = hh/2;
         if (_chType != WA2Data.CharacterType.Setuna)
         {
-            WA2Data.ModelKazusaCostumeType num = (WA2Data.ModelKazusaCostumeType)(int.Parse(m_BodyName));
+            WA2Data.ModelKazusaCostumeType costume = (WA2Data.ModelKazusaCostumeType)(int.Parse(m_BodyName));
             if (GUI.Button(newRect,
-            num.ToString()))
+            costume.ToString()))
             {
                 m_MotionEditType = 1;
             }
         }
         else
         {
-            WA2Data.ModelSetunaCostumeType num = (WA2Data.ModelSetunaCostumeType)(int.Parse(m_BodyName));
+            WA2Data.ModelSetunaCostumeType costume = (WA2Data.ModelSetunaCostumeType)(int.Parse(m_BodyName));
             if (GUI.Button(newRect,
-            num.ToString()))
+            costume.ToString()))
             {
                 m_MotionEditType = 1;
             }
@@ -948,18 +948,18 @@ public class DbgModelCheck : BaseScene {
         newRect.x += newRect.width + newRect.width/8.0f;
         if (_chType != WA2Data.CharacterType.Setuna)
         {
-            WA2Data.ModelKazusaHairType num = (WA2Data.ModelKazusaHairType)(int.Parse(m_HairName));
+            WA2Data.ModelKazusaHairType hair = (WA2Data.ModelKazusaHairType)(int.Parse(m_HairName));
             if (GUI.Button(newRect,
-            num.ToString()))
+            hair.ToString()))
             {
                 m_MotionEditType = 4;
             }
         }
         else
         {
-            WA2Data.ModelSetunaHairType num = (WA2Data.ModelSetunaHairType)(int.Parse(m_HairName));
+            WA2Data.ModelSetunaHairType hair = (WA2Data.ModelSetunaHairType)(int.Parse(m_HairName));
             if (GUI.Button(newRect,
-            num.ToString()))
+            hair.ToString()))
             {
                 m_MotionEditType = 4;
             }
@@ -972,18 +972,18 @@ public class DbgModelCheck : BaseScene {
         newRect.height = hh/2;
         if (_chType != WA2Data.CharacterType.Setuna)
         {
-            WA2Data.ModelKazusaAcHeadType num = (WA2Data.ModelKazusaAcHeadType)(int.Parse(m_AccessoriesHeadName));
+            WA2Data.ModelKazusaAcHeadType accessory = (WA2Data.ModelKazusaAcHeadType)(int.Parse(m_AccessoriesHeadName));
             if (GUI.Button(newRect,
-            num.ToString()))
+            accessory.ToString()))
             {
                 m_MotionEditType = 2;
             }
         }
         else
         {
-            WA2Data.ModelSetunaAcHeadType num = (WA2Data.ModelSetunaAcHeadType)(int.Parse(m_AccessoriesHeadName));
+            WA2Data.ModelSetunaAcHeadType accessory = (WA2Data.ModelSetunaAcHeadType)(int.Parse(m_AccessoriesHeadName));
             if (GUI.Button(newRect,
-            num.ToString()))
+            accessory.ToString()))
             {
                 m_MotionEditType = 2;
             }
@@ -993,18 +993,18 @@ public class DbgModelCheck : BaseScene {
         newRect.x += newRect.width + newRect.width/8.0f;
         if (_chType != WA2Data.CharacterType.Setuna)
         {
-            WA2Data.ModelKazusaAcFaceType num = (WA2Data.ModelKazusaAcFaceType)(int.Parse(m_AccessoriesFaceName));
+            WA2Data.ModelKazusaAcFaceType accessory = (WA2Data.ModelKazusaAcFaceType)(int.Parse(m_AccessoriesFaceName));
             if (GUI.Button(newRect,
-            num.ToString()))
+            accessory.ToString()))
             {
                 m_MotionEditType = 3;
             }
         }
         else
         {
-            WA2Data.ModelSetunaAcFaceType num = (WA2Data.ModelSetunaAcFaceType)(int.Parse(m_AccessoriesFaceName));
+            WA2Data.ModelSetunaAcFaceType accessory = (WA2Data.ModelSetunaAcFaceType)(int.Parse(m_AccessoriesFaceName));
             if (GUI.Button(newRect,
-            num.ToString()))
+            accessory.ToString()))
             {
                 m_MotionEditType = 3;
             }
@@ -1056,18 +1056,18 @@ public class DbgModelCheck : BaseScene {
 
         if (_chType != WA2Data.CharacterType.Setuna)
         {
-            WA2Data.DBGMotionKazusaType num = (WA2Data.DBGMotionKazusaType)(int.Parse(m_ClipName));
+            WA2Data.DBGMotionKazusaType motion = (WA2Data.DBGMotionKazusaType)(int.Parse(m_ClipName));
             if (GUI.Button(new Rect(sidePos, downPos, ww*1.5f, hh),
-                num.ToString()))
+                motion.ToString()))
             {
                 m_MotionEditType = 5;
             }
         }
         else
         {
-            WA2Data.DBGMotionSetunaType num = (WA2Data.DBGMotionSetunaType)(int.Parse(m_ClipName));
+            WA2Data.DBGMotionSetunaType motion = (WA2Data.DBGMotionSetunaType)(int.Parse(m_ClipName));
             if (GUI.Button(new Rect(sidePos, downPos, ww*1.5f, hh),
-                num.ToString()))
+                motion.ToString()))
             {
                 m_MotionEditType = 5;
             }
