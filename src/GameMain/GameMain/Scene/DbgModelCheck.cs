@@ -157,7 +157,7 @@ public class DbgModelCheck : BaseScene {
                             }
                         }
 
-                        byte[] motionList = WA2Actress.MotionLists[(int)m_CharaType][2];
+                        byte[] motionList = WA2Actress.MotionLists[(int)m_CharaType][(int)WA2Data.MotionPackType.Debug];
 
                         m_Actor = WA2Actress.Initalize(new Vector3(0f, 0f, 0f), this.m_CharaType, WA2Data.MotionPackType.Debug, 1, int.Parse(m_HairName), int.Parse(m_BodyName), ref accessoriesIDs, ref motionList, this.gameObject.transform);
 
@@ -281,14 +281,14 @@ public class DbgModelCheck : BaseScene {
         {
             m_toolbarInt = 0;
             if (m_Actor == null) return;
-            m_Actor.GetComponent<Actor>().MotionStop(14);
-            m_Actor.GetComponent<Actor>().MotionStop(13);
-            m_Actor.GetComponent<Actor>().MotionStop(12);
-            m_Actor.GetComponent<Actor>().MotionStop(11);
+            m_Actor.GetComponent<Actor>().MotionStop((int)WA2Actress.MotionType.DanceFinishLp);
+            m_Actor.GetComponent<Actor>().MotionStop((int)WA2Actress.MotionType.DanceFinish);
+            m_Actor.GetComponent<Actor>().MotionStop((int)WA2Actress.MotionType.DanceRhythm);
+            m_Actor.GetComponent<Actor>().MotionStop((int)WA2Actress.MotionType.DanceWait);
 
             m_Actor.GetComponent<WA2Actress>().Talk = false;
             m_Actor.GetComponent<WA2Actress>().Expression = WA2Actress.FacialExpressionType.None;
-            m_Actor.GetComponent<Actor>().SetMotionSpeed(12, 1.0f);
+            m_Actor.GetComponent<Actor>().SetMotionSpeed((int)WA2Actress.MotionType.DanceRhythm, 1.0f);
             m_Dance2nd = false;
 
             return;
@@ -301,16 +301,16 @@ public class DbgModelCheck : BaseScene {
         if (GUI.Button(new Rect(sidePos, downPos, ww, hh),
          "1st"))
         {
-            m_Actor.GetComponent<Actor>().MotionStop(14);
-            m_Actor.GetComponent<Actor>().MotionStop(13);
-            m_Actor.GetComponent<Actor>().MotionStop(12);
-            m_Actor.GetComponent<Actor>().MotionPlay(11);
+            m_Actor.GetComponent<Actor>().MotionStop((int)WA2Actress.MotionType.DanceFinishLp);
+            m_Actor.GetComponent<Actor>().MotionStop((int)WA2Actress.MotionType.DanceFinish);
+            m_Actor.GetComponent<Actor>().MotionStop((int)WA2Actress.MotionType.DanceRhythm);
+            m_Actor.GetComponent<Actor>().MotionPlay((int)WA2Actress.MotionType.DanceWait);
 
             m_DanceFinCheck = false;
             m_Dance2nd = false;
             m_Actor.GetComponent<WA2Actress>().Expression = WA2Actress.FacialExpressionType.Smile;
             m_Actor.GetComponent<WA2Actress>().Talk = false;
-            m_DanceSpeed = m_Actor.GetComponent<Actor>().GetMotionSpeed(12);
+            m_DanceSpeed = m_Actor.GetComponent<Actor>().GetMotionSpeed((int)WA2Actress.MotionType.DanceRhythm);
         }
 
         downPos += hh + hh / 2;
@@ -319,7 +319,7 @@ public class DbgModelCheck : BaseScene {
          "2ndPlay"))
         {
             m_Dance2nd = true;
-            m_Actor.GetComponent<Actor>().MotionPlay(12);
+            m_Actor.GetComponent<Actor>().MotionPlay((int)WA2Actress.MotionType.DanceRhythm);
         }
 
         downPos += hh + hh / 2;
@@ -328,7 +328,7 @@ public class DbgModelCheck : BaseScene {
          "2ndBlend"))
         {
             m_Dance2nd = true;
-            m_Actor.GetComponent<Actor>().MotionBlend(12, 1.0f, float.Parse(m_Dance2ndLength));
+            m_Actor.GetComponent<Actor>().MotionBlend((int)WA2Actress.MotionType.DanceRhythm, 1.0f, float.Parse(m_Dance2ndLength));
         }
 
         downPos += hh + hh / 2;
@@ -336,13 +336,13 @@ public class DbgModelCheck : BaseScene {
         if (GUI.Button(new Rect(sidePos, downPos, ww, hh),
          "Fin"))
         {
-            m_Actor.GetComponent<Actor>().MotionCrossFadeStop(13, float.Parse(m_DanceFinLength));
-            m_Actor.GetComponent<Actor>().CrossFadeQueued(14, float.Parse(m_DanceFinLength));
+            m_Actor.GetComponent<Actor>().MotionCrossFadeStop((int)WA2Actress.MotionType.DanceFinish, float.Parse(m_DanceFinLength));
+            m_Actor.GetComponent<Actor>().CrossFadeQueued((int)WA2Actress.MotionType.DanceFinishLp, float.Parse(m_DanceFinLength));
             m_Dance2nd = false;
             m_DanceFinCheck = true;
         }
 
-        if ((m_DanceFinCheck == true) && (m_Actor.GetComponent<Actor>().IsMotionPlay(13) == false))
+        if ((m_DanceFinCheck == true) && (m_Actor.GetComponent<Actor>().IsMotionPlay((int)WA2Actress.MotionType.DanceFinish) == false))
         {
             m_Actor.GetComponent<WA2Actress>().Talk = true;
             m_DanceFinCheck = false;
@@ -350,7 +350,7 @@ public class DbgModelCheck : BaseScene {
 
         if (m_Dance2nd == true)
         {
-            m_Actor.GetComponent<Actor>().SetMotionSpeed(12, m_DanceSpeed);
+            m_Actor.GetComponent<Actor>().SetMotionSpeed((int)WA2Actress.MotionType.DanceRhythm, m_DanceSpeed);
         }
 
         Rect newRect;
@@ -403,14 +403,14 @@ public class DbgModelCheck : BaseScene {
          "N Low"))
         {
             m_Actor.GetComponent<Actor>().MotionStop();
-            m_Actor.GetComponent<Actor>().MotionPlay(1);
+            m_Actor.GetComponent<Actor>().MotionPlay((int)WA2Actress.MotionType.NeutralL1);
             if (m_MotionBlendAuto == false)
             {
                 m_MotionBlendMode = 1;
             }
             else
             {
-                m_Actor.GetComponent<Actor>().MotionBlend(2, 1.0f, float.Parse(m_MotionBlendAutoSpeed));
+                m_Actor.GetComponent<Actor>().MotionBlend((int)WA2Actress.MotionType.NeutralL2, 1.0f, float.Parse(m_MotionBlendAutoSpeed));
             }
         }
 
@@ -420,14 +420,14 @@ public class DbgModelCheck : BaseScene {
          "N Hi"))
         {
             m_Actor.GetComponent<Actor>().MotionStop();
-            m_Actor.GetComponent<Actor>().MotionPlay(3);
+            m_Actor.GetComponent<Actor>().MotionPlay((int)WA2Actress.MotionType.NeutralH1);
             if (m_MotionBlendAuto == false)
             {
                 m_MotionBlendMode = 2;
             }
             else
             {
-                m_Actor.GetComponent<Actor>().MotionBlend(4, 1.0f, float.Parse(m_MotionBlendAutoSpeed));
+                m_Actor.GetComponent<Actor>().MotionBlend((int)WA2Actress.MotionType.NeutralH2, 1.0f, float.Parse(m_MotionBlendAutoSpeed));
             }
         }
 
@@ -436,10 +436,10 @@ public class DbgModelCheck : BaseScene {
             case 0:
                 break;
             case 1:
-                m_Actor.GetComponent<Actor>().MotionBlend(2, m_MotionBlendWeight);
+                m_Actor.GetComponent<Actor>().MotionBlend((int)WA2Actress.MotionType.NeutralL2, m_MotionBlendWeight);
                 break;
             case 2:
-                m_Actor.GetComponent<Actor>().MotionBlend(4, m_MotionBlendWeight);
+                m_Actor.GetComponent<Actor>().MotionBlend((int)WA2Actress.MotionType.NeutralH2, m_MotionBlendWeight);
                 break;
             default:
                 break;
