@@ -110,8 +110,6 @@ public class MiniGameVoice
 	//===========================================================
 	public bool IsStopVoice()
 	{
-		bool isStop = false;
-		isStop = GameData.Instance.IsVoiceStop(m_VoiceNum, (uint)GameData.Instance.PlayCharacter);
-		return isStop;
+		return GameData.Instance.IsVoiceStop(m_VoiceNum, (uint)GameData.Instance.PlayCharacter);
 	}
 }
