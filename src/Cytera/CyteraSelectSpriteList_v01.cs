@@ -908,7 +908,7 @@ private float contentExtents;
     public float GuiSpriteRectSisor(TouchSprite _sprite, Vector3 _basepos, StSpriteBaseData _basedata)
     {
         //ベースデータのUVを取得
-        Vector3 _localpos = (Vector3)_basedata.localPosition;
+        Vector3 _localpos = _basedata.localPosition;
         Vector2 _uv = (Vector2)_basedata.uv;
         Vector2 _uvsize = (Vector2)_basedata.uvsize;
         Vector2 _size = (Vector2)_basedata.size;
