@@ -60,12 +60,12 @@ public class SpriteItemListData : MonoBehaviour
         {
             return;
         }
-        StSpriteBaseData[] array = DataArray();
-        m_TouchBackup = new bool[array.Length];
-        for (int i = 0; i < array.Length; i++)
+        StSpriteBaseData[] dataArray = DataArray();
+        m_TouchBackup = new bool[dataArray.Length];
+        for (int i = 0; i < dataArray.Length; i++)
         {
-            m_TouchBackup[i] = array[i].spriteObject.isTouch;
-            array[i].spriteObject.isTouch = false;
+            m_TouchBackup[i] = dataArray[i].spriteObject.isTouch;
+            dataArray[i].spriteObject.isTouch = false;
         }
     }
 
@@ -78,10 +78,10 @@ public class SpriteItemListData : MonoBehaviour
         {
             return;
         }
-        StSpriteBaseData[] array = DataArray();
-        for (int i = 0; i < array.Length && i < m_TouchBackup.Length; i++)
+        StSpriteBaseData[] dataArray = DataArray();
+        for (int i = 0; i < dataArray.Length && i < m_TouchBackup.Length; i++)
         {
-            array[i].spriteObject.isTouch = m_TouchBackup[i];
+            dataArray[i].spriteObject.isTouch = m_TouchBackup[i];
         }
         m_TouchBackup = null;
     }
@@ -140,10 +140,10 @@ public class SpriteItemListData : MonoBehaviour
         {
             return;
         }
-        StSpriteBaseData[] array = DataArray();
-        for (int i = 0; i < array.Length && i < m_DrawBackup.Length; i++)
+        StSpriteBaseData[] dataArray = DataArray();
+        for (int i = 0; i < dataArray.Length && i < m_DrawBackup.Length; i++)
         {
-            array[i].spriteObject.DrawCtrl(m_DrawBackup[i]);
+            dataArray[i].spriteObject.DrawCtrl(m_DrawBackup[i]);
         }
         for (int i = 0; i < m_SpriteTextList.Length && i < m_TextBackup.Length; i++)
         {
@@ -161,12 +161,12 @@ public class SpriteItemListData : MonoBehaviour
         {
             return;
         }
-        StSpriteBaseData[] array = DataArray();
-        m_DrawBackup = new bool[array.Length];
-        for (int i = 0; i < array.Length; i++)
+        StSpriteBaseData[] dataArray = DataArray();
+        m_DrawBackup = new bool[dataArray.Length];
+        for (int i = 0; i < dataArray.Length; i++)
         {
-            m_DrawBackup[i] = array[i].spriteObject.IsDraw;
-            array[i].spriteObject.DrawCtrl(false);
+            m_DrawBackup[i] = dataArray[i].spriteObject.IsDraw;
+            dataArray[i].spriteObject.DrawCtrl(false);
         }
         m_TextBackup = new bool[m_SpriteTextList.Length];
         for (int i = 0; i < m_SpriteTextList.Length; i++)
