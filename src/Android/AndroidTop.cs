@@ -68,7 +68,7 @@ public class AndroidTop : BaseScene
 		else
 		{
 			this.m_fFetchOBB += Time.deltaTime;
-			if (this.m_fFetchOBB >= 5f)
+			if (this.m_fFetchOBB >= OBBDownloadCheckWaitTime)
 			{
 				string expansionFilePath = GooglePlayDownloader.GetExpansionFilePath();
 				if (expansionFilePath != null)
