@@ -116,9 +116,9 @@ public class ModelCamera : PerspectiveCamera
 		{
 			num = this.mOriginalLen;
 		}
-		else if (num < 250f)
+		else if (num < fLengthMin)
 		{
-			num = 250f;
+			num = fLengthMin;
 		}
 		this.mLen = num;
 	}
@@ -130,9 +130,9 @@ public class ModelCamera : PerspectiveCamera
 		{
 			num = this.mOriginalLen;
 		}
-		else if (num < 250f)
+		else if (num < fLengthMin)
 		{
-			num = 250f;
+			num = fLengthMin;
 		}
 		this.mLen = num;
 	}
@@ -157,8 +157,8 @@ public class ModelCamera : PerspectiveCamera
 		}
 		if (!this.offsetCalcOff)
 		{
-			float num2 = this.mOriginalLen - 250f;
-			float num3 = (this.mLen - 250f) / num2;
+			float num2 = this.mOriginalLen - fLengthMin;
+			float num3 = (this.mLen - fLengthMin) / num2;
 			float num4 = Mathf.Lerp(this.posMaxY, this.mFirstPos.y, num3);
 			if (this.mAddPosTarget.y > num4)
 			{
@@ -198,8 +198,8 @@ public class ModelCamera : PerspectiveCamera
 		float num2 = this.mOriginalLen - this.mLen;
 		float num3 = num * num2;
 		this.mLookPos.x = num3;
-		float num4 = this.mOriginalLen - 250f;
-		float num5 = (this.mLen - 250f) / num4;
+		float num4 = this.mOriginalLen - fLengthMin;
+		float num5 = (this.mLen - fLengthMin) / num4;
 		float num6 = Mathf.Lerp(this.posMinY, this.mFirstPos.y, num5);
 		float num7 = Mathf.Lerp(this.posMaxY, this.mFirstPos.y, num5);
 		if (this.mLookPos.y < num6)
