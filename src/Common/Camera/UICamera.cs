@@ -25,7 +25,7 @@ public class UICamera : MonoBehaviour
 
 	private void Start()
 	{
-		this.m_BaseAspect = 0.6666667f;
+		this.m_BaseAspect = Aspect;
 	}
 
 	protected void SetAspect(float _aspect)

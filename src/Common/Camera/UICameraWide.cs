@@ -5,7 +5,7 @@ public class UICameraWide : UICamera
 
 	private void Start()
 	{
-		base.m_BaseAspect = 1.5f;
+		base.m_BaseAspect = Aspect;
 	}
 
 	private void Update()

@@ -5,7 +5,7 @@ public class UICamera_i5 : UICamera
 
 	private void Start()
 	{
-		base.m_BaseAspect = 0.5633803f;
+		base.m_BaseAspect = Aspect;
 	}
 
 	private void Update()
