@@ -15,7 +15,7 @@ public class PVCameraBase : MonoBehaviour
 	public void ActiveCamera(bool _enable)
 	{
 		Transform child = base.transform.GetChild(0);
-		if (child.name == "AnimationPlayer")
+		if (child.name == AnimPlayerObjName)
 		{
 			for (int i = 0; i < child.childCount; i++)
 			{
@@ -36,7 +36,7 @@ public class PVCameraBase : MonoBehaviour
 	public bool IsActiveCamera()
 	{
 		Transform child = base.transform.GetChild(0);
-		if (child.name == "AnimationPlayer")
+		if (child.name == AnimPlayerObjName)
 		{
 			Transform child2 = child.GetChild(0);
 			return ((Behaviour)child2.gameObject.GetComponent<Camera>()).enabled;
@@ -47,7 +47,7 @@ public class PVCameraBase : MonoBehaviour
 	public void SetNearFar(float _near, float _far, string _name)
 	{
 		Transform child = base.transform.GetChild(0);
-		if (child.name == "AnimationPlayer")
+		if (child.name == AnimPlayerObjName)
 		{
 			this.set_near_far(_near, _far, _name, child);
 		}

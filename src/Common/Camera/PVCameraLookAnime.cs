@@ -27,7 +27,7 @@ public class PVCameraLookAnime : PVFixCamera
 		for (int i = 0; i < base.transform.childCount; i++)
 		{
 			Transform child = base.transform.GetChild(i);
-			if (child.name == "AnimationPlayer")
+			if (child.name == PVCameraBase.AnimPlayerObjName)
 			{
 				this.m_AnimationTFM = child;
 				this.m_Animation = child.GetComponent<Animation>();
