@@ -10,7 +10,7 @@ public class PVCamera : PVCameraBase
 
 	private int m_ResReadSeq;
 
-	protected sbyte[] m_MotionList = new sbyte[3];
+	protected sbyte[] m_MotionList = new sbyte[iMotionMax];
 
 	protected int[] MotionLayers = new int[]
 	{
@@ -124,7 +124,7 @@ public class PVCamera : PVCameraBase
 
 	protected void ClearMotionList()
 	{
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < iMotionMax; i++)
 		{
 			this.m_MotionList[i] = -1;
 		}
@@ -133,7 +133,7 @@ public class PVCamera : PVCameraBase
 	protected int MotionCount()
 	{
 		int num = 0;
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < iMotionMax; i++)
 		{
 			if (this.m_MotionList[i] >= 0)
 			{
@@ -151,7 +151,7 @@ public class PVCamera : PVCameraBase
 
 	private void RemoveAnimationClip(ref Animation _anime)
 	{
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < iMotionMax; i++)
 		{
 			int num = (int)this.m_MotionList[i];
 			if (num >= 0)
