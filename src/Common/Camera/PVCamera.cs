@@ -118,8 +118,7 @@ public class PVCamera : PVCameraBase
 
 	protected string GetClipName(int _motion_num)
 	{
-		string result = string.Format("{0:D3}", _motion_num);
-		return result;
+		return string.Format("{0:D3}", _motion_num);
 	}
 
 	protected void ClearMotionList()
@@ -153,7 +152,7 @@ public class PVCamera : PVCameraBase
 	{
 		for (int i = 0; i < iMotionMax; i++)
 		{
-			int num = (int)this.m_MotionList[i];
+			int num = this.m_MotionList[i];
 			if (num >= 0)
 			{
 				string clipName = this.GetClipName(num);

@@ -20,7 +20,7 @@ public class PVCameraBase : MonoBehaviour
 			for (int i = 0; i < child.childCount; i++)
 			{
 				Transform child2 = child.GetChild(i);
-				((Behaviour)child2.gameObject.GetComponent<Camera>()).enabled = _enable;
+				child2.gameObject.GetComponent<Camera>().enabled = _enable;
 			}
 		}
 		else
@@ -28,7 +28,7 @@ public class PVCameraBase : MonoBehaviour
 			for (int i = 0; i < base.transform.childCount; i++)
 			{
 				Transform child3 = base.transform.GetChild(i);
-				((Behaviour)child3.gameObject.GetComponent<Camera>()).enabled = _enable;
+				child3.gameObject.GetComponent<Camera>().enabled = _enable;
 			}
 		}
 	}
@@ -39,9 +39,9 @@ public class PVCameraBase : MonoBehaviour
 		if (child.name == AnimPlayerObjName)
 		{
 			Transform child2 = child.GetChild(0);
-			return ((Behaviour)child2.gameObject.GetComponent<Camera>()).enabled;
+			return child2.gameObject.GetComponent<Camera>().enabled;
 		}
-		return ((Behaviour)child.gameObject.GetComponent<Camera>()).enabled;
+		return child.gameObject.GetComponent<Camera>().enabled;
 	}
 
 	public void SetNearFar(float _near, float _far, string _name)

@@ -49,7 +49,7 @@ public class PVCameraLookAnime : PVFixCamera
 				sbyte[] extensionClipIDList = this.m_ExtensionClipIDList;
 				for (int i = 0; i < extensionClipIDList.Length; i++)
 				{
-					int num = (int)extensionClipIDList[i];
+					int num = extensionClipIDList[i];
 					string clipName = string.Format("{0:D3}", num);
 					this.m_Animation.RemoveClip(clipName);
 				}
@@ -133,10 +133,9 @@ public class PVCameraLookAnime : PVFixCamera
 	{
 		this.m_ExtensionClipIDList = new sbyte[_ids.Length];
 		int num = 0;
-		int[] array = _ids;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < _ids.Length; i++)
 		{
-			int _num = array[i];
+			int _num = _ids[i];
 			this.m_ExtensionClipIDList[num++] = (sbyte)_num;
 			string text = string.Format("{0:D3}", _num);
 			AnimationClip animationClip = UnityEngine.Object.Instantiate(Resources.Load("PV/" + text)) as AnimationClip;
