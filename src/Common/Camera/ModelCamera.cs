@@ -111,30 +111,30 @@ public class ModelCamera : PerspectiveCamera
 
 	public void AddLength(float ofs)
 	{
-		float num = this.mLen + ofs;
-		if (num > this.mOriginalLen)
+		float len = this.mLen + ofs;
+		if (len > this.mOriginalLen)
 		{
-			num = this.mOriginalLen;
+			len = this.mOriginalLen;
 		}
-		else if (num < fLengthMin)
+		else if (len < fLengthMin)
 		{
-			num = fLengthMin;
+			len = fLengthMin;
 		}
-		this.mLen = num;
+		this.mLen = len;
 	}
 
 	public void SetLengthOfsSubOriginalLen(float ofs)
 	{
-		float num = this.mOriginalLen - ofs;
-		if (num > this.mOriginalLen)
+		float len = this.mOriginalLen - ofs;
+		if (len > this.mOriginalLen)
 		{
-			num = this.mOriginalLen;
+			len = this.mOriginalLen;
 		}
-		else if (num < fLengthMin)
+		else if (len < fLengthMin)
 		{
-			num = fLengthMin;
+			len = fLengthMin;
 		}
-		this.mLen = num;
+		this.mLen = len;
 	}
 
 	public void StopAddPosition()
@@ -145,8 +145,8 @@ public class ModelCamera : PerspectiveCamera
 
 	public void AddPosition(Vector3 ofs)
 	{
-		float num = this.mLen / this.mOriginalLen;
-		ofs *= num;
+		float lenScale = this.mLen / this.mOriginalLen;
+		ofs *= lenScale;
 		if (this.mbAddPosition)
 		{
 			this.mAddPosTarget += ofs;
@@ -157,12 +157,12 @@ public class ModelCamera : PerspectiveCamera
 		}
 		if (!this.offsetCalcOff)
 		{
-			float num2 = this.mOriginalLen - fLengthMin;
-			float num3 = (this.mLen - fLengthMin) / num2;
-			float num4 = Mathf.Lerp(this.posMaxY, this.mFirstPos.y, num3);
-			if (this.mAddPosTarget.y > num4)
+			float lenRange = this.mOriginalLen - fLengthMin;
+			float zoomRate = (this.mLen - fLengthMin) / lenRange;
+			float maxY = Mathf.Lerp(this.posMaxY, this.mFirstPos.y, zoomRate);
+			if (this.mAddPosTarget.y > maxY)
 			{
-				this.mAddPosTarget.y = num4;
+				this.mAddPosTarget.y = maxY;
 			}
 			else if (this.mAddPosTarget.y < this.posMinY)
 			{
@@ -190,61 +190,59 @@ public class ModelCamera : PerspectiveCamera
 
 	private void _look_pos_ofs()
 	{
-		float num = 0f;
+		float targetRate = 0f;
 		if (this.targetObject != null)
 		{
-			num = this.targetObject.transform.position.x / this.mOriginalLen;
+			targetRate = this.targetObject.transform.position.x / this.mOriginalLen;
 		}
-		float num2 = this.mOriginalLen - this.mLen;
-		float num3 = num * num2;
-		this.mLookPos.x = num3;
-		float num4 = this.mOriginalLen - fLengthMin;
-		float num5 = (this.mLen - fLengthMin) / num4;
-		float num6 = Mathf.Lerp(this.posMinY, this.mFirstPos.y, num5);
-		float num7 = Mathf.Lerp(this.posMaxY, this.mFirstPos.y, num5);
-		if (this.mLookPos.y < num6)
+		float zoomLen = this.mOriginalLen - this.mLen;
+		this.mLookPos.x = targetRate * zoomLen;
+		float lenRange = this.mOriginalLen - fLengthMin;
+		float zoomRate = (this.mLen - fLengthMin) / lenRange;
+		float minY = Mathf.Lerp(this.posMinY, this.mFirstPos.y, zoomRate);
+		float maxY = Mathf.Lerp(this.posMaxY, this.mFirstPos.y, zoomRate);
+		if (this.mLookPos.y < minY)
 		{
-			this.mLookPos.y = num6;
+			this.mLookPos.y = minY;
 		}
-		else if (this.mLookPos.y > num7)
+		else if (this.mLookPos.y > maxY)
 		{
-			float num8 = this.mLookPos.y - num7;
-			if (num8 > 1f)
+			float over = this.mLookPos.y - maxY;
+			if (over > 1f)
 			{
-				num8 *= 0.95f;
-				num7 += num8;
+				over *= 0.95f;
+				maxY += over;
 			}
-			this.mLookPos.y = num7;
+			this.mLookPos.y = maxY;
 		}
 	}
 
 	public void QuakeStart(enCameraQuakeType _type, float _speed, float _power, float time)
 	{
-		Vector3 zero = Vector3.zero;
-		Vector3 vector;
+		Vector3 start = Vector3.zero;
+		Vector3 end;
 		switch (_type)
 		{
 		case enCameraQuakeType.HEIGHT:
-			vector = Vector3.up * _power;
+			end = Vector3.up * _power;
 			break;
 		case enCameraQuakeType.WIDTH:
-			vector = Vector3.right * _power;
+			end = Vector3.right * _power;
 			break;
 		case enCameraQuakeType.RANDOM:
 		{
-			Vector3 vector2 = default(Vector3);
-			float num = UnityEngine.Random.Range(0f, 6.28318548f);
-			vector2 = new Vector3(Mathf.Sin(num), Mathf.Cos(num), 0f);
-			vector = Vector3.Normalize(vector2) * _power;
+			float angle = UnityEngine.Random.Range(0f, 6.28318548f);
+			Vector3 dir = new Vector3(Mathf.Sin(angle), Mathf.Cos(angle), 0f);
+			end = Vector3.Normalize(dir) * _power;
 			break;
 		}
 		default:
 			_type = enCameraQuakeType.WIDTH;
-			vector = Vector3.right;
+			end = Vector3.right;
 			break;
 		}
-		this.mvQuakeStart = zero;
-		this.mvQuakeEnd = vector;
+		this.mvQuakeStart = start;
+		this.mvQuakeEnd = end;
 		this.mvQuakeOfs.x = (this.mvQuakeOfs.y = (this.mvQuakeOfs.z = 0f));
 		this.mQuakeType = _type;
 		this.mQuakeSpeed = _speed;
@@ -268,14 +266,14 @@ public class ModelCamera : PerspectiveCamera
 			break;
 		case enCameraQuakeType.RANDOM:
 		{
-			Vector3 zero = Vector3.zero;
-			float num = UnityEngine.Random.Range(-0.7853982f, 0.7853982f);
-			zero.x = this.mvQuakeEnd.x * -1f;
-			zero.y = this.mvQuakeEnd.y * -1f;
-			float x = zero.x;
-			zero.x = x * Mathf.Cos(num) - zero.y * Mathf.Sin(num);
-			zero.y = x * Mathf.Sin(num) + zero.y * Mathf.Cos(num);
-			this.mvQuakeEnd = Vector3.Normalize(zero) * this.mQuakePower;
+			Vector3 dir = Vector3.zero;
+			float angle = UnityEngine.Random.Range(-0.7853982f, 0.7853982f);
+			dir.x = this.mvQuakeEnd.x * -1f;
+			dir.y = this.mvQuakeEnd.y * -1f;
+			float x = dir.x;
+			dir.x = x * Mathf.Cos(angle) - dir.y * Mathf.Sin(angle);
+			dir.y = x * Mathf.Sin(angle) + dir.y * Mathf.Cos(angle);
+			this.mvQuakeEnd = Vector3.Normalize(dir) * this.mQuakePower;
 			break;
 		}
 		default:
@@ -343,28 +341,28 @@ public class ModelCamera : PerspectiveCamera
 		{
 			this.mreqRotateTimer = 1f;
 		}
-		float num = this.mRotateH;
-		float num2 = this.mRotateV;
-		Quaternion quaternion = Quaternion.AngleAxis(PerspectiveCamera.SafeAngle(num), Vector3.up);
-		Quaternion quaternion2 = Quaternion.AngleAxis(PerspectiveCamera.SafeAngle(num2), Vector3.right);
-		Quaternion quaternion3 = quaternion * quaternion2;
-		Vector3 vector = quaternion3 * Vector3.back * this.mLen;
-		base.transform.position = this.mLookPos + vector;
+		float rotateH = this.mRotateH;
+		float rotateV = this.mRotateV;
+		Quaternion yaw = Quaternion.AngleAxis(PerspectiveCamera.SafeAngle(rotateH), Vector3.up);
+		Quaternion pitch = Quaternion.AngleAxis(PerspectiveCamera.SafeAngle(rotateV), Vector3.right);
+		Quaternion rotation = yaw * pitch;
+		Vector3 offset = rotation * Vector3.back * this.mLen;
+		base.transform.position = this.mLookPos + offset;
 		base.transform.LookAt(this.mLookPos);
 		base.transform.position = base.transform.position + this.mvQuakeOfs;
 		Vector3 position = this.bgCamera.transform.position;
-		float num3 = 1f;
+		float sign = 1f;
 		if (this.revH)
 		{
-			num3 = -1f;
+			sign = -1f;
 		}
-		position.x = this.mBGFirstPos.x + num * 1.5f * -num3;
-		num3 = 1f;
+		position.x = this.mBGFirstPos.x + rotateH * 1.5f * -sign;
+		sign = 1f;
 		if (this.revV)
 		{
-			num3 = -1f;
+			sign = -1f;
 		}
-		position.y = this.mBGFirstPos.y + num2 * num3;
+		position.y = this.mBGFirstPos.y + rotateV * sign;
 		this.bgCamera.transform.position = position + this.mvQuakeOfs;
 	}
 }
