@@ -62,12 +62,12 @@ public class PVCamera : PVCameraBase
 			{
 				for (int i = 0; i < 3; i++)
 				{
-					string path2 = string.Format("DirectionCam{0}", i + 1);
-					GameObject gameObject = UnityEngine.Object.Instantiate(resourceObj.GetBaseObject(ref path2)) as GameObject;
-					AnimationClip animation = gameObject.animation.clip;
-					this.AddAnimationClip(animation, ref this.m_Animation, string.Format("{0:D3}", i + 1), this.MotionLayers[i + 1]);
-					UnityEngine.Object.Destroy(gameObject);
-					gameObject = null;
+					string path = string.Format("DirectionCam{0}", i + 1);
+					GameObject camObj = UnityEngine.Object.Instantiate(resourceObj.GetBaseObject(ref path)) as GameObject;
+					AnimationClip clip = camObj.animation.clip;
+					this.AddAnimationClip(clip, ref this.m_Animation, string.Format("{0:D3}", i + 1), this.MotionLayers[i + 1]);
+					UnityEngine.Object.Destroy(camObj);
+					camObj = null;
 				}
 				this.m_ResReadSeq++;
 				result = true;
@@ -131,15 +131,15 @@ public class PVCamera : PVCameraBase
 
 	protected int MotionCount()
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < iMotionMax; i++)
 		{
 			if (this.m_MotionList[i] >= 0)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	protected void AddAnimationClip(AnimationClip _ac, ref Animation _anime, string _ac_name, int _layer)
@@ -152,10 +152,10 @@ public class PVCamera : PVCameraBase
 	{
 		for (int i = 0; i < iMotionMax; i++)
 		{
-			int num = this.m_MotionList[i];
-			if (num >= 0)
+			int motionNum = this.m_MotionList[i];
+			if (motionNum >= 0)
 			{
-				string clipName = this.GetClipName(num);
+				string clipName = this.GetClipName(motionNum);
 				_anime.RemoveClip(clipName);
 			}
 		}

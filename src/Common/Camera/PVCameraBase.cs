@@ -19,16 +19,16 @@ public class PVCameraBase : MonoBehaviour
 		{
 			for (int i = 0; i < child.childCount; i++)
 			{
-				Transform child2 = child.GetChild(i);
-				child2.gameObject.GetComponent<Camera>().enabled = _enable;
+				Transform camChild = child.GetChild(i);
+				camChild.gameObject.GetComponent<Camera>().enabled = _enable;
 			}
 		}
 		else
 		{
 			for (int i = 0; i < base.transform.childCount; i++)
 			{
-				Transform child3 = base.transform.GetChild(i);
-				child3.gameObject.GetComponent<Camera>().enabled = _enable;
+				Transform camChild = base.transform.GetChild(i);
+				camChild.gameObject.GetComponent<Camera>().enabled = _enable;
 			}
 		}
 	}
@@ -38,8 +38,8 @@ public class PVCameraBase : MonoBehaviour
 		Transform child = base.transform.GetChild(0);
 		if (child.name == AnimPlayerObjName)
 		{
-			Transform child2 = child.GetChild(0);
-			return child2.gameObject.GetComponent<Camera>().enabled;
+			Transform camChild = child.GetChild(0);
+			return camChild.gameObject.GetComponent<Camera>().enabled;
 		}
 		return child.gameObject.GetComponent<Camera>().enabled;
 	}

@@ -49,8 +49,8 @@ public class PVCameraLookAnime : PVFixCamera
 				sbyte[] extensionClipIDList = this.m_ExtensionClipIDList;
 				for (int i = 0; i < extensionClipIDList.Length; i++)
 				{
-					int num = extensionClipIDList[i];
-					string clipName = string.Format("{0:D3}", num);
+					int clipID = extensionClipIDList[i];
+					string clipName = string.Format("{0:D3}", clipID);
 					this.m_Animation.RemoveClip(clipName);
 				}
 				this.m_ExtensionClipIDList = null;
@@ -132,14 +132,14 @@ public class PVCameraLookAnime : PVFixCamera
 	public void LoadExtensionAnimations(int[] _ids)
 	{
 		this.m_ExtensionClipIDList = new sbyte[_ids.Length];
-		int num = 0;
+		int clipIndex = 0;
 		for (int i = 0; i < _ids.Length; i++)
 		{
-			int _num = _ids[i];
-			this.m_ExtensionClipIDList[num++] = (sbyte)_num;
-			string text = string.Format("{0:D3}", _num);
-			AnimationClip animationClip = UnityEngine.Object.Instantiate(Resources.Load("PV/" + text)) as AnimationClip;
-			this.m_Animation.AddClip(animationClip, text);
+			int id = _ids[i];
+			this.m_ExtensionClipIDList[clipIndex++] = (sbyte)id;
+			string clipName = string.Format("{0:D3}", id);
+			AnimationClip animationClip = UnityEngine.Object.Instantiate(Resources.Load("PV/" + clipName)) as AnimationClip;
+			this.m_Animation.AddClip(animationClip, clipName);
 		}
 	}
 

@@ -31,11 +31,11 @@ public class PerspectiveCamera : MonoBehaviour
 		{
 			this.m_bInit = true;
 			this.Initalize();
-			UICamera component = this.bgCamera.GetComponent<UICamera>();
-			if (component != null)
+			UICamera uiCamera = this.bgCamera.GetComponent<UICamera>();
+			if (uiCamera != null)
 			{
-				Camera component2 = base.GetComponent<Camera>();
-				component2.fieldOfView = this.mBaseFOV / component.GetCameraSizeRatio();
+				Camera cam = base.GetComponent<Camera>();
+				cam.fieldOfView = this.mBaseFOV / uiCamera.GetCameraSizeRatio();
 			}
 		}
 	}
