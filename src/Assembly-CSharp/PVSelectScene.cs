@@ -99,11 +99,11 @@ public class PVSelectScene : BaseScene
 		int j = 0;
 		while (j < this.m_ResourceBGNum)
 		{
-			GameObject resGameObj2 = this.m_ResourceGameObjsBG[j];
-			if (!(resGameObj2 == null))
+			GameObject bgGameObj = this.m_ResourceGameObjsBG[j];
+			if (!(bgGameObj == null))
 			{
 				this.m_ResourceGameObjsBG[j] = null;
-				ResourceMan.Instance.DestroyAssetBundle(ref resGameObj2);
+				ResourceMan.Instance.DestroyAssetBundle(ref bgGameObj);
 			}
 			j++;
 		}
@@ -125,32 +125,32 @@ public class PVSelectScene : BaseScene
 
 	public int GetBGListNo(int _id)
 	{
-		ArrayList arrayList = this.m_Controller.BGArray;
-		if (arrayList == null)
+		ArrayList bgList = this.m_Controller.BGArray;
+		if (bgList == null)
 		{
-			arrayList = this.HaveBackground3D();
+			bgList = this.HaveBackground3D();
 		}
-		else if (arrayList.Count <= 0)
+		else if (bgList.Count <= 0)
 		{
-			arrayList = this.HaveBackground3D();
+			bgList = this.HaveBackground3D();
 		}
 		int result = -1;
-		this.FindPurchaseData(arrayList, _id, ref result);
+		this.FindPurchaseData(bgList, _id, ref result);
 		return result;
 	}
 
 	public ResourceObj BGResource(int _id)
 	{
-		int bGListNo = this.GetBGListNo(_id);
-		GameObject resObjGameObj = this.m_ResourceGameObjsBG[bGListNo];
+		int bgListNo = this.GetBGListNo(_id);
+		GameObject resObjGameObj = this.m_ResourceGameObjsBG[bgListNo];
 		return ResourceMan.Resource(ref resObjGameObj);
 	}
 
 	public bool IsBGResource(int _id)
 	{
 		bool result = false;
-		int bGListNo = this.GetBGListNo(_id);
-		if (bGListNo != -1 && this.m_ResourceGameObjsBG[bGListNo] != null && ResourceMan.Resource(this.m_ResourceGameObjsBG[bGListNo]).Result == ResourceObj.ResultType.OK)
+		int bgListNo = this.GetBGListNo(_id);
+		if (bgListNo != -1 && this.m_ResourceGameObjsBG[bgListNo] != null && ResourceMan.Resource(this.m_ResourceGameObjsBG[bgListNo]).Result == ResourceObj.ResultType.OK)
 		{
 			result = true;
 		}
@@ -159,68 +159,68 @@ public class PVSelectScene : BaseScene
 
 	public void LoadBGResource(int _id)
 	{
-		int bGListNo = this.GetBGListNo(_id);
-		if (bGListNo != -1 && this.m_ResourceGameObjsBG[bGListNo] == null)
+		int bgListNo = this.GetBGListNo(_id);
+		if (bgListNo != -1 && this.m_ResourceGameObjsBG[bgListNo] == null)
 		{
 			string name = string.Format("{0}{1:D2}{2}", "PVSBG", _id, ResourceMan.VersionName(this.m_BuildType));
-			this.m_ResourceGameObjsBG[bGListNo] = ResourceMan.Instance.ReadAssetBundle(ref name);
+			this.m_ResourceGameObjsBG[bgListNo] = ResourceMan.Instance.ReadAssetBundle(ref name);
 		}
 	}
 
 	protected bool ResourceLoad()
 	{
-		int num = 1;
-		num++;
+		int extraCount = 1;
+		extraCount++;
 		if (this.HaveBackground3D().Count >= 2)
 		{
-			num++;
+			extraCount++;
 		}
-		int num2 = 0;
+		int readyCount = 0;
 		if (!this.m_ResourceLoad)
 		{
 			this.SetBGMResource(BGMRes_Type.BGM_Menu);
-			int num3 = 0;
+			int resIndex = 0;
 			string name = string.Format("{0}{1}", PVSelectScene.ResourceType.COO2D.ToString(), ResourceMan.VersionName());
-			this.m_ResourceGameObjs[num3++] = ResourceMan.Instance.ReadAssetBundle(ref name);
+			this.m_ResourceGameObjs[resIndex++] = ResourceMan.Instance.ReadAssetBundle(ref name);
 			name = string.Format("{0}{1}", PVSelectScene.ResourceType.PVSTT.ToString(), ResourceMan.VersionName(this.m_BuildType));
-			this.m_ResourceGameObjs[num3++] = ResourceMan.Instance.ReadAssetBundle(ref name);
-			ArrayList arrayList = this.HaveBackground3D();
-			this.m_ResourceBGNum = arrayList.Count;
+			this.m_ResourceGameObjs[resIndex++] = ResourceMan.Instance.ReadAssetBundle(ref name);
+			ArrayList bgList = this.HaveBackground3D();
+			this.m_ResourceBGNum = bgList.Count;
 			this.m_ResourceGameObjsBG = new GameObject[this.m_ResourceBGNum];
 			int selectPVStg = CoreData.Instance.GetSelectPVStg(GameData.Instance.PlayCharacter);
-			int num4 = -1;
-			this.FindPurchaseData(arrayList, selectPVStg, ref num4);
-			if (selectPVStg <= 0 || num4 < 0)
+			int bgListNo = -1;
+			this.FindPurchaseData(bgList, selectPVStg, ref bgListNo);
+			if (selectPVStg <= 0 || bgListNo < 0)
 			{
-				if (arrayList.Count >= 1)
+				if (bgList.Count >= 1)
 				{
-					AcPurchaseData.InPurchaseData inPurchaseData = (AcPurchaseData.InPurchaseData)arrayList[0];
-					selectPVStg = inPurchaseData.ID;
+					AcPurchaseData.InPurchaseData firstBG = (AcPurchaseData.InPurchaseData)bgList[0];
+					selectPVStg = firstBG.ID;
 				}
 			}
-			num4 = -1;
-			AcPurchaseData.InPurchaseData inPurchaseData2 = this.FindPurchaseData(arrayList, selectPVStg, ref num4);
-			if (num4 >= 0)
+			bgListNo = -1;
+			AcPurchaseData.InPurchaseData selectBG = this.FindPurchaseData(bgList, selectPVStg, ref bgListNo);
+			if (bgListNo >= 0)
 			{
-				string name2 = string.Format("{0}{1:D2}{2}", "PVSBG", inPurchaseData2.ID, ResourceMan.VersionName(this.m_BuildType));
-				this.m_ResourceGameObjsBG[num4] = ResourceMan.Instance.ReadAssetBundle(ref name2);
+				string bgName = string.Format("{0}{1:D2}{2}", "PVSBG", selectBG.ID, ResourceMan.VersionName(this.m_BuildType));
+				this.m_ResourceGameObjsBG[bgListNo] = ResourceMan.Instance.ReadAssetBundle(ref bgName);
 			}
-			if (arrayList.Count >= 2)
+			if (bgList.Count >= 2)
 			{
-				foreach (AcPurchaseData.InPurchaseData inPurchaseData3 in arrayList)
+				foreach (AcPurchaseData.InPurchaseData bg in bgList)
 				{
-					if (selectPVStg != inPurchaseData3.ID)
+					if (selectPVStg != bg.ID)
 					{
-						selectPVStg = inPurchaseData3.ID;
+						selectPVStg = bg.ID;
 						break;
 					}
 				}
-				num4 = -1;
-				AcPurchaseData.InPurchaseData inPurchaseData4 = this.FindPurchaseData(arrayList, selectPVStg, ref num4);
-				if (num4 >= 0)
+				bgListNo = -1;
+				AcPurchaseData.InPurchaseData nextBG = this.FindPurchaseData(bgList, selectPVStg, ref bgListNo);
+				if (bgListNo >= 0)
 				{
-					string name3 = string.Format("{0}{1:D2}{2}", "PVSBG", inPurchaseData4.ID, ResourceMan.VersionName(this.m_BuildType));
-					this.m_ResourceGameObjsBG[num4] = ResourceMan.Instance.ReadAssetBundle(ref name3);
+					string bgName = string.Format("{0}{1:D2}{2}", "PVSBG", nextBG.ID, ResourceMan.VersionName(this.m_BuildType));
+					this.m_ResourceGameObjsBG[bgListNo] = ResourceMan.Instance.ReadAssetBundle(ref bgName);
 				}
 			}
 			this.SetBGM(BGM_Type.Menu, false);
@@ -239,21 +239,21 @@ public class PVSelectScene : BaseScene
 		{
 			if (ResourceMan.Resource(resObjGameObj).Result == ResourceObj.ResultType.OK)
 			{
-				num2++;
+				readyCount++;
 			}
 		}
 		for (int i = 0; i < this.m_ResourceGameObjsBG.Length; i++)
 		{
 			if (this.m_ResourceGameObjsBG[i] != null && ResourceMan.Resource(this.m_ResourceGameObjsBG[i]).Result == ResourceObj.ResultType.OK)
 			{
-				num2++;
+				readyCount++;
 			}
 		}
 		if (this.m_Actor.GetComponent<WA2Actress>().IsReady)
 		{
-			num2++;
+			readyCount++;
 		}
-		if (num2 != Enum.GetNames(typeof(PVSelectScene.ResourceType)).Length + num)
+		if (readyCount != Enum.GetNames(typeof(PVSelectScene.ResourceType)).Length + extraCount)
 		{
 			return false;
 		}
@@ -352,24 +352,24 @@ public class PVSelectScene : BaseScene
 
 	private void ShowTutorialImg(bool _show)
 	{
-		TouchSprite component = this.m_TutorialImgObj.GetComponent<TouchSprite>();
-		component.DrawCtrl(_show);
-		component.IsTouch = _show;
+		TouchSprite tutorialImg = this.m_TutorialImgObj.GetComponent<TouchSprite>();
+		tutorialImg.DrawCtrl(_show);
+		tutorialImg.IsTouch = _show;
 	}
 
 	private void SetTouchCtrl(bool _enable)
 	{
 		if (this.m_BackBtn != null)
 		{
-			ButtonSprite component = this.m_BackBtn.GetComponent<ButtonSprite>();
-			if (component.m_btnState != ButtonSprite.ButtonState.Disable)
+			ButtonSprite backButton = this.m_BackBtn.GetComponent<ButtonSprite>();
+			if (backButton.m_btnState != ButtonSprite.ButtonState.Disable)
 			{
-				component.IsTouch = _enable;
+				backButton.IsTouch = _enable;
 			}
 		}
 		this.m_CamManualBtn.IsTouch = _enable;
-		ButtonSprite component2 = this.m_CamAutoBtn.GetComponent<ButtonSprite>();
-		if (component2.m_btnState != ButtonSprite.ButtonState.Disable)
+		ButtonSprite autoButton = this.m_CamAutoBtn.GetComponent<ButtonSprite>();
+		if (autoButton.m_btnState != ButtonSprite.ButtonState.Disable)
 		{
 			this.m_CamAutoBtn.IsTouch = _enable;
 		}
@@ -627,17 +627,17 @@ public class PVSelectScene : BaseScene
 
 	public ArrayList GetHeadAccessoriesTarget(WA2Data.CharacterType chara_type, ArrayList id_list)
 	{
-		ArrayList arrayList = new ArrayList();
+		ArrayList targetList = new ArrayList();
 		AcHeadAccessory component = base.GetComponent<AcHeadAccessory>();
-		ArrayList arrayList2 = component.ProductList(chara_type);
+		ArrayList productList = component.ProductList(chara_type);
 		foreach (int _id in id_list)
 		{
-			int num = AcPurchaseData.FindItem(_id, ref arrayList2);
-			if (num != -1)
+			int index = AcPurchaseData.FindItem(_id, ref productList);
+			if (index != -1)
 			{
-				arrayList.Add(arrayList2[num]);
+				targetList.Add(productList[index]);
 			}
 		}
-		return arrayList;
+		return targetList;
 	}
 }
