@@ -296,10 +296,7 @@ public class PVSelectScene : BaseScene
 			if (BaseScene.IsApplicationExit())
 			{
 				this.m_PreMode = this.m_Mode;
-				DlgMan.Open(DialogType.YesNo, string.Concat(new string[]
-				{
-					BaseScene.MSGApplicationExit
-				}));
+				DlgMan.Open(DialogType.YesNo, BaseScene.MSGApplicationExit);
 				this.IsActiveTouch = false;
 				this.m_Mode = PVSelectScene.SceneMode.ApplicationExitDialog;
 				return;
@@ -332,10 +329,7 @@ public class PVSelectScene : BaseScene
 			if (BaseScene.IsApplicationExit())
 			{
 				this.m_PreMode = this.m_Mode;
-				DlgMan.Open(DialogType.YesNo, string.Concat(new string[]
-				{
-					BaseScene.MSGApplicationExit
-				}));
+				DlgMan.Open(DialogType.YesNo, BaseScene.MSGApplicationExit);
 				this.IsActiveTouch = false;
 				this.m_Mode = PVSelectScene.SceneMode.ApplicationExitDialog;
 				return;
@@ -378,8 +372,7 @@ public class PVSelectScene : BaseScene
 
 	public override void CallCompleteFadeOut()
 	{
-		PVSelectScene.SceneMode mode = this.m_Mode;
-		if (mode != PVSelectScene.SceneMode.ShiftingNextScene)
+		if (this.m_Mode != PVSelectScene.SceneMode.ShiftingNextScene)
 		{
 			return;
 		}
