@@ -130,7 +130,7 @@ public class EventManager
         }
 
         // リストを生成する
-        bool photoFound = false;
+        bool listenerFound = false;
         List<IEventListener> l = mRegistry[inType.Ident];
 
         foreach (IEventListener listener in l)
@@ -139,12 +139,12 @@ public class EventManager
             {
             	// 知っていたので消して、フラグを立てる
                 l.Remove(listener);
-                photoFound = true;
+                listenerFound = true;
                 break;
             }
         }
 
-        return photoFound;
+        return listenerFound;
     }
 
     /// <summary>
