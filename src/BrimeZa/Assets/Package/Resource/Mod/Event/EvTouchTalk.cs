@@ -176,9 +176,9 @@ public class EvTouchTalk : MonoBehaviour {
             byte emo_mouth	= _data[cpos];
 			cpos++;
 			
-			_item.m_Emotions[cnt].m_VoiceNum = (int)voice;
-			_item.m_Emotions[cnt].m_Eye		 = (int)emo_eye;
-			_item.m_Emotions[cnt].m_Mouth	 = (int)emo_mouth;
+			_item.m_Emotions[cnt].m_VoiceNum = voice;
+			_item.m_Emotions[cnt].m_Eye		 = emo_eye;
+			_item.m_Emotions[cnt].m_Mouth	 = emo_mouth;
 		}
 		
 		// メッセージ
@@ -209,7 +209,7 @@ public class EvTouchTalk : MonoBehaviour {
 		byte table_ver = _data[cpos];
 		cpos++;
 		
-		m_TotalItemCount = (short)BitConverter.ToInt16(_data, cpos);
+		m_TotalItemCount = BitConverter.ToInt16(_data, cpos);
 		cpos += 2;
 		
 		// 各アイテム取得

@@ -104,7 +104,7 @@ public class EvTouchTalkCombo : MonoBehaviour {
 	{
 		int cpos = 2;
 		
-		m_TotalItemCount = (short)BitConverter.ToInt16(_data, cpos);
+		m_TotalItemCount = BitConverter.ToInt16(_data, cpos);
 		cpos += 2;
 		
 		// 各アイテム取得
