@@ -3,8 +3,8 @@ using System.Collections;
 
 public class EvTalks : MonoBehaviour
 {
-    protected GameObject[] m_ResourceGameObjs = new GameObject[2];
-    protected string[] m_ResourceName = new string[2];
+    protected GameObject[] m_ResourceGameObjs = new GameObject[iResSize];
+    protected string[] m_ResourceName = new string[iResSize];
     private const int iResSize = 2;
 		private int m_VoiceResHandle;
 		protected short m_TotalItemCount;
