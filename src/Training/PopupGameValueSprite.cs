@@ -164,7 +164,6 @@ public class PopupGameValueSprite : TouchSprite
 								 {864, 928, 160, 48}
 		};
 		
-		int i = pos[ uvNo, no ];
-		return i;
+		return pos[ uvNo, no ];
 	}
 }
