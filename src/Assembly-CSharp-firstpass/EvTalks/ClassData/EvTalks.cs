@@ -134,11 +134,11 @@ public class EvTalks : MonoBehaviour
         _item.m_WP = wpVal;
         _item.m_Favorability = fcVal;
 
-        ushort num = System.BitConverter.ToUInt16(_data, localofs);
+        ushort voiceNum = System.BitConverter.ToUInt16(_data, localofs);
         localofs += 2;
         byte e = _data[localofs++];
         byte m = _data[localofs++];
-        _item.m_VoiceNum = num;
+        _item.m_VoiceNum = voiceNum;
         _item.m_Eye = e;
         _item.m_Mouth = m;
 

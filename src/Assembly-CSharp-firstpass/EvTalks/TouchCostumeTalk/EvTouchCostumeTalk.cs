@@ -175,11 +175,11 @@ public class EvTouchCostumeTalk : MonoBehaviour
         for (int j = 0; j < System.Enum.GetValues(typeof(EvTouchTalk.EvTouchTalkEmotionType)).Length; ++j)
         {
 
-            ushort num = System.BitConverter.ToUInt16(_data, localofs);
+            ushort voiceNum = System.BitConverter.ToUInt16(_data, localofs);
             localofs += 2;
             byte e = _data[localofs++];
             byte m = _data[localofs++];
-            _item.m_Emotions[j].m_VoiceNum = num;
+            _item.m_Emotions[j].m_VoiceNum = voiceNum;
             _item.m_Emotions[j].m_Eye = e;
             _item.m_Emotions[j].m_Mouth = m;
         }
