@@ -29,8 +29,7 @@ namespace thisGame
 		
 		public static int HashName(string identStr)
 		{
-			string a = identStr.ToLower();
-			return a.GetHashCode();
+			return identStr.ToLower().GetHashCode();
 		}
 		
 		
