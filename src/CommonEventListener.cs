@@ -30,8 +30,8 @@ public class CommonEventListener : IEventListener
         else
         if(_event.GetEventType().Ident == EventMultiTouchCtrl.eventType.Ident)
         {
-            EventMultiTouchCtrl evCMNBTN = (EventMultiTouchCtrl)_event;
-            m_Scene.TouchControl(evCMNBTN);
+            EventMultiTouchCtrl evTouch = (EventMultiTouchCtrl)_event;
+            m_Scene.TouchControl(evTouch);
             return true;
         }
         return false;
