@@ -46,7 +46,7 @@ public class EvTouchTalk : MonoBehaviour {
             string resname = string.Format("{0}{1}{2}", ResName, EventChType.ToString().Substring(0,1), ResourceMan.VersionName());
             m_ResourceGameObjs[index++] = ResourceMan.Instance.ReadAssetBundle( ref resname );
         }
-        ResourceObj resource = ResourceMan.Resource(m_ResourceGameObjs[1]);
+        ResourceObj resource = ResourceMan.Resource(m_ResourceGameObjs[(int)ResourceType.EVTKBV]);
         m_VoiceResHandle = ResourceMan.Instance.AddVoiceResInfo( 1, 108, 108, resource );
 	}
 
@@ -81,7 +81,7 @@ public class EvTouchTalk : MonoBehaviour {
             }
             if (count == Enum.GetValues(typeof(ResourceType)).Length) {
                 IsReady = true;
-                ResourceObj res = ResourceMan.Resource(m_ResourceGameObjs[0]);
+                ResourceObj res = ResourceMan.Resource(m_ResourceGameObjs[(int)ResourceType.EVTKBD]);
                 string file_name = "EvTouchTalk";
                 TextAsset ta = res.GetTextAsset(ref file_name);
                 byte[] data = ta.bytes;

@@ -28,7 +28,7 @@ public class EvTouchTalkCombo : MonoBehaviour {
             string resname = string.Format("{0}{1}{2}", ResName, EvTouchTalk.EventChType.ToString().Substring(0, 1), ResourceMan.VersionName());
             m_ResourceGameObjs[index++] = ResourceMan.Instance.ReadAssetBundle(ref resname);
         }
-        ResourceObj resource = ResourceMan.Resource(m_ResourceGameObjs[1]);
+        ResourceObj resource = ResourceMan.Resource(m_ResourceGameObjs[(int)ResourceType.EVTKCV]);
         m_VoiceResHandle = ResourceMan.Instance.AddVoiceResInfo( 201, 245, 45, resource );
 	}
 
@@ -67,7 +67,7 @@ public class EvTouchTalkCombo : MonoBehaviour {
             if (count == Enum.GetValues(typeof(ResourceType)).Length)
             {
                 IsReady = true;
-                ResourceObj res = ResourceMan.Resource(m_ResourceGameObjs[0]);
+                ResourceObj res = ResourceMan.Resource(m_ResourceGameObjs[(int)ResourceType.EVTKCD]);
                 string file_name = "EvTouchTalkCombo";
                 TextAsset ta = res.GetTextAsset(ref file_name);
                 byte[] data = ta.bytes;
