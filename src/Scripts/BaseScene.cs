@@ -543,7 +543,7 @@ public class BaseScene : MonoBehaviour {
 				BeginTouchCheckTouch( touch );
 
 				if(pointerSpriteMan != null && pointerSprite != null && transform2D != null) {
-					//динамически инстанцируем
+					//動的にインスタンス化
 					DrawPointerSprite( touch.position );
 				}
 			}
@@ -599,7 +599,7 @@ public class BaseScene : MonoBehaviour {
 
 	private void TouchCheckMouse () {
 		if ( Input.GetMouseButtonDown( 0 ) && pointerSpriteMan != null && pointerSprite != null && transform2D != null ) { 
-			//динамически инстанцируем
+			//動的にインスタンス化
 			DrawPointerSprite( Input.mousePosition );
 		}
 
