@@ -14,20 +14,20 @@ public class IllustScene : BaseScene
 		this.mGameData = GameData.Instance;
 		this.m_EventListener = base.gameObject.AddComponent<IllustEventListener>();
 		this.m_EventListener.SetScene(this);
-		EventManager instance = EventManager.Instance;
-		instance.AddListener(this.m_EventListener, EventFadeInEnd.eventType);
-		instance.AddListener(this.m_EventListener, EventFadeOutEnd.eventType);
-		instance.AddListener(this.m_EventListener, EventCommonButton.eventType);
-		instance.AddListener(this.m_EventListener, EventMultiTouchCtrl.eventType);
-		instance.AddListener(this.m_EventListener, EventThumbnailButton.eventType);
+		EventManager eventManager = EventManager.Instance;
+		eventManager.AddListener(this.m_EventListener, EventFadeInEnd.eventType);
+		eventManager.AddListener(this.m_EventListener, EventFadeOutEnd.eventType);
+		eventManager.AddListener(this.m_EventListener, EventCommonButton.eventType);
+		eventManager.AddListener(this.m_EventListener, EventMultiTouchCtrl.eventType);
+		eventManager.AddListener(this.m_EventListener, EventThumbnailButton.eventType);
 		this.m_BGMNo = BGM_Type.Menu;
 		this.SetBGMResource(BGMRes_Type.BGM_Menu);
 		this.SetBGM(this.m_BGMNo, true);
-		int num = 0;
-		foreach (string str in Enum.GetNames(typeof(IllustScene.ResourceType)))
+		int count = 0;
+		foreach (string name in Enum.GetNames(typeof(IllustScene.ResourceType)))
 		{
-			string str2 = string.Format("{0}{1}", str, ResourceMan.VersionName(this.m_BuildType));
-			this.m_ResourceGameObjs[num++] = ResourceMan.Instance.ReadAssetBundle(ref str2);
+			string resourceName = string.Format("{0}{1}", name, ResourceMan.VersionName(this.m_BuildType));
+			this.m_ResourceGameObjs[count++] = ResourceMan.Instance.ReadAssetBundle(ref resourceName);
 		}
 		for (int i = 0; i < this.m_IsLoadIllustResources.Length; i++)
 		{
@@ -49,22 +49,22 @@ public class IllustScene : BaseScene
 		this.m_SpriteManView3.material.mainTexture = null;
 		for (int i = 0; i < this.m_IllustResourceGameObjs.Length; i++)
 		{
-			GameObject gameObject = this.m_IllustResourceGameObjs[i];
-			if (!(gameObject == null))
+			GameObject goRes = this.m_IllustResourceGameObjs[i];
+			if (!(goRes == null))
 			{
 				this.m_IllustResourceGameObjs[i] = null;
-				ResourceMan.Instance.DestroyAssetBundle(ref gameObject);
+				ResourceMan.Instance.DestroyAssetBundle(ref goRes);
 			}
 		}
 		this.m_IllustResourceGameObjs = null;
 		this.m_IsLoadIllustResources = null;
 		for (int j = 0; j < this.m_ResourceGameObjs.Length; j++)
 		{
-			GameObject gameObject2 = this.m_ResourceGameObjs[j];
-			if (!(gameObject2 == null))
+			GameObject goRes = this.m_ResourceGameObjs[j];
+			if (!(goRes == null))
 			{
 				this.m_ResourceGameObjs[j] = null;
-				ResourceMan.Instance.DestroyAssetBundle(ref gameObject2);
+				ResourceMan.Instance.DestroyAssetBundle(ref goRes);
 			}
 		}
 		this.m_ResourceGameObjs = null;
@@ -72,27 +72,27 @@ public class IllustScene : BaseScene
 
 	public ResourceObj MenuResource(IllustScene.ResourceType _type)
 	{
-		GameObject gameObject = this.m_ResourceGameObjs[(int)_type];
-		return ResourceMan.Resource(ref gameObject);
+		GameObject goRes = this.m_ResourceGameObjs[(int)_type];
+		return ResourceMan.Resource(ref goRes);
 	}
 
 	public ResourceObj IllustResource(IllustScene.IllustResourceType _type)
 	{
-		GameObject gameObject = this.m_IllustResourceGameObjs[(int)_type];
-		return ResourceMan.Resource(ref gameObject);
+		GameObject goRes = this.m_IllustResourceGameObjs[(int)_type];
+		return ResourceMan.Resource(ref goRes);
 	}
 
 	protected bool ResourceLoad()
 	{
-		int num = 0;
+		int count = 0;
 		foreach (GameObject obj in this.m_ResourceGameObjs)
 		{
 			if (ResourceMan.Resource(obj).Result == ResourceObj.ResultType.OK)
 			{
-				num++;
+				count++;
 			}
 		}
-		if (num == Enum.GetNames(typeof(IllustScene.ResourceType)).Length)
+		if (count == Enum.GetNames(typeof(IllustScene.ResourceType)).Length)
 		{
 			ResourceObj resourceObj = this.MenuResource(IllustScene.ResourceType.ILLIL);
 			GameObject gameObject = GameObject.Find("Menu");
@@ -114,22 +114,22 @@ public class IllustScene : BaseScene
 			this.m_SpriteManViews[0] = this.m_SpriteManView1;
 			this.m_SpriteManViews[1] = this.m_SpriteManView2;
 			this.m_SpriteManViews[2] = this.m_SpriteManView3;
-			string name = "2D_01A_illustration_menu";
-			Texture texture = resourceObj.GetTexture(ref name);
-			this.m_SpriteManMenu.material.SetTexture("_MainTex", texture);
-			this.m_SpriteManFrame.material.SetTexture("_MainTex", texture);
-			string name2 = "2D_01A_illustration_thumbnail";
-			Texture texture2 = resourceObj.GetTexture(ref name2);
-			this.m_SpriteManThumb.material.SetTexture("_MainTex", texture2);
-			string name3 = "2D_01A_window_0";
-			Texture texture3 = resourceObj.GetTexture(ref name3);
-			this.m_SpriteManWindow.material.SetTexture("_MainTex", texture3);
+			string menuName = "2D_01A_illustration_menu";
+			Texture texMenu = resourceObj.GetTexture(ref menuName);
+			this.m_SpriteManMenu.material.SetTexture("_MainTex", texMenu);
+			this.m_SpriteManFrame.material.SetTexture("_MainTex", texMenu);
+			string thumbName = "2D_01A_illustration_thumbnail";
+			Texture texThumb = resourceObj.GetTexture(ref thumbName);
+			this.m_SpriteManThumb.material.SetTexture("_MainTex", texThumb);
+			string windowName = "2D_01A_window_0";
+			Texture texWindow = resourceObj.GetTexture(ref windowName);
+			this.m_SpriteManWindow.material.SetTexture("_MainTex", texWindow);
 			this.m_RootSpriteFrame.SetStart();
 			this.m_RootSpriteMenu.SetStart();
 			this.m_RootSpriteWindow.SetStart();
-			string name4 = "2D_01A_mode_bg_0";
-			Texture texture4 = resourceObj.GetTexture(ref name4);
-			this.m_SpriteManBG.material.SetTexture("_MainTex", texture4);
+			string bgName = "2D_01A_mode_bg_0";
+			Texture texBG = resourceObj.GetTexture(ref bgName);
+			this.m_SpriteManBG.material.SetTexture("_MainTex", texBG);
 			this.m_RootSpriteBG.SetStart();
 			this.m_iShowIllustNums = GameData.Instance.ViewableIllust;
 			this.m_iLoadAssetNums = this.m_iShowIllustNums / this.m_ListViewNum;
@@ -156,12 +156,12 @@ public class IllustScene : BaseScene
 
 	private void StartLoadIllustResource()
 	{
-		int num = 0;
-		foreach (string str in Enum.GetNames(typeof(IllustScene.IllustResourceType)))
+		int count = 0;
+		foreach (string name in Enum.GetNames(typeof(IllustScene.IllustResourceType)))
 		{
-			string str2 = string.Format("{0}{1}", str, ResourceMan.VersionName(this.m_BuildType));
-			this.m_IllustResourceGameObjs[num++] = ResourceMan.Instance.ReadAssetBundle(ref str2);
-			if (num >= this.m_iLoadAssetNums)
+			string resourceName = string.Format("{0}{1}", name, ResourceMan.VersionName(this.m_BuildType));
+			this.m_IllustResourceGameObjs[count++] = ResourceMan.Instance.ReadAssetBundle(ref resourceName);
+			if (count >= this.m_iLoadAssetNums)
 			{
 				break;
 			}
@@ -170,19 +170,19 @@ public class IllustScene : BaseScene
 
 	private bool IllustResourceLoad()
 	{
-		int num = 0;
-		foreach (GameObject gameObject in this.m_IllustResourceGameObjs)
+		int count = 0;
+		foreach (GameObject goRes in this.m_IllustResourceGameObjs)
 		{
-			if (!(gameObject == null))
+			if (!(goRes == null))
 			{
-				if (ResourceMan.Resource(gameObject).Result == ResourceObj.ResultType.OK)
+				if (ResourceMan.Resource(goRes).Result == ResourceObj.ResultType.OK)
 				{
-					this.m_IsLoadIllustResources[num] = true;
-					num++;
+					this.m_IsLoadIllustResources[count] = true;
+					count++;
 				}
 			}
 		}
-		return num == this.m_iLoadAssetNums;
+		return count == this.m_iLoadAssetNums;
 	}
 
 	private void StartLoadIllustResource(int no)
@@ -193,9 +193,9 @@ public class IllustScene : BaseScene
 		}
 		if (!this.m_IsLoadIllustResources[no])
 		{
-			string str = ((IllustScene.IllustResourceType)no).ToString();
-			string str2 = string.Format("{0}{1}", str, ResourceMan.VersionName(this.m_BuildType));
-			this.m_IllustResourceGameObjs[no] = ResourceMan.Instance.ReadAssetBundle(ref str2);
+			string name = ((IllustScene.IllustResourceType)no).ToString();
+			string resourceName = string.Format("{0}{1}", name, ResourceMan.VersionName(this.m_BuildType));
+			this.m_IllustResourceGameObjs[no] = ResourceMan.Instance.ReadAssetBundle(ref resourceName);
 		}
 	}
 
@@ -223,15 +223,15 @@ public class IllustScene : BaseScene
 
 	private int GetLoadedIllustResourceNum()
 	{
-		int num = 0;
-		foreach (bool flag in this.m_IsLoadIllustResources)
+		int count = 0;
+		foreach (bool isLoaded in this.m_IsLoadIllustResources)
 		{
-			if (flag)
+			if (isLoaded)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public override void SelfUpdate()
@@ -322,9 +322,9 @@ public class IllustScene : BaseScene
 						this.HideIllustView();
 						this.ShowIllustView(false);
 						this.m_IsLoadingIllustResource = false;
-						TouchSprite sprite = this.m_RootSpriteWindow.GetSprite("btn_back");
-						ButtonSprite component = sprite.gameObject.GetComponent<ButtonSprite>();
-						component.ButtonCTRL(true);
+						TouchSprite backSprite = this.m_RootSpriteWindow.GetSprite("btn_back");
+						ButtonSprite backButton = backSprite.gameObject.GetComponent<ButtonSprite>();
+						backButton.ButtonCTRL(true);
 						this.m_Mode = IllustScene.IllustSceneMode.IllustList;
 						this.IsActiveTouch = true;
 					}
@@ -334,9 +334,9 @@ public class IllustScene : BaseScene
 			{
 				this.m_MsgText.Text = IllustScene.MSGIllustTitle;
 				this.m_MsgText.Hide(false);
-				TouchSprite sprite2 = this.m_RootSpriteWindow.GetSprite("btn_back");
-				ButtonSprite component2 = sprite2.gameObject.GetComponent<ButtonSprite>();
-				component2.ButtonCTRL(true);
+				TouchSprite backSprite = this.m_RootSpriteWindow.GetSprite("btn_back");
+				ButtonSprite backButton = backSprite.gameObject.GetComponent<ButtonSprite>();
+				backButton.ButtonCTRL(true);
 				this.m_Mode = IllustScene.IllustSceneMode.IllustList;
 				this.IsActiveTouch = true;
 			}
@@ -372,7 +372,7 @@ public class IllustScene : BaseScene
 
 	private void UpdatePageNoSprite()
 	{
-		int[,] array = new int[,]
+		int[,] pageNumRect = new int[,]
 		{
 			{
 				160,
@@ -394,7 +394,7 @@ public class IllustScene : BaseScene
 			}
 		};
 		TouchSprite sprite = this.m_RootSpriteFrame.GetSprite("page_line").GetSprite("page_num");
-		sprite.ChangeUV(array[this.m_PageNo, 0], array[this.m_PageNo, 1], array[this.m_PageNo, 2], array[this.m_PageNo, 3]);
+		sprite.ChangeUV(pageNumRect[this.m_PageNo, 0], pageNumRect[this.m_PageNo, 1], pageNumRect[this.m_PageNo, 2], pageNumRect[this.m_PageNo, 3]);
 	}
 
 	private void UpdatePageSprite()
@@ -409,10 +409,10 @@ public class IllustScene : BaseScene
 			Vector3 localScale = this.m_ArrowLeft.transform.localScale;
 			if (this.m_ArrowZooming1)
 			{
-				Vector2 vector = this.m_ArrowZoomSize1 - this.m_ArrowZoomSize2;
-				vector = this.m_ArrowZoomSize2 + vector * this.m_ArrowZoomWait;
-				localScale.x = vector.x;
-				localScale.y = vector.y;
+				Vector2 zoom = this.m_ArrowZoomSize1 - this.m_ArrowZoomSize2;
+				zoom = this.m_ArrowZoomSize2 + zoom * this.m_ArrowZoomWait;
+				localScale.x = zoom.x;
+				localScale.y = zoom.y;
 				this.m_ArrowLeft.transform.localScale = localScale;
 				this.m_ArrowRight.transform.localScale = localScale;
 				this.m_ArrowLeft.TransformSprite();
@@ -420,10 +420,10 @@ public class IllustScene : BaseScene
 			}
 			else
 			{
-				Vector2 vector2 = this.m_ArrowZoomSize2 - this.m_ArrowZoomSize1;
-				vector2 = this.m_ArrowZoomSize1 + vector2 * this.m_ArrowZoomWait;
-				localScale.x = vector2.x;
-				localScale.y = vector2.y;
+				Vector2 zoom = this.m_ArrowZoomSize2 - this.m_ArrowZoomSize1;
+				zoom = this.m_ArrowZoomSize1 + zoom * this.m_ArrowZoomWait;
+				localScale.x = zoom.x;
+				localScale.y = zoom.y;
 				this.m_ArrowLeft.transform.localScale = localScale;
 				this.m_ArrowRight.transform.localScale = localScale;
 				this.m_ArrowLeft.TransformSprite();
@@ -531,8 +531,8 @@ public class IllustScene : BaseScene
 
 	public void TouchThumbnailButton(int illustNo)
 	{
-		int num = illustNo / this.m_ListViewNum;
-		if (!this.m_IsLoadIllustResources[num])
+		int resourceNo = illustNo / this.m_ListViewNum;
+		if (!this.m_IsLoadIllustResources[resourceNo])
 		{
 			return;
 		}
@@ -559,7 +559,7 @@ public class IllustScene : BaseScene
 
 	private void CreateThumbnailSpriteList()
 	{
-		int[,] array = new int[,]
+		int[,] thumbRect = new int[,]
 		{
 			{
 				0,
@@ -724,45 +724,45 @@ public class IllustScene : BaseScene
 				200
 			}
 		};
-		int num = this.m_PictureMax / this.m_ListViewNum;
-		int num2 = num;
-		int num3;
+		int pageNum = this.m_PictureMax / this.m_ListViewNum;
+		int num2 = pageNum;
+		int partialPage;
 		if (this.m_PictureMax % this.m_ListViewNum != 0)
 		{
-			num3 = 1;
+			partialPage = 1;
 		}
 		else
 		{
-			num3 = 0;
+			partialPage = 0;
 		}
-		num = num2 + num3;
-		GameObject[][] array2 = new GameObject[1][];
-		array2[0] = new GameObject[num];
-		for (int i = 0; i < num; i++)
+		pageNum = num2 + partialPage;
+		GameObject[][] listObjects = new GameObject[1][];
+		listObjects[0] = new GameObject[pageNum];
+		for (int i = 0; i < pageNum; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.m_ThumbnailViewItem) as GameObject;
-			IllustThumbnailViewItem component = gameObject.GetComponent<IllustThumbnailViewItem>();
-			gameObject.transform.parent = base.transform2D;
-			component.mParentSelectList = this.m_SelectThumbList;
-			array2[0][i] = gameObject;
-			int i2 = this.m_ListViewNum;
-			if (i == num - 1 && this.m_PictureMax % this.m_ListViewNum != 0)
+			GameObject itemObj = UnityEngine.Object.Instantiate(this.m_ThumbnailViewItem) as GameObject;
+			IllustThumbnailViewItem viewItem = itemObj.GetComponent<IllustThumbnailViewItem>();
+			itemObj.transform.parent = base.transform2D;
+			viewItem.mParentSelectList = this.m_SelectThumbList;
+			listObjects[0][i] = itemObj;
+			int dataNum = this.m_ListViewNum;
+			if (i == pageNum - 1 && this.m_PictureMax % this.m_ListViewNum != 0)
 			{
-				i2 = this.m_PictureMax % this.m_ListViewNum;
+				dataNum = this.m_PictureMax % this.m_ListViewNum;
 			}
-			component.m_IllustDataList = new IllustThumbnailData[i2];
-			for (int j = 0; j < i2; j++)
+			viewItem.m_IllustDataList = new IllustThumbnailData[dataNum];
+			for (int j = 0; j < dataNum; j++)
 			{
-				int num4 = i * this.m_ListViewNum + j;
-				bool flag = false;
-				if (this.m_iShowIllustNums >= num4 + 1)
+				int illustNo = i * this.m_ListViewNum + j;
+				bool isShow = false;
+				if (this.m_iShowIllustNums >= illustNo + 1)
 				{
-					flag = true;
+					isShow = true;
 				}
-				GameObject gameObject2 = UnityEngine.Object.Instantiate(this.m_ThumbnailData) as GameObject;
-				component.m_IllustDataList[j] = gameObject2.GetComponent<IllustThumbnailData>();
-				component.m_IllustDataList[j].transform.parent = component.transform;
-				IllustThumbnailData illustThumbnailData = component.m_IllustDataList[j];
+				GameObject dataObj = UnityEngine.Object.Instantiate(this.m_ThumbnailData) as GameObject;
+				viewItem.m_IllustDataList[j] = dataObj.GetComponent<IllustThumbnailData>();
+				viewItem.m_IllustDataList[j].transform.parent = viewItem.transform;
+				IllustThumbnailData illustThumbnailData = viewItem.m_IllustDataList[j];
 				illustThumbnailData.m_QuestionSprite.parentScene = this;
 				illustThumbnailData.m_QuestionSprite.parentManager = this.m_SpriteManFrame;
 				illustThumbnailData.m_QuestionSprite.parentScene = this;
@@ -773,32 +773,32 @@ public class IllustScene : BaseScene
 				illustThumbnailData.m_QuestionSprite.pixelWidth = 0xa0;
 				illustThumbnailData.m_QuestionSprite.pixelHeight = 0xf0;
 				illustThumbnailData.m_QuestionSprite.SetStart();
-				EventThumbnailButton component2 = illustThumbnailData.m_IllustSprite.gameObject.GetComponent<EventThumbnailButton>();
-				component2.m_IllustNo = num4;
-				component2.m_bShow = flag;
+				EventThumbnailButton thumbButton = illustThumbnailData.m_IllustSprite.gameObject.GetComponent<EventThumbnailButton>();
+				thumbButton.m_IllustNo = illustNo;
+				thumbButton.m_bShow = isShow;
 				illustThumbnailData.m_IllustSprite.parentScene = this;
 				illustThumbnailData.m_IllustSprite.parentManager = this.m_SpriteManThumb;
 				illustThumbnailData.m_IllustSprite.parentScene = this;
 				illustThumbnailData.m_IllustSprite.width = 128f;
 				illustThumbnailData.m_IllustSprite.height = 200f;
-				illustThumbnailData.m_IllustSprite.pixelX = array[num4, 0];
-				illustThumbnailData.m_IllustSprite.pixelY = array[num4, 1];
-				illustThumbnailData.m_IllustSprite.pixelWidth = array[num4, 2];
-				illustThumbnailData.m_IllustSprite.pixelHeight = array[num4, 3];
-				if (!flag)
+				illustThumbnailData.m_IllustSprite.pixelX = thumbRect[illustNo, 0];
+				illustThumbnailData.m_IllustSprite.pixelY = thumbRect[illustNo, 1];
+				illustThumbnailData.m_IllustSprite.pixelWidth = thumbRect[illustNo, 2];
+				illustThumbnailData.m_IllustSprite.pixelHeight = thumbRect[illustNo, 3];
+				if (!isShow)
 				{
 					illustThumbnailData.m_IllustSprite.isDraw = false;
 				}
 				illustThumbnailData.m_IllustSprite.SetStart();
-				illustThumbnailData.m_RequireWP.Text = string.Format("WP {0}", GameData.Instance.ViewableIllustWP(num4));
-				if (!flag)
+				illustThumbnailData.m_RequireWP.Text = string.Format("WP {0}", GameData.Instance.ViewableIllustWP(illustNo));
+				if (!isShow)
 				{
 					illustThumbnailData.m_RequireWP.Hide(false);
 				}
 			}
 		}
-		this.m_SelectThumbList.Initialize(array2);
-		array = null;
+		this.m_SelectThumbList.Initialize(listObjects);
+		thumbRect = null;
 	}
 
 	private void UpdateThumbnailSpriteList()
@@ -835,9 +835,9 @@ public class IllustScene : BaseScene
 
 	private void CreateIllustViewList()
 	{
-		int num = this.m_iShowIllustNums;
-		GameObject[][] array = new GameObject[1][];
-		array[0] = new GameObject[num];
+		int illustNum = this.m_iShowIllustNums;
+		GameObject[][] listObjects = new GameObject[1][];
+		listObjects[0] = new GameObject[illustNum];
 		ResourceObj resourceObj = this.IllustResource(IllustScene.IllustResourceType.ILLI1);
 		for (int i = 0; i < 3; i++)
 		{
@@ -845,47 +845,47 @@ public class IllustScene : BaseScene
 			Texture texture = resourceObj.GetTexture(ref name);
 			this.m_SpriteManViews[i % 3].material.SetTexture("_MainTex", texture);
 		}
-		for (int j = 0; j < num; j++)
+		for (int j = 0; j < illustNum; j++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.m_ViewItem) as GameObject;
-			IllustViewItem component = gameObject.GetComponent<IllustViewItem>();
-			component.mParentSelectList = this.m_SelectViewList;
-			gameObject.transform.parent = base.transform2D;
-			component.m_ViewSprite.parentScene = this;
-			component.m_ViewSprite.transform.parent = gameObject.transform;
+			GameObject itemObj = UnityEngine.Object.Instantiate(this.m_ViewItem) as GameObject;
+			IllustViewItem viewItem = itemObj.GetComponent<IllustViewItem>();
+			viewItem.mParentSelectList = this.m_SelectViewList;
+			itemObj.transform.parent = base.transform2D;
+			viewItem.m_ViewSprite.parentScene = this;
+			viewItem.m_ViewSprite.transform.parent = itemObj.transform;
 			if (this.m_BuildType == SceneBuildType.Default)
 			{
-				component.m_ViewSprite.width = 640f;
-				component.m_ViewSprite.height = 960f;
-				component.m_ViewSprite.pixelX = 0;
-				component.m_ViewSprite.pixelY = 0;
-				component.m_ViewSprite.pixelWidth = 0x280;
-				component.m_ViewSprite.pixelHeight = 0x3c0;
+				viewItem.m_ViewSprite.width = 640f;
+				viewItem.m_ViewSprite.height = 960f;
+				viewItem.m_ViewSprite.pixelX = 0;
+				viewItem.m_ViewSprite.pixelY = 0;
+				viewItem.m_ViewSprite.pixelWidth = 0x280;
+				viewItem.m_ViewSprite.pixelHeight = 0x3c0;
 			}
 			else
 			{
-				component.m_ViewSprite.width = 640f;
-				component.m_ViewSprite.height = 1136f;
-				component.m_ViewSprite.pixelX = 0;
-				component.m_ViewSprite.pixelY = 0;
-				component.m_ViewSprite.pixelWidth = 0x280;
-				component.m_ViewSprite.pixelHeight = 0x470;
+				viewItem.m_ViewSprite.width = 640f;
+				viewItem.m_ViewSprite.height = 1136f;
+				viewItem.m_ViewSprite.pixelX = 0;
+				viewItem.m_ViewSprite.pixelY = 0;
+				viewItem.m_ViewSprite.pixelWidth = 0x280;
+				viewItem.m_ViewSprite.pixelHeight = 0x470;
 			}
-			component.m_ViewSprite.parentManager = this.m_SpriteManViews[j % 3];
-			component.m_ViewSprite.SetStart();
-			array[0][j] = gameObject;
+			viewItem.m_ViewSprite.parentManager = this.m_SpriteManViews[j % 3];
+			viewItem.m_ViewSprite.SetStart();
+			listObjects[0][j] = itemObj;
 		}
-		this.m_SelectViewList.Initialize(array);
+		this.m_SelectViewList.Initialize(listObjects);
 	}
 
 	private void ChangeIllustViewListNo(int nowPage)
 	{
-		int num = nowPage / this.m_ListViewNum;
-		if (num >= Enum.GetValues(typeof(IllustScene.IllustResourceType)).Length)
+		int resourceNo = nowPage / this.m_ListViewNum;
+		if (resourceNo >= Enum.GetValues(typeof(IllustScene.IllustResourceType)).Length)
 		{
 			return;
 		}
-		ResourceObj resource = this.IllustResource((IllustScene.IllustResourceType)num);
+		ResourceObj resource = this.IllustResource((IllustScene.IllustResourceType)resourceNo);
 		this.ChangeIllustViewListLoad(nowPage, resource);
 	}
 
@@ -905,22 +905,22 @@ public class IllustScene : BaseScene
 	{
 		if (pageNo >= 0 && pageNo < this.m_iShowIllustNums)
 		{
-			GameObject gameObject = this.m_SelectViewList.mListObject[0][pageNo];
-			IllustViewItem component = gameObject.GetComponent<IllustViewItem>();
+			GameObject itemObj = this.m_SelectViewList.mListObject[0][pageNo];
+			IllustViewItem viewItem = itemObj.GetComponent<IllustViewItem>();
 			string name = string.Format("2D_01A_illustration_{0:D2}", pageNo + 1);
 			if (name != this.m_SpriteManViews[pageNo % 3].material.mainTexture.name)
 			{
 				Texture mainTexture = this.m_SpriteManViews[pageNo % 3].material.mainTexture;
 				Texture texture = resObj.GetTexture(ref name);
 				this.m_SpriteManViews[pageNo % 3].material.SetTexture("_MainTex", texture);
-				component.m_ViewSprite.parentManager = this.m_SpriteManViews[pageNo % 3];
+				viewItem.m_ViewSprite.parentManager = this.m_SpriteManViews[pageNo % 3];
 				Resources.UnloadAsset(mainTexture);
 				mainTexture = null;
 			}
-			Vector3 position = component.m_ViewSprite.transform.position;
-			component.m_ViewSprite.transform.position = new Vector3(-640f, 960f, 0f);
-			component.m_ViewSprite.DrawCtrl(true);
-			component.m_ViewSprite.transform.position = position;
+			Vector3 position = viewItem.m_ViewSprite.transform.position;
+			viewItem.m_ViewSprite.transform.position = new Vector3(-640f, 960f, 0f);
+			viewItem.m_ViewSprite.DrawCtrl(true);
+			viewItem.m_ViewSprite.transform.position = position;
 		}
 	}
 
@@ -1042,19 +1042,19 @@ public class IllustScene : BaseScene
 	{
 		for (int i = 0; i < this.m_SelectThumbList.mListObject[0].Length; i++)
 		{
-			GameObject gameObject = this.m_SelectThumbList.mListObject[0][i];
-			IllustThumbnailViewItem component = gameObject.GetComponent<IllustThumbnailViewItem>();
-			int num = 0;
-			while (num < component.m_IllustDataList.Length)
+			GameObject itemObj = this.m_SelectThumbList.mListObject[0][i];
+			IllustThumbnailViewItem viewItem = itemObj.GetComponent<IllustThumbnailViewItem>();
+			int j = 0;
+			while (j < viewItem.m_IllustDataList.Length)
 			{
-				IllustThumbnailData illustThumbnailData = component.m_IllustDataList[num];
+				IllustThumbnailData illustThumbnailData = viewItem.m_IllustDataList[j];
 				illustThumbnailData.m_QuestionSprite.DrawCtrl(true);
-				EventThumbnailButton component2 = illustThumbnailData.m_IllustSprite.gameObject.GetComponent<EventThumbnailButton>();
-				if (component2.m_bShow)
+				EventThumbnailButton thumbButton = illustThumbnailData.m_IllustSprite.gameObject.GetComponent<EventThumbnailButton>();
+				if (thumbButton.m_bShow)
 				{
 					illustThumbnailData.m_IllustSprite.DrawCtrl(true);
 				}
-				num++;
+				j++;
 			}
 		}
 	}
@@ -1063,9 +1063,9 @@ public class IllustScene : BaseScene
 	{
 		for (int i = 0; i < this.m_SelectViewList.mListObject[0].Length; i++)
 		{
-			GameObject gameObject = this.m_SelectViewList.mListObject[0][i];
-			IllustViewItem component = gameObject.GetComponent<IllustViewItem>();
-			component.m_ViewSprite.DrawCtrl(false);
+			GameObject itemObj = this.m_SelectViewList.mListObject[0][i];
+			IllustViewItem viewItem = itemObj.GetComponent<IllustViewItem>();
+			viewItem.m_ViewSprite.DrawCtrl(false);
 		}
 	}
 
