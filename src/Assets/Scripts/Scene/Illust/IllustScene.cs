@@ -95,22 +95,14 @@ public class IllustScene : BaseScene
 		if (count == Enum.GetNames(typeof(IllustScene.ResourceType)).Length)
 		{
 			ResourceObj resourceObj = this.MenuResource(IllustScene.ResourceType.ILLIL);
-			GameObject gameObject = GameObject.Find("Menu");
-			this.m_SpriteManMenu = gameObject.GetComponent<SpriteManager01>();
-			GameObject gameObject2 = GameObject.Find("ThumbFrame");
-			this.m_SpriteManFrame = gameObject2.GetComponent<SpriteManager01>();
-			GameObject gameObject3 = GameObject.Find("Thumbnail");
-			this.m_SpriteManThumb = gameObject3.GetComponent<SpriteManager01>();
-			GameObject gameObject4 = GameObject.Find("Window");
-			this.m_SpriteManWindow = gameObject4.GetComponent<SpriteManager01>();
-			GameObject gameObject5 = GameObject.Find("BGSpriteMan");
-			this.m_SpriteManBG = gameObject5.GetComponent<SpriteManager01>();
-			GameObject gameObject6 = GameObject.Find("IllustView1");
-			this.m_SpriteManView1 = gameObject6.GetComponent<SpriteManager01>();
-			GameObject gameObject7 = GameObject.Find("IllustView2");
-			this.m_SpriteManView2 = gameObject7.GetComponent<SpriteManager01>();
-			GameObject gameObject8 = GameObject.Find("IllustView3");
-			this.m_SpriteManView3 = gameObject8.GetComponent<SpriteManager01>();
+			this.m_SpriteManMenu = GameObject.Find("Menu").GetComponent<SpriteManager01>();
+			this.m_SpriteManFrame = GameObject.Find("ThumbFrame").GetComponent<SpriteManager01>();
+			this.m_SpriteManThumb = GameObject.Find("Thumbnail").GetComponent<SpriteManager01>();
+			this.m_SpriteManWindow = GameObject.Find("Window").GetComponent<SpriteManager01>();
+			this.m_SpriteManBG = GameObject.Find("BGSpriteMan").GetComponent<SpriteManager01>();
+			this.m_SpriteManView1 = GameObject.Find("IllustView1").GetComponent<SpriteManager01>();
+			this.m_SpriteManView2 = GameObject.Find("IllustView2").GetComponent<SpriteManager01>();
+			this.m_SpriteManView3 = GameObject.Find("IllustView3").GetComponent<SpriteManager01>();
 			this.m_SpriteManViews[0] = this.m_SpriteManView1;
 			this.m_SpriteManViews[1] = this.m_SpriteManView2;
 			this.m_SpriteManViews[2] = this.m_SpriteManView3;
@@ -133,21 +125,18 @@ public class IllustScene : BaseScene
 			this.m_RootSpriteBG.SetStart();
 			this.m_iShowIllustNums = GameData.Instance.ViewableIllust;
 			this.m_iLoadAssetNums = this.m_iShowIllustNums / this.m_ListViewNum;
-			IllustScene illustScene = this;
-			int num2 = illustScene.m_iLoadAssetNums;
-			int num3;
+			int partialPage;
 			if (this.m_iShowIllustNums % this.m_ListViewNum != 0)
 			{
-				num3 = 1;
+				partialPage = 1;
 			}
 			else
 			{
-				num3 = 0;
+				partialPage = 0;
 			}
-			illustScene.m_iLoadAssetNums = num2 + num3;
+			this.m_iLoadAssetNums += partialPage;
 			this.CreateThumbnailSpriteList();
-			GameObject gameObject9 = GameObject.Find("msg_text");
-			this.m_MsgText = gameObject9.GetComponent<SpriteText>();
+			this.m_MsgText = GameObject.Find("msg_text").GetComponent<SpriteText>();
 			this.m_PageNo = this.m_SelectThumbList.Page;
 			return true;
 		}
@@ -725,7 +714,6 @@ public class IllustScene : BaseScene
 			}
 		};
 		int pageNum = this.m_PictureMax / this.m_ListViewNum;
-		int num2 = pageNum;
 		int partialPage;
 		if (this.m_PictureMax % this.m_ListViewNum != 0)
 		{
@@ -735,7 +723,7 @@ public class IllustScene : BaseScene
 		{
 			partialPage = 0;
 		}
-		pageNum = num2 + partialPage;
+		pageNum += partialPage;
 		GameObject[][] listObjects = new GameObject[1][];
 		listObjects[0] = new GameObject[pageNum];
 		for (int i = 0; i < pageNum; i++)
@@ -891,14 +879,12 @@ public class IllustScene : BaseScene
 
 	private void ChangeIllustViewListPre(int nowPage)
 	{
-		int pageNo = nowPage - 1;
-		this.ChangeIllustViewListNo(pageNo);
+		this.ChangeIllustViewListNo(nowPage - 1);
 	}
 
 	private void ChangeIllustViewListNext(int nowPage)
 	{
-		int pageNo = nowPage + 1;
-		this.ChangeIllustViewListNo(pageNo);
+		this.ChangeIllustViewListNo(nowPage + 1);
 	}
 
 	private void ChangeIllustViewListLoad(int pageNo, ResourceObj resObj)
@@ -972,45 +958,41 @@ public class IllustScene : BaseScene
 
 	private void UpdatePageButtonIllustList()
 	{
-		TouchSprite arrowLeft = this.m_ArrowLeft;
 		if (this.m_PageNo <= 0)
 		{
-			arrowLeft.DrawCtrl(false);
+			this.m_ArrowLeft.DrawCtrl(false);
 		}
 		else
 		{
-			arrowLeft.DrawCtrl(true);
+			this.m_ArrowLeft.DrawCtrl(true);
 		}
-		TouchSprite arrowRight = this.m_ArrowRight;
 		if (this.m_PageNo >= this.m_SelectThumbList.PageNum() - 1)
 		{
-			arrowRight.DrawCtrl(false);
+			this.m_ArrowRight.DrawCtrl(false);
 		}
 		else
 		{
-			arrowRight.DrawCtrl(true);
+			this.m_ArrowRight.DrawCtrl(true);
 		}
 	}
 
 	private void UpdatePageButtonIllustView()
 	{
-		TouchSprite arrowLeft = this.m_ArrowLeft;
 		if (this.m_ViewPageNo <= 0)
 		{
-			arrowLeft.DrawCtrl(false);
+			this.m_ArrowLeft.DrawCtrl(false);
 		}
 		else
 		{
-			arrowLeft.DrawCtrl(true);
+			this.m_ArrowLeft.DrawCtrl(true);
 		}
-		TouchSprite arrowRight = this.m_ArrowRight;
 		if (this.m_ViewPageNo >= this.m_SelectViewList.PageNum() - 1)
 		{
-			arrowRight.DrawCtrl(false);
+			this.m_ArrowRight.DrawCtrl(false);
 		}
 		else
 		{
-			arrowRight.DrawCtrl(true);
+			this.m_ArrowRight.DrawCtrl(true);
 		}
 	}
 
