@@ -20,17 +20,17 @@ public class SoundManager_PC : SoundManager
 	/// <summary>
 	/// BGM再生データ
 	/// </summary>
-	private GameObject[] m_SoundDataLists = new GameObject[3];
+	private GameObject[] m_SoundDataLists = new GameObject[BGM_MAX];
 
 	/// <summary>
 	/// 再生リスト
 	/// </summary>
-	private int[] m_soundIDLists  = new int[3];
+	private int[] m_soundIDLists  = new int[BGM_MAX];
 
 	/// <summary>
 	/// BGM番号リスト
 	/// </summary>
-	private int[] m_BGMNumLists  = new int[3];
+	private int[] m_BGMNumLists  = new int[BGM_MAX];
 
 	/// <summary>
 	/// 親シーン
@@ -48,9 +48,9 @@ public class SoundManager_PC : SoundManager
 	/// <param name="iBGMNum">BGM番号</param>
 	private int ScanCtrlIndex(int iBGMNum)
 	{
-		if(iBGMNum != 0)
+		if(iBGMNum != INVALIDBGMNUM)
 		{
-			for(int i=0;i<3;i++)
+			for(int i=0;i<BGM_MAX;i++)
 			{
 				if(m_BGMNumLists[i] == iBGMNum)
 				{
@@ -72,9 +72,9 @@ public class SoundManager_PC : SoundManager
 	/// <param name="iBGMNum">BGM番号</param>
 	private int GetSoundID(int iBGMNum)
 	{
-		if(iBGMNum != 0)
+		if(iBGMNum != INVALIDBGMNUM)
 		{
-			for(int i=0;i<3;i++)
+			for(int i=0;i<BGM_MAX;i++)
 			{
 				if(m_BGMNumLists[i] == iBGMNum)
 				{
@@ -104,9 +104,9 @@ public class SoundManager_PC : SoundManager
 	{
 		m_DefaultVolume = 0.5f;
 
-		for(int i=0;i<3;i++)
+		for(int i=0;i<BGM_MAX;i++)
 		{
-			m_BGMNumLists[i] = 0;
+			m_BGMNumLists[i] = INVALIDBGMNUM;
 		}
 
 		return 0;
@@ -118,15 +118,15 @@ public class SoundManager_PC : SoundManager
 	public override int Release()
 	{
 		//再生データを全登録削除
-		for(int i=0;i<3;i++)
+		for(int i=0;i<BGM_MAX;i++)
 		{
 			if(m_SoundDataLists[i] != null)
 			{
 				m_SoundDataLists[i].GetComponent<BGMShot>().FourceDestroyBGM();
 				m_SoundDataLists[i] = null;
 			}
-			m_soundIDLists[i] = -1;
-			m_BGMNumLists[i]  = 0;
+			m_soundIDLists[i] = INVALIDSOUNDID;
+			m_BGMNumLists[i]  = INVALIDBGMNUM;
 		}
 		m_ResType = BGMRes_Type.BGM_None;
 		ResourceMan.ExtBGM = null;
@@ -155,13 +155,13 @@ public class SoundManager_PC : SoundManager
 		{
 			ResourceObj res = 
 				ResourceMan.Resource(ref m_ResourceGObj);
-			if(res.Result == 0)
+			if(res.Result == ResourceObj.ResultType.OK)
 			{
 				ResourceMan.ExtBGM = res;
 			}
 		}
 		//破棄待ちBGMか？
-		for(int i=0;i<3;i++)
+		for(int i=0;i<BGM_MAX;i++)
 		{
 			if(m_SoundDataLists[i] != null)
 			{
@@ -170,8 +170,8 @@ public class SoundManager_PC : SoundManager
 					//破棄
 					m_SoundDataLists[i].GetComponent<BGMShot>().FourceDestroyBGM();
 					m_SoundDataLists[i] = null;
-					m_soundIDLists[i] =-1;
-					m_BGMNumLists[i] = 0;
+					m_soundIDLists[i] =INVALIDSOUNDID;
+					m_BGMNumLists[i] = INVALIDBGMNUM;
 				}
 			}
 		}
@@ -208,7 +208,7 @@ public class SoundManager_PC : SoundManager
 	public override int CreateSound(int iBGMNum,bool isSceneBGM)
 	{
 		//wave data null
-		if(iBGMNum == 0)
+		if(iBGMNum == INVALIDBGMNUM)
 		{
 			return -1;
 		}
@@ -220,7 +220,7 @@ public class SoundManager_PC : SoundManager
 			return 0;
 		}
 		
-		for(int i=0;i<3;i++)
+		for(int i=0;i<BGM_MAX;i++)
 		{
 			if(m_SoundDataLists[i] == null)
 			{
@@ -228,14 +228,14 @@ public class SoundManager_PC : SoundManager
 				BGMShot bgmShot = obj.GetComponent<BGMShot>();
 				bgmShot.bgmNum = iBGMNum;
 				bool isLoop = true;
-				if (iBGMNum == 7 ||
-				    iBGMNum == 8 ||
-				    iBGMNum == 9 ||
-				    iBGMNum == 31 ||
-				    iBGMNum == 32 ||
-				    iBGMNum == 33 ||
-				    iBGMNum == 34 ||
-				    iBGMNum == 35) {
+				if (iBGMNum == (int)BGM_Type.Training00_1 ||
+				    iBGMNum == (int)BGM_Type.Training00_2 ||
+				    iBGMNum == (int)BGM_Type.Training00_3 ||
+				    iBGMNum == (int)BGM_Type.PV01 ||
+				    iBGMNum == (int)BGM_Type.PV02 ||
+				    iBGMNum == (int)BGM_Type.PV03 ||
+				    iBGMNum == (int)BGM_Type.PV04 ||
+				    iBGMNum == (int)BGM_Type.PV05) {
 					isLoop = false;
 				}
 				bgmShot.loop = isLoop;
@@ -252,7 +252,7 @@ public class SoundManager_PC : SoundManager
 		//溢れる場合はエラー出力
 		if(Debug.isDebugBuild)
 		{
-			for(int i=0;i<3;i++)
+			for(int i=0;i<BGM_MAX;i++)
 			{
 				Debug.Log(i + " :OBJ=" + m_SoundDataLists[i] + " :ID=" + m_soundIDLists[i] + " :Num=" 
 				          + m_BGMNumLists[i]);
@@ -278,7 +278,7 @@ public class SoundManager_PC : SoundManager
 		
 		m_SoundDataLists[index].GetComponent<BGMShot>().reqDestroy = true;
 		m_SoundDataLists[index] = null;
-		m_BGMNumLists[index]    = 0;
+		m_BGMNumLists[index]    = INVALIDBGMNUM;
 		
 		return 0;
 	}
@@ -459,38 +459,38 @@ public class SoundManager_PC : SoundManager
 		{
 			if(ResourceMan.ExtBGM == null)
 			{
-				return 1;//取得出来ないのは再生に影響ないので
+				return STATUS_PREPARING;//取得出来ないのは再生に影響ないので
 
 			}
 			
 			BGMShot shot = m_SoundDataLists[index].GetComponent<BGMShot>();
 			if(shot.audio.clip == null)
 			{
-				return 1;//取得出来ないのは再生に影響ないので
+				return STATUS_PREPARING;//取得出来ないのは再生に影響ないので
 			}
 
 			if(shot.idol)
 			{
 				//何もしてないなら
-				return 2;
+				return STATUS_READY;
 			}				
 			if(shot.isPlay == true)
 			{
 				if(shot.isPause == true)
 				{
-					return 4;//一時停止中のとき
+					return STATUS_PAUSING;//一時停止中のとき
 				}
 				if(shot.audio.isPlaying == true)
 				{
-					return 3;
+					return STATUS_PLAYING;
 				}
 
 			}
 
-			return 5;
+			return STATUS_FINISHED;
 		}
 
-		return 0;
+		return STATUS_NOSOUND;
 	}
 	
 #region フェード系
