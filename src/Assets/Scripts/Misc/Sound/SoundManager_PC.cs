@@ -567,8 +567,8 @@ public class SoundManager_PC : SoundManager
 	/// <param name="iBGMNum">BGM番号</param>
 	public override bool IsExistSound(int iBGMNum)
 	{
-		int isBGM = ScanCtrlIndex(iBGMNum);
-		if(isBGM != -1)
+		int index = ScanCtrlIndex(iBGMNum);
+		if(index != -1)
 		{
 			return true;
 		}
