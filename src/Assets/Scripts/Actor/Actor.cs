@@ -7,13 +7,13 @@ public class Actor : MonoBehaviour
 
 	public GameObject TargetCamera { get; set; }
 
-	protected Transform[] m_BoneList = new Transform[11];
+	protected Transform[] m_BoneList = new Transform[(int)BoneTypes.MAX];
 
-	protected sbyte[] m_MotionList = new sbyte[64];
+	protected sbyte[] m_MotionList = new sbyte[iMotionMax];
 
-	protected GameObject[] m_BodyObjects = new GameObject[3];
+	protected GameObject[] m_BodyObjects = new GameObject[(int)BodyObjectType.Max];
 
-	protected Animation[] m_Animations = new Animation[3];
+	protected Animation[] m_Animations = new Animation[(int)BodyObjectType.Max];
 
 	public enum BoneTypes
 	{
@@ -46,7 +46,7 @@ public class Actor : MonoBehaviour
 	private void OnDestroy()
 	{
 		TargetCamera = null;
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < (int)BodyObjectType.Max; i++)
 		{
 			if (m_Animations[i] != null)
 			{
@@ -55,11 +55,11 @@ public class Actor : MonoBehaviour
 				m_Animations[i] = null;
 			}
 		}
-		for (int j = 0; j < 11; j++)
+		for (int j = 0; j < (int)BoneTypes.MAX; j++)
 		{
 			m_BoneList[j] = null;
 		}
-		for (int k = 0; k < 3; k++)
+		for (int k = 0; k < (int)BodyObjectType.Max; k++)
 		{
 			if (m_BodyObjects[k] != null)
 			{
@@ -73,7 +73,7 @@ public class Actor : MonoBehaviour
 
 	private void RemoveAnimationClip(ref Animation _anime)
 	{
-		for (int i = 0; i < 64; i++)
+		for (int i = 0; i < iMotionMax; i++)
 		{
 			int num = m_MotionList[i];
 			if (num >= 0)
@@ -96,7 +96,7 @@ public class Actor : MonoBehaviour
 	public void MotionPlay(int _idx)
 	{
 		string clipName = GetClipName(_idx);
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < (int)BodyObjectType.Max; i++)
 		{
 			m_Animations[i].Play(clipName);
 		}
@@ -105,7 +105,7 @@ public class Actor : MonoBehaviour
 	public void MotionStop(int _idx)
 	{
 		string clipName = GetClipName(_idx);
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < (int)BodyObjectType.Max; i++)
 		{
 			m_Animations[i].Stop(clipName);
 			m_Animations[i][clipName].weight = 0f;
@@ -114,7 +114,7 @@ public class Actor : MonoBehaviour
 
 	public void MotionStop()
 	{
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < (int)BodyObjectType.Max; i++)
 		{
 			m_Animations[i].Stop();
 		}
@@ -134,7 +134,7 @@ public class Actor : MonoBehaviour
 	public void MotionBlend(int _idx, float _weight)
 	{
 		string clipName = GetClipName(_idx);
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < (int)BodyObjectType.Max; i++)
 		{
 			m_Animations[i].Blend(clipName, _weight);
 		}
@@ -143,7 +143,7 @@ public class Actor : MonoBehaviour
 	public void MotionBlend(int _idx, float _weight, float _length)
 	{
 		string clipName = GetClipName(_idx);
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < (int)BodyObjectType.Max; i++)
 		{
 			m_Animations[i].Blend(clipName, _weight, _length);
 		}
@@ -152,7 +152,7 @@ public class Actor : MonoBehaviour
 	public void MotionCrossFadeStop(int _idx, float _length)
 	{
 		string clipName = GetClipName(_idx);
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < (int)BodyObjectType.Max; i++)
 		{
 			m_Animations[i].CrossFade(clipName, _length, PlayMode.StopAll);
 		}
@@ -161,7 +161,7 @@ public class Actor : MonoBehaviour
 	public void MotionCrossFade(int _idx, float _length)
 	{
 		string clipName = GetClipName(_idx);
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < (int)BodyObjectType.Max; i++)
 		{
 			m_Animations[i].CrossFade(clipName, _length);
 		}
@@ -170,7 +170,7 @@ public class Actor : MonoBehaviour
 	public void CrossFadeQueued(int _idx, float _length)
 	{
 		string clipName = GetClipName(_idx);
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < (int)BodyObjectType.Max; i++)
 		{
 			m_Animations[i].CrossFadeQueued(clipName, _length);
 		}
@@ -185,7 +185,7 @@ public class Actor : MonoBehaviour
 	public void SetMotionSpeed(int _idx, float _speed)
 	{
 		string clipName = GetClipName(_idx);
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < (int)BodyObjectType.Max; i++)
 		{
 			m_Animations[i][clipName].speed = _speed;
 			m_Animations[i][clipName].time = 0f;
@@ -206,7 +206,7 @@ public class Actor : MonoBehaviour
 
 	protected void ClearMotionList()
 	{
-		for (int i = 0; i < 64; i++)
+		for (int i = 0; i < iMotionMax; i++)
 		{
 			m_MotionList[i] = -1;
 		}
@@ -215,7 +215,7 @@ public class Actor : MonoBehaviour
 	protected int MotionCount()
 	{
 		int num = 0;
-		for (int i = 0; i < 64; i++)
+		for (int i = 0; i < iMotionMax; i++)
 		{
 			if (m_MotionList[i] >= 0)
 			{
