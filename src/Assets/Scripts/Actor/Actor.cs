@@ -75,10 +75,10 @@ public class Actor : MonoBehaviour
 	{
 		for (int i = 0; i < iMotionMax; i++)
 		{
-			int num = m_MotionList[i];
-			if (num >= 0)
+			int motionNum = m_MotionList[i];
+			if (motionNum >= 0)
 			{
-				string clipName = GetClipName(num);
+				string clipName = GetClipName(motionNum);
 				_anime.RemoveClip(clipName);
 			}
 		}
@@ -214,15 +214,15 @@ public class Actor : MonoBehaviour
 
 	protected int MotionCount()
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < iMotionMax; i++)
 		{
 			if (m_MotionList[i] >= 0)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	protected void AddAnimationClip(AnimationClip _ac, ref Animation _anime, string _ac_name)
@@ -258,8 +258,8 @@ public class Actor : MonoBehaviour
 		}
 		for (int i = 0; i < _root.childCount; i++)
 		{
-			Transform _root2 = _root.GetChild(i);
-			if (_find_bone(ref _root2, ref _name, out _bone))
+			Transform _child = _root.GetChild(i);
+			if (_find_bone(ref _child, ref _name, out _bone))
 			{
 				return true;
 			}
