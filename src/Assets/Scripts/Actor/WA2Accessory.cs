@@ -24,28 +24,28 @@ public class WA2Accessory : MonoBehaviour
 
 	public static int[] AccessoriesArray(int _pvNum, WA2Data.CharacterType _chType)
 	{
-		int[] array = new int[8] { 1, 2, 3, 2, 1, 0, 0, 0 };
-		int[] array2 = WA2Actress.AccessoriesArray();
+		int[] pvAccessories = new int[8] { 1, 2, 3, 2, 1, 0, 0, 0 };
+		int[] accessories = WA2Actress.AccessoriesArray();
 		if (_pvNum != 0)
 		{
-			int num = array[_pvNum - 1];
-			if (num != 0 && _chType == WA2Data.CharacterType.Kazusa)
+			int pvAccessory = pvAccessories[_pvNum - 1];
+			if (pvAccessory != 0 && _chType == WA2Data.CharacterType.Kazusa)
 			{
-				int[] array3;
-				if (array2 != null)
+				int[] result;
+				if (accessories != null)
 				{
-					array3 = new int[array2.Length + 1];
-					array2.CopyTo(array3, 1);
-					array2 = null;
+					result = new int[accessories.Length + 1];
+					accessories.CopyTo(result, 1);
+					accessories = null;
 				}
 				else
 				{
-					array3 = new int[1];
+					result = new int[1];
 				}
-				array3[0] = 200 + num;
-				return array3;
+				result[0] = 200 + pvAccessory;
+				return result;
 			}
 		}
-		return array2;
+		return accessories;
 	}
 }
