@@ -611,23 +611,23 @@ public class MiniGameSelectScene : BaseScene
 				text = string.Format("{0}", itemNum - 1);
 			}
 
-			Transform t = Instantiate(m_ScrollItemPrefabs[(int)prefabType]) as Transform;
-			UIListItemContainer c = t.gameObject.GetComponent<UIListItemContainer>();
-			GameObject b = c.transform.GetChild(0).gameObject;
+			Transform item = Instantiate(m_ScrollItemPrefabs[(int)prefabType]) as Transform;
+			UIListItemContainer container = item.gameObject.GetComponent<UIListItemContainer>();
+			GameObject buttonObj = container.transform.GetChild(0).gameObject;
 
 			// TrainingTop用のボタンに渡したい情報を設定
-			b.GetComponent<TTItemInfo>().ItemType = (int)prefabType;
-			b.GetComponent<TTItemInfo>().ItemID = itemNum;
+			buttonObj.GetComponent<TTItemInfo>().ItemType = (int)prefabType;
+			buttonObj.GetComponent<TTItemInfo>().ItemID = itemNum;
 
-			UIListButton l = b.GetComponent<UIListButton>();
+			UIListButton listButton = buttonObj.GetComponent<UIListButton>();
 
 			// 表示名
-			l.Text = text;
+			listButton.Text = text;
 
 			// インフォを探して表示を制御
-			for (int k = 0, length = l.gameObject.transform.GetChildCount(); k < length; k++)
+			for (int k = 0, length = listButton.gameObject.transform.GetChildCount(); k < length; k++)
 			{
-				Transform info = l.gameObject.transform.GetChild(k);
+				Transform info = listButton.gameObject.transform.GetChild(k);
 
 				if (info.name == "info_text")
 				{
@@ -636,10 +636,10 @@ public class MiniGameSelectScene : BaseScene
 				}
 			}
 
-			l.AddInputDelegate( new EZInputDelegate(ItemInputDelegate) );
-			l.controlIsEnabled = buttonIsEnabled;
+			listButton.AddInputDelegate( new EZInputDelegate(ItemInputDelegate) );
+			listButton.controlIsEnabled = buttonIsEnabled;
             
-            m_UIScrollList.AddItem(t.gameObject);
+            m_UIScrollList.AddItem(item.gameObject);
 
             if (m_BuildType == SceneBuildType.iPhone5)
             {
