@@ -279,7 +279,7 @@ public class PVEdit : MonoBehaviour
 		case ResReadSeq.MenuEffectWait:
 			// [リソース化]リソースの読み込み終了チェックと同期状態の遷移
 			ResourceObj _resource=ResourceMan.Resource(ref m_ResourceObjs[(int)SceneResourceType.PVSPE]);
-			if((int)ResourceObj.ResultType.OK==(int)_resource.Result)
+			if(ResourceObj.ResultType.OK==_resource.Result)
 			{
 				string _SpriteName=string.Format("2D{0}cameraangle_freme",ResourceMan.VersionNameUB());
 				PVBaseScene.SetMenuTexture(ref m_SpriteRoot,_resource.GetTexture(ref _SpriteName));
@@ -408,7 +408,7 @@ public class PVEdit : MonoBehaviour
 			// ボタンのスプライト表示。
 			for(int _BtnID=(int)_firstBtnID;_BtnID<_endIdx;_BtnID++)
 			{
-				PVZoomCamBtnID _buttonName = (PVZoomCamBtnID)(0 + _BtnID);
+				PVZoomCamBtnID _buttonName = (PVZoomCamBtnID)_BtnID;
 				_DrawButtonSprite(_buttonName.ToString(),_enable,_btnAlphaList[_BtnID]);
 			}
 		}
@@ -443,7 +443,7 @@ public class PVEdit : MonoBehaviour
 					
 					if(tmpButtonNo == PVEditItemMoveCameraPrefixWord)
 					{// ざっくりカメラ移動だったらのスプライト表示
-						PVEditItemID _buttonName = (PVEditItemID)(0 + (int)_ItemID);
+						PVEditItemID _buttonName = _ItemID;
 						_DrawButtonSprite("Btn",_buttonName.ToString().Substring(6,3),_enable,_btnAlphaList[(int)_ItemID]);
 					}
 				}
