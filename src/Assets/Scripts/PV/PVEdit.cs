@@ -336,8 +336,7 @@ public class PVEdit : MonoBehaviour
 	/// <param name="_suffix">付加ネーム</param>
 	private void _DrawButtonSprite(string _prefix,string _suffix,bool _enable,float _alpha)
 	{
-		string _strname = _prefix + _suffix;
-		_DrawButtonSprite(_strname,_enable,_alpha);
+		_DrawButtonSprite(_prefix + _suffix,_enable,_alpha);
 	}
 
 	private void _DrawButtonSprite(string _name,bool _enable,float _alpha)
@@ -443,8 +442,7 @@ public class PVEdit : MonoBehaviour
 					
 					if(tmpButtonNo == PVEditItemMoveCameraPrefixWord)
 					{// ざっくりカメラ移動だったらのスプライト表示
-						PVEditItemID _buttonName = _ItemID;
-						_DrawButtonSprite("Btn",_buttonName.ToString().Substring(6,3),_enable,_btnAlphaList[(int)_ItemID]);
+						_DrawButtonSprite("Btn",_ItemID.ToString().Substring(6,3),_enable,_btnAlphaList[(int)_ItemID]);
 					}
 				}
 			}
@@ -475,8 +473,7 @@ public class PVEdit : MonoBehaviour
 			// ボタンのスプライト表示。
 			foreach(PVFixCamBtnID _BtnID in Enum.GetValues(typeof(PVFixCamBtnID)))
 			{// _BtnIDは--ずっと固定
-				PVFixCamBtnID _buttonName = _BtnID;
-				_DrawButtonSprite(_buttonName.ToString(),_enable,_btnAlphaList[(int)_BtnID]);
+				_DrawButtonSprite(_BtnID.ToString(),_enable,_btnAlphaList[(int)_BtnID]);
 			}
 		}
 	}
