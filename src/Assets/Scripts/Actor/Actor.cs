@@ -200,8 +200,7 @@ public class Actor : MonoBehaviour
 
 	protected string GetClipName(int _motion_num)
 	{
-		string result = $"{_motion_num:D3}";
-		return result;
+		return $"{_motion_num:D3}";
 	}
 
 	protected void ClearMotionList()
