@@ -108,11 +108,11 @@ public class BaseLensFlare : MonoBehaviour
     //カメラ内部にいるかどうかを調べて返す
     public bool IsInCameraLight ()
     {
-        bool flag = false;
-        Vector3 tmp = m_Camera.WorldToViewportPoint(m_Light.transform.position);
-        if (0.0f <= tmp.x && tmp.x <= 1.0f && 0.0f <= tmp.y && tmp.y <= 1.0f)
-            flag = true;
-        return flag;
+        bool isInside = false;
+        Vector3 viewportPos = m_Camera.WorldToViewportPoint(m_Light.transform.position);
+        if (0.0f <= viewportPos.x && viewportPos.x <= 1.0f && 0.0f <= viewportPos.y && viewportPos.y <= 1.0f)
+            isInside = true;
+        return isInside;
     }
 
     //今一つ精度が悪いが一応ビルボード補正をしておく
