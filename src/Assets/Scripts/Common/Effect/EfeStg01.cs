@@ -14,7 +14,7 @@ public class EfeStg01 : EfeStgBase {
         GameObject obj = Resources.Load( StgAnimeObjResourceName ) as GameObject;
         
         // このプレハブからMaterial名を持っているか参照
-        var StgAnimeObj = obj.GetComponent<EfeStgAnimeBase>() as EfeStgAnimeBase;
+        var StgAnimeObj = obj.GetComponent<EfeStgAnimeBase>();
         m_EfeStgAnimeObjects = new GameObject[ StgAnimeObj.m_MaterialNames.Length ];
 
         for( int i=0 ; i< StgAnimeObj.m_MaterialNames.Length ; i++ ) {
@@ -63,7 +63,7 @@ public class EfeStg01 : EfeStgBase {
         case EfeStgSeq.Update:
             // 効果変わるマテリアル群を効果更新
             for( int i=0 ; i<m_EfeStgAnimeObjects.Length ; i++) {
-                var Obj = m_EfeStgAnimeObjects[i].GetComponent<EfeStgAnimeObject>() as EfeStgAnimeObject;
+                var Obj = m_EfeStgAnimeObjects[i].GetComponent<EfeStgAnimeObject>();
                 // マテリアル名
                 string	materialName = Obj.name.Substring( 0, 4 );
                 // マテリアル更新
