@@ -12,26 +12,26 @@ public class ButtonPairSprite : ButtonSprite {
 	public override void Initialize()
 	{
 		//指定されていなかったら通常時初期値をいれる
-		if ((int)m_pairUVRect[0].x == 0 
-		    && (int)m_pairUVRect[0].y == 0
-		    && (int)m_pairUVRect[0].width == 0 
-		    && (int)m_pairUVRect[0].height == 0)
+		if ((int)m_pairUVRect[(int)ButtonState.Normal].x == 0 
+		    && (int)m_pairUVRect[(int)ButtonState.Normal].y == 0
+		    && (int)m_pairUVRect[(int)ButtonState.Normal].width == 0 
+		    && (int)m_pairUVRect[(int)ButtonState.Normal].height == 0)
 		{
-			m_pairUVRect[0].x = m_PairSprite.pixelX;
-			m_pairUVRect[0].y = m_PairSprite.pixelY;
-			m_pairUVRect[0].width = m_PairSprite.pixelWidth;
-			m_pairUVRect[0].height = m_PairSprite.pixelHeight;
+			m_pairUVRect[(int)ButtonState.Normal].x = m_PairSprite.pixelX;
+			m_pairUVRect[(int)ButtonState.Normal].y = m_PairSprite.pixelY;
+			m_pairUVRect[(int)ButtonState.Normal].width = m_PairSprite.pixelWidth;
+			m_pairUVRect[(int)ButtonState.Normal].height = m_PairSprite.pixelHeight;
 		}
 		//指定されていなかったら押されている時の初期値をいれる
-		if ((int)m_pairUVRect[1].x == 0 
-		    && (int)m_pairUVRect[1].y == 0
-		    && (int)m_pairUVRect[1].width == 0 
-		    && (int)m_pairUVRect[1].height == 0)
+		if ((int)m_pairUVRect[(int)ButtonState.Active].x == 0 
+		    && (int)m_pairUVRect[(int)ButtonState.Active].y == 0
+		    && (int)m_pairUVRect[(int)ButtonState.Active].width == 0 
+		    && (int)m_pairUVRect[(int)ButtonState.Active].height == 0)
 		{
-			m_pairUVRect[1].x = m_PairSprite.pixelX;
-			m_pairUVRect[1].y = m_PairSprite.pixelY;
-			m_pairUVRect[1].width = m_PairSprite.pixelWidth;
-			m_pairUVRect[1].height = m_PairSprite.pixelHeight;
+			m_pairUVRect[(int)ButtonState.Active].x = m_PairSprite.pixelX;
+			m_pairUVRect[(int)ButtonState.Active].y = m_PairSprite.pixelY;
+			m_pairUVRect[(int)ButtonState.Active].width = m_PairSprite.pixelWidth;
+			m_pairUVRect[(int)ButtonState.Active].height = m_PairSprite.pixelHeight;
 		}
 		
 		base.Initialize();	// 無効で始まるとペアのUVを変えるので、初期値を取ってから

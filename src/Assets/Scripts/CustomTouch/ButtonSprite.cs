@@ -31,26 +31,26 @@ public class ButtonSprite : ScaleAnimSprite {
 
 
 		//指定されていなかったら通常時初期値をいれる
-		if ((int)m_buttonUVRect[0].x == 0 
-			&& (int)m_buttonUVRect[0].y == 0
-			&& (int)m_buttonUVRect[0].width == 0 
-			&& (int)m_buttonUVRect[0].height == 0)
+		if ((int)m_buttonUVRect[(int)ButtonState.Normal].x == 0 
+			&& (int)m_buttonUVRect[(int)ButtonState.Normal].y == 0
+			&& (int)m_buttonUVRect[(int)ButtonState.Normal].width == 0 
+			&& (int)m_buttonUVRect[(int)ButtonState.Normal].height == 0)
 		{
-			m_buttonUVRect[0].x = pixelX;
-			m_buttonUVRect[0].y = pixelY;
-			m_buttonUVRect[0].width = pixelWidth;
-			m_buttonUVRect[0].height = pixelHeight;
+			m_buttonUVRect[(int)ButtonState.Normal].x = pixelX;
+			m_buttonUVRect[(int)ButtonState.Normal].y = pixelY;
+			m_buttonUVRect[(int)ButtonState.Normal].width = pixelWidth;
+			m_buttonUVRect[(int)ButtonState.Normal].height = pixelHeight;
 		}
 		//指定されていなかったら押されている時の初期値をいれる
-		if ((int)m_buttonUVRect[1].x == 0 
-		    && (int)m_buttonUVRect[1].y == 0
-		    && (int)m_buttonUVRect[1].width == 0 
-		    && (int)m_buttonUVRect[1].height == 0)
+		if ((int)m_buttonUVRect[(int)ButtonState.Active].x == 0 
+		    && (int)m_buttonUVRect[(int)ButtonState.Active].y == 0
+		    && (int)m_buttonUVRect[(int)ButtonState.Active].width == 0 
+		    && (int)m_buttonUVRect[(int)ButtonState.Active].height == 0)
 		{
-			m_buttonUVRect[1].x = pixelX;
-			m_buttonUVRect[1].y = pixelY;
-			m_buttonUVRect[1].width = pixelWidth;
-			m_buttonUVRect[1].height = pixelHeight;
+			m_buttonUVRect[(int)ButtonState.Active].x = pixelX;
+			m_buttonUVRect[(int)ButtonState.Active].y = pixelY;
+			m_buttonUVRect[(int)ButtonState.Active].width = pixelWidth;
+			m_buttonUVRect[(int)ButtonState.Active].height = pixelHeight;
 		}
 
 		if (m_btnState == ButtonState.Disable)
