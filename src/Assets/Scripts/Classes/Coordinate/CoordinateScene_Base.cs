@@ -96,7 +96,7 @@ public class CoordinateScene : BaseScene
 		// アクター作成
 		PlayData cPd = CoreData.Instance.GetSaveData.GetPayload.GetPlayData();
 		int[] accessories = WA2Actress.AccessoriesArray();
-		byte[] motion = WA2Actress.MotionLists[(int)GameData.Instance.PlayCharacter][0];
+		byte[] motion = WA2Actress.MotionLists[(int)GameData.Instance.PlayCharacter][(int)WA2Data.MotionPackType.Communication];
 		m_Actor = WA2Actress.Initalize(
 										GameData.Instance.PlayCharacter,
 										WA2Data.MotionPackType.Communication,
@@ -433,7 +433,7 @@ public class CoordinateScene : BaseScene
 
 		// アクター再生成
 		int[] accessories = WA2Actress.AccessoriesArray();
-		byte[] motion = WA2Actress.MotionLists[(int)GameData.Instance.PlayCharacter][0];
+		byte[] motion = WA2Actress.MotionLists[(int)GameData.Instance.PlayCharacter][(int)WA2Data.MotionPackType.Communication];
 		m_Actor = WA2Actress.Initalize(
 										GameData.Instance.PlayCharacter,
 										WA2Data.MotionPackType.Communication,
