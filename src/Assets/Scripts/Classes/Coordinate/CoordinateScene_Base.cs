@@ -48,11 +48,11 @@ public class CoordinateScene : BaseScene
 		m_EventListener = gameObject.AddComponent<CoordinateEventListener>();
 		m_EventListener.SetScene(this);
 
-		EventManager _event = EventManager.Instance;
-		_event.AddListener(m_EventListener, EventFadeInEnd.eventType);
-		_event.AddListener(m_EventListener, EventFadeOutEnd.eventType);
-		_event.AddListener(m_EventListener, EventCommonButton.eventType);
-		_event.AddListener(m_EventListener, EventMultiTouchCtrl.eventType);
+		EventManager _eventManager = EventManager.Instance;
+		_eventManager.AddListener(m_EventListener, EventFadeInEnd.eventType);
+		_eventManager.AddListener(m_EventListener, EventFadeOutEnd.eventType);
+		_eventManager.AddListener(m_EventListener, EventCommonButton.eventType);
+		_eventManager.AddListener(m_EventListener, EventMultiTouchCtrl.eventType);
 
 // BGM
 		// リソース設定
