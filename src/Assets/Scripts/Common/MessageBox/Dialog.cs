@@ -193,12 +193,12 @@ public class Dialog : MonoBehaviour {
         BaseScene.SceneObject.IsActiveTouchDialog = true;
         m_CloseWait = false;
 
-        float backupy = 26.0f;
+        float baseY = 26.0f;
         if( m_type == DialogType.None || m_type == DialogType.YesNo ) {
-            backupy = 50.0f;
+            baseY = 50.0f;
         }
         Vector3 pos = m_textSprite.transform.localPosition;
-        pos.y = backupy + ( (m_textSprite.Text.Split( '\n' ).Length/2.0f) * 26.0f );
+        pos.y = baseY + ( (m_textSprite.Text.Split( '\n' ).Length/2.0f) * 26.0f );
         m_textSprite.transform.localPosition = pos;
 
         m_timer = 0f;
