@@ -238,7 +238,7 @@ public class Actor : MonoBehaviour
 	protected void MakeBonelist()
 	{
 		string[] names = Enum.GetNames(typeof(BoneTypes));
-		Transform _root = m_BodyObjects[0].transform;
+		Transform _root = m_BodyObjects[(int)BodyObjectType.Body].transform;
 		for (int i = 0; i < names.Length - 1; i++)
 		{
 			if (_find_bone(ref _root, ref names[i], out var _bone))
