@@ -96,7 +96,7 @@ public class DragDropScript : TouchSprite {
 			// Data = 指定したID
 			// transform.position = 場所
 			EventCommonMessage commonMessage = (EventCommonMessage)eventData;
-			commonMessage.Message = 1;
+			commonMessage.Message = (int)DragDropSpriteEventType.Press;
 			commonMessage.Data = m_id;
 			commonMessage.transform.position = touchPos;
 
@@ -131,7 +131,7 @@ public class DragDropScript : TouchSprite {
 			if (eventData != null)
 			{
 				EventCommonMessage commonMessage = (EventCommonMessage)eventData;
-				commonMessage.Message = 3;
+				commonMessage.Message = (int)DragDropSpriteEventType.Action;
 				commonMessage.Data = m_id;
 				commonMessage.transform.position = touchPos;
 
@@ -152,7 +152,7 @@ public class DragDropScript : TouchSprite {
 		if (eventData != null)
 		{
 			EventCommonMessage commonMessage = (EventCommonMessage)eventData;
-			commonMessage.Message = 2;
+			commonMessage.Message = (int)DragDropSpriteEventType.Release;
 			commonMessage.Data = m_id;
 			commonMessage.transform.position = touchPos;
 			
