@@ -406,9 +406,9 @@ public class SoundManager_PC : SoundManager
 			return -1;
 		}
 
-		float SetVolume = CalcVolume(volume);
-		m_SoundDataLists[index].GetComponent<BGMShot>().fVolume= SetVolume;
-		m_SoundDataLists[index].GetComponent<BGMShot>().VolumeSetDirect(SetVolume);
+		float newVolume = CalcVolume(volume);
+		m_SoundDataLists[index].GetComponent<BGMShot>().fVolume= newVolume;
+		m_SoundDataLists[index].GetComponent<BGMShot>().VolumeSetDirect(newVolume);
 
 		return 0;
     }
