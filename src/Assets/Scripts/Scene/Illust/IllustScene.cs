@@ -553,163 +553,163 @@ public class IllustScene : BaseScene
 			{
 				0,
 				0,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x80,
+				128,
 				0,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x100,
+				256,
 				0,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x180,
+				384,
 				0,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x200,
+				512,
 				0,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x280,
+				640,
 				0,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x300,
+				768,
 				0,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x380,
+				896,
 				0,
-				0x80,
+				128,
 				200
 			},
 			{
 				0,
 				200,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x80,
+				128,
 				200,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x100,
+				256,
 				200,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x180,
+				384,
 				200,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x200,
+				512,
 				200,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x280,
+				640,
 				200,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x300,
+				768,
 				200,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x380,
+				896,
 				200,
-				0x80,
+				128,
 				200
 			},
 			{
 				0,
 				400,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x80,
+				128,
 				400,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x100,
+				256,
 				400,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x180,
+				384,
 				400,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x200,
+				512,
 				400,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x280,
+				640,
 				400,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x300,
+				768,
 				400,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x380,
+				896,
 				400,
-				0x80,
+				128,
 				200
 			},
 			{
 				0,
 				600,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x80,
+				128,
 				600,
-				0x80,
+				128,
 				200
 			},
 			{
-				0x100,
+				256,
 				600,
-				0x80,
+				128,
 				200
 			}
 		};
@@ -758,8 +758,8 @@ public class IllustScene : BaseScene
 				illustThumbnailData.m_QuestionSprite.height = 240f;
 				illustThumbnailData.m_QuestionSprite.pixelX = 0;
 				illustThumbnailData.m_QuestionSprite.pixelY = 0;
-				illustThumbnailData.m_QuestionSprite.pixelWidth = 0xa0;
-				illustThumbnailData.m_QuestionSprite.pixelHeight = 0xf0;
+				illustThumbnailData.m_QuestionSprite.pixelWidth = 160;
+				illustThumbnailData.m_QuestionSprite.pixelHeight = 240;
 				illustThumbnailData.m_QuestionSprite.SetStart();
 				EventThumbnailButton thumbButton = illustThumbnailData.m_IllustSprite.gameObject.GetComponent<EventThumbnailButton>();
 				thumbButton.m_IllustNo = illustNo;
@@ -847,8 +847,8 @@ public class IllustScene : BaseScene
 				viewItem.m_ViewSprite.height = 960f;
 				viewItem.m_ViewSprite.pixelX = 0;
 				viewItem.m_ViewSprite.pixelY = 0;
-				viewItem.m_ViewSprite.pixelWidth = 0x280;
-				viewItem.m_ViewSprite.pixelHeight = 0x3c0;
+				viewItem.m_ViewSprite.pixelWidth = 640;
+				viewItem.m_ViewSprite.pixelHeight = 960;
 			}
 			else
 			{
@@ -856,8 +856,8 @@ public class IllustScene : BaseScene
 				viewItem.m_ViewSprite.height = 1136f;
 				viewItem.m_ViewSprite.pixelX = 0;
 				viewItem.m_ViewSprite.pixelY = 0;
-				viewItem.m_ViewSprite.pixelWidth = 0x280;
-				viewItem.m_ViewSprite.pixelHeight = 0x470;
+				viewItem.m_ViewSprite.pixelWidth = 640;
+				viewItem.m_ViewSprite.pixelHeight = 1136;
 			}
 			viewItem.m_ViewSprite.parentManager = this.m_SpriteManViews[j % 3];
 			viewItem.m_ViewSprite.SetStart();
