@@ -31,9 +31,9 @@ public class AndroidTop : BaseScene
 		this.mGameData = GameData.Instance;
 		this.m_EventListener = base.gameObject.AddComponent<AndroidEventListener>();
 		this.m_EventListener.SetScene(this);
-		EventManager instance = EventManager.Instance;
-		instance.AddListener(this.m_EventListener, EventFadeInEnd.eventType);
-		instance.AddListener(this.m_EventListener, EventFadeOutEnd.eventType);
+		EventManager eventManager = EventManager.Instance;
+		eventManager.AddListener(this.m_EventListener, EventFadeInEnd.eventType);
+		eventManager.AddListener(this.m_EventListener, EventFadeOutEnd.eventType);
 		Fade.Instance.FadeIn(0f);
 	}
 

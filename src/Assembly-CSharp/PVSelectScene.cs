@@ -69,11 +69,11 @@ public class PVSelectScene : BaseScene
 		this.mGameData = GameData.Instance;
 		this.m_EventListener = base.gameObject.AddComponent<PVSelectEventListener>();
 		this.m_EventListener.SetScene(this);
-		EventManager instance = EventManager.Instance;
-		instance.AddListener(this.m_EventListener, EventFadeInEnd.eventType);
-		instance.AddListener(this.m_EventListener, EventFadeOutEnd.eventType);
-		instance.AddListener(this.m_EventListener, EventCommonButton.eventType);
-		instance.AddListener(this.m_EventListener, EventMultiTouchCtrl.eventType);
+		EventManager eventManager = EventManager.Instance;
+		eventManager.AddListener(this.m_EventListener, EventFadeInEnd.eventType);
+		eventManager.AddListener(this.m_EventListener, EventFadeOutEnd.eventType);
+		eventManager.AddListener(this.m_EventListener, EventCommonButton.eventType);
+		eventManager.AddListener(this.m_EventListener, EventMultiTouchCtrl.eventType);
 		Fade.Instance.FadeIn(0f);
 	}
 

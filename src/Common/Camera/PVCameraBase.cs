@@ -64,9 +64,9 @@ public class PVCameraBase : MonoBehaviour
 			Transform child = _transform.GetChild(i);
 			if (child.name == _name)
 			{
-				Camera component = child.gameObject.GetComponent<Camera>();
-				component.farClipPlane = _far;
-				component.nearClipPlane = _near;
+				Camera cam = child.gameObject.GetComponent<Camera>();
+				cam.farClipPlane = _far;
+				cam.nearClipPlane = _near;
 				return;
 			}
 		}

@@ -99,20 +99,20 @@ public class PVCameraLookAnime : PVFixCamera
 
 	public void ResetLookatPoint()
 	{
-		LookAtObject component = this.m_LookatPoint.gameObject.GetComponent<LookAtObject>();
-		if (component != null)
+		LookAtObject lookAt = this.m_LookatPoint.gameObject.GetComponent<LookAtObject>();
+		if (lookAt != null)
 		{
-			component.FreeMode = false;
+			lookAt.FreeMode = false;
 		}
 		this.m_LookatPoint = this.m_BaseLookatPoint;
 	}
 
 	protected void SetLookatPoint(Transform _transform)
 	{
-		LookAtObject component = _transform.gameObject.GetComponent<LookAtObject>();
-		if (component != null)
+		LookAtObject lookAt = _transform.gameObject.GetComponent<LookAtObject>();
+		if (lookAt != null)
 		{
-			component.FreeMode = true;
+			lookAt.FreeMode = true;
 		}
 		this.m_LookatPoint = _transform;
 	}

@@ -19,8 +19,8 @@ public class UICamera : MonoBehaviour
 
 	public float GetCameraSizeRatio()
 	{
-		Camera component = base.GetComponent<Camera>();
-		return component.orthographicSize / (component.orthographicSize / (component.aspect / this.m_BaseAspect));
+		Camera cam = base.GetComponent<Camera>();
+		return cam.orthographicSize / (cam.orthographicSize / (cam.aspect / this.m_BaseAspect));
 	}
 
 	private void Start()
@@ -30,28 +30,28 @@ public class UICamera : MonoBehaviour
 
 	protected void SetAspect(float _aspect)
 	{
-		Camera component = base.GetComponent<Camera>();
-		component.aspect = _aspect;
+		Camera cam = base.GetComponent<Camera>();
+		cam.aspect = _aspect;
 	}
 
 	protected void SetSize(float _size)
 	{
-		Camera component = base.GetComponent<Camera>();
-		component.orthographicSize = _size;
+		Camera cam = base.GetComponent<Camera>();
+		cam.orthographicSize = _size;
 	}
 
 	protected void Init()
 	{
-		Camera component = base.GetComponent<Camera>();
-		this.m_OriginalAspect = component.aspect;
-		this.m_BaseGraphicSize = component.orthographicSize;
+		Camera cam = base.GetComponent<Camera>();
+		this.m_OriginalAspect = cam.aspect;
+		this.m_BaseGraphicSize = cam.orthographicSize;
 		this.m_NowGraphicSize = this.m_BaseGraphicSize / (this.m_OriginalAspect / this.m_BaseAspect);
 	}
 
 	public void ScreenResize()
 	{
-		Camera component = base.GetComponent<Camera>();
-		this.m_NowGraphicSize = component.orthographicSize / (this.m_OriginalAspect / this.m_BaseAspect);
+		Camera cam = base.GetComponent<Camera>();
+		this.m_NowGraphicSize = cam.orthographicSize / (this.m_OriginalAspect / this.m_BaseAspect);
 		this.SetSize(this.m_NowGraphicSize);
 	}
 
