@@ -199,7 +199,7 @@ public class TitleScene : BaseScene {
     /// ボタン通知
     /// </summary>
     public override bool CallButton(string buttonName) {
-        bool button = false;
+        bool result = false;
 
         if (m_Mode == TitleSceneMode.Title) {
             try {
@@ -215,14 +215,14 @@ public class TitleScene : BaseScene {
 
                 m_Mode = TitleSceneMode.ShiftingNextScene;
 
-                button = true;
+                result = true;
             }
             catch (System.ArgumentException) {
 
             }
         }
 
-        return button;
+        return result;
     }
 
     /// <summary>
