@@ -321,6 +321,12 @@ public class TrainingCommunicateTests : LevelTests
 		k.m_TalkWindowMan = window.AddComponent<TalkWindowMan>();
 		k.m_EffectParent = k.transform;
 		k.m_EfeTouchEventColor = new Color[3];
+		TouchPad(s);
+	}
+
+	/// <summary>全画面の MultiTouchCtrl（シーンのリスナーが TouchControl に渡す）</summary>
+	static void TouchPad(BaseScene s)
+	{
 		MultiTouchCtrl pad = Add<MultiTouchCtrl>("MultiTouchCtrl", s.gameObject, 320f, -480f);
 		pad.transform.localPosition = new Vector3(320f, -480f, 5f);	// ボタンより奥
 		pad.gameObject.layer = Levels.LayerGUI0;
@@ -454,6 +460,7 @@ public class TrainingCommunicateTests : LevelTests
 		c.m_CoordinateNum = new GameObject("num").AddComponent<SpriteText>();
 		c.m_Carry = new GameObject("Carry");
 		c.m_Carry.transform.parent = s.transform;
+		TouchPad(s);
 	}
 
 	[Fact]
@@ -472,6 +479,23 @@ public class TrainingCommunicateTests : LevelTests
 		RunUntil(() => scene.IsActiveTouch);
 		Assert.Equal("2 / 2", c.m_CoordinateNum.Text);
 		Assert.NotNull(scene.MainActor().transform.Find("Body02"));	// 新しい衣装で作り直した女優
+
+		// 2本の指を120ドットから220ドットへ10フレームで広げると、女優が1.0倍から1.2倍になる
+		UnityHost.Platform = RuntimePlatform.IPhonePlayer;
+		Vector3 v = scene.targetCamera.WorldToViewportPoint(new Vector3(320f, -480f, 0f));
+		var center = new Vector2(v.x * Screen.width, v.y * Screen.height);
+		Func<int, float, TouchPhase, Touch> finger = (id, x, phase) => new Touch { fingerId = id, position = center + new Vector2(x, 0f), phase = phase };
+		Assert.Equal(1f, scene.MainActor().transform.localScale.x);
+		UnityHost.SetTouches(finger(0, -60f, TouchPhase.Began));
+		UnityHost.Step();
+		for (int i = 0; i <= 10; i++) {
+			UnityHost.SetTouches(finger(0, -60f, TouchPhase.Stationary), finger(1, 60f + 10f * i, i == 0 ? TouchPhase.Began : TouchPhase.Moved));
+			UnityHost.Step();
+		}
+		UnityHost.SetTouches(finger(0, -60f, TouchPhase.Ended), finger(1, 160f, TouchPhase.Ended));
+		UnityHost.Step();
+		UnityHost.SetTouches();
+		Assert.InRange(scene.MainActor().transform.localScale.x, 1.19f, 1.21f);
 		Tap(scene, c.m_RootMenu.GetSprite("Communicate"));
 		Dialog dialog = scene.DlgMan.GetDialogObject().GetComponent<Dialog>();
 		RunUntil(() => dialog.Status == DialogState.Opened);

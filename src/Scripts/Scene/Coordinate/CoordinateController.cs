@@ -766,7 +766,7 @@ public class CoordinateController : MonoBehaviour
         if (m_3DToScale.x > scale.x)
         {
             scale += (m_3DToScale) * 0.01f * GameData.deltaTime;
-            if (m_3DToScale.x <= scale.x + 0.01f)
+            if (m_3DToScale.x >= scale.x + 0.01f)
             {
                 scale = m_3DToScale;
             }
@@ -774,7 +774,7 @@ public class CoordinateController : MonoBehaviour
         else if (m_3DToScale.x < scale.x)
         {
             scale -= (m_3DToScale) * 0.01f * GameData.deltaTime;
-            if (m_3DToScale.x >= scale.x - 0.01f)
+            if (m_3DToScale.x <= scale.x - 0.01f)
             {
                 scale = m_3DToScale;
             }

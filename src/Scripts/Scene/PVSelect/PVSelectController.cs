@@ -809,7 +809,7 @@ public class PVSelectController : MonoBehaviour
         if (m_3DToScale.x > scale.x)
         {
             scale += m_3DToScale * 0.01f * GameData.deltaTime;
-            if (m_3DToScale.x <= scale.x + 0.01f)
+            if (m_3DToScale.x >= scale.x + 0.01f)
             {
                 scale = m_3DToScale;
             }
@@ -817,7 +817,7 @@ public class PVSelectController : MonoBehaviour
         else if (m_3DToScale.x < scale.x)
         {
             scale -= m_3DToScale * 0.01f * GameData.deltaTime;
-            if (m_3DToScale.x >= scale.x - 0.01f)
+            if (m_3DToScale.x <= scale.x - 0.01f)
             {
                 scale = m_3DToScale;
             }
