@@ -305,7 +305,7 @@ public class ScenePartsTests
 		Assert.DoesNotContain("Tap", m_Scene.m_Log);
 	}
 
-	static Touch Finger(int id, float x, float y, TouchPhase phase)
+	internal static Touch Finger(int id, float x, float y, TouchPhase phase)
 	{
 		Touch t = new Touch();
 		t.fingerId = id;

@@ -483,16 +483,15 @@ public class TrainingCommunicateTests : LevelTests
 		// 2本の指を120ドットから220ドットへ10フレームで広げると、女優が1.0倍から1.2倍になる
 		UnityHost.Platform = RuntimePlatform.IPhonePlayer;
 		Vector3 v = scene.targetCamera.WorldToViewportPoint(new Vector3(320f, -480f, 0f));
-		var center = new Vector2(v.x * Screen.width, v.y * Screen.height);
-		Func<int, float, TouchPhase, Touch> finger = (id, x, phase) => new Touch { fingerId = id, position = center + new Vector2(x, 0f), phase = phase };
+		float x = v.x * Screen.width, y = v.y * Screen.height;
 		Assert.Equal(1f, scene.MainActor().transform.localScale.x);
-		UnityHost.SetTouches(finger(0, -60f, TouchPhase.Began));
+		UnityHost.SetTouches(ScenePartsTests.Finger(0, x - 60f, y, TouchPhase.Began));
 		UnityHost.Step();
 		for (int i = 0; i <= 10; i++) {
-			UnityHost.SetTouches(finger(0, -60f, TouchPhase.Stationary), finger(1, 60f + 10f * i, i == 0 ? TouchPhase.Began : TouchPhase.Moved));
+			UnityHost.SetTouches(ScenePartsTests.Finger(0, x - 60f, y, TouchPhase.Stationary), ScenePartsTests.Finger(1, x + 60f + 10f * i, y, i == 0 ? TouchPhase.Began : TouchPhase.Moved));
 			UnityHost.Step();
 		}
-		UnityHost.SetTouches(finger(0, -60f, TouchPhase.Ended), finger(1, 160f, TouchPhase.Ended));
+		UnityHost.SetTouches(ScenePartsTests.Finger(0, x - 60f, y, TouchPhase.Ended), ScenePartsTests.Finger(1, x + 160f, y, TouchPhase.Ended));
 		UnityHost.Step();
 		UnityHost.SetTouches();
 		Assert.InRange(scene.MainActor().transform.localScale.x, 1.19f, 1.21f);
